@@ -1,0 +1,348 @@
+using Algorithm;
+using DG.Tweening;
+using InterfaceClass;
+using System;
+using System.Xml;
+using UnityEngine;
+using UnityEngine.SceneManagement;
+using UnityEngine.UI;
+/// <summary>
+/// 热轧圆钢
+/// </summary>
+public class GameManager21 : MonoBehaviour, IReturnCtrl, IHelpCtrl, ISetCtrl, ISaveCtrl, ICalculateCtrl, IClearCtrl
+{
+    #region Properties
+    private GameItem[] items;
+    private PopContainerItem[] popItems;
+    private Text resultLb;
+    private string currentName;
+    #endregion
+
+    #region SaveFile Properties
+    private XmlNode node
+    {
+        get
+        {
+            return GameManagerHelper.node;
+        }
+        set
+        {
+            GameManagerHelper.node = value;
+        }
+    }
+    private XmlAttributeCollection attributrs
+    {
+        get
+        {
+            return node.Attributes;
+        }
+    }
+    private string m_typeStr;
+    public string typeStr
+    {
+        get
+        {
+            return m_typeStr;
+        }
+        set
+        {
+            m_typeStr = value;
+        }
+    }
+    private string m_spriteStr;
+    public string spriteStr
+    {
+        get
+        {
+            return m_spriteStr;
+        }
+        set
+        {
+            m_spriteStr = value;
+        }
+    }
+    #endregion
+
+    #region MonoBehavivur
+    // Use this for initialization
+    void Start()
+    {
+        Umeng.Analytics.Event("热轧圆钢");
+
+        currentName = "21";
+        Transform mainTransform = GameObject.Find("Canvas/MainContainer").transform;
+        resultLb = mainTransform.Find("BottomContainer/Label1").GetComponent<Text>();
+
+        //加载文件
+        loadFile(SettingParas.fileName);
+
+        //场景初始化
+        items = GameSceneFactory.createGameScene("Xmls/" + currentName);
+        // Section data comes from the shared GameManagerHelper.node, so that node must already be
+        // set before this scene starts; a null node fails on the Attributes read.
+        loadGameItems(GameManagerHelper.node);
+
+        items[15].addListiner(dropdowns1Changed);
+        items[16].setAvtive(false);
+
+        //设置界面初始化
+        popItems = PopContainerFactory.createPopItems("Xmls/" + currentName);
+        popItems[0].setElement(SettingParas.isShowUnit);
+        popItems[0].addListiner(settingsToggles1Changed);
+        popItems[1].setElement(SettingParas.Decimal + "");
+        popItems[1].addListiner(settingsInputEnded);
+        popItems[2].setElement(((int)SettingParas.sizeUnit));
+        popItems[2].addListiner(settingsDropdowns1Changed);
+        popItems[3].setElement(((int)SettingParas.areaUnit));
+        popItems[3].addListiner(settingsDropdowns2Changed);
+        popItems[4].setElement(((int)SettingParas.propertyUnit));
+        popItems[4].addListiner(settingsDropdowns3Changed);
+        popItems[5].setElement(((int)SettingParas.massUnit));
+        popItems[5].addListiner(settingsDropdowns4Changed);
+    }
+    #endregion
+
+    #region IReturnCtr 返回界面逻辑
+    public void returnBtnClicked()
+    {
+        MainManager.nodeID = currentName;
+        SceneManager.LoadScene("MainScene");
+    }
+    #endregion
+
+    #region ICalculateCtrl 计算界面逻辑
+    /// <summary>
+    /// Index 0 is weight from length, index 1 slenderness from effective length, and index 2 the
+    /// parallel-axis shift in cm; the axis selector items[16] is hidden only for weight.
+    /// </summary>
+    private void dropdowns1Changed(int index)
+    {
+        GameInput2 mItem2 = items[17] as GameInput2;
+        if (index == 0)
+        {
+            items[16].setAvtive(false);
+            mItem2.label1.text = "长度";
+            mItem2.titleLb.text = "L";
+            mItem2.label2.text = "m";
+        }
+        else if (index == 1)
+        {
+            items[16].setAvtive(true);
+            mItem2.label1.text = "计算长度";
+            mItem2.titleLb.text = "Lo";
+            mItem2.label2.text = "m";
+        }
+        else
+        {
+            items[16].setAvtive(true);
+            mItem2.label1.text = "平移距离";
+            mItem2.titleLb.text = "c";
+            mItem2.label2.text = "cm";
+        }
+    }
+    private double A, Ix, Iy, ix, iy, Wx, Wy;
+    public void setInstructElements()
+    {
+        
+    }
+    public void calculateBtnClicked()
+    {
+        // Calculations stop here for accounts without the paid flag and open the purchase window
+        // instead.
+        if (!SettingParas.isSeniorAccount)
+        {
+            GameObject.Find("GameManager").GetComponent<PurchaseManager>().createCalculatePurchaseWindow();
+            return;
+        }
+        string caculateResult = string.Empty;
+        double v = 0;
+        // A failed parse leaves v at 0, so empty input is calculated as zero rather than rejected.
+        double.TryParse(items[17].value, out v);
+        switch (items[15].selectedIndex)
+        {
+            case 0: //重量计算
+                caculateResult = WeightCalculation.weightCalculateStr(v, double.Parse(attributrs["m"].Value));
+                break;
+            case 1: //长细比计算
+                // The axis dropdown is zero-based while the calculation type is one-based: type 1
+                // uses the x axis, any other the y axis.
+                int lossOfStabilityCalculateType = items[16].selectedIndex + 1;
+                if (lossOfStabilityCalculateType == 1)
+                {
+                    caculateResult = SectionCalculation.slendernessRatioCalculateStr(lossOfStabilityCalculateType, v, ix);
+                }
+                else
+                {
+                    caculateResult = SectionCalculation.slendernessRatioCalculateStr(lossOfStabilityCalculateType, v, iy);
+                }
+                break;
+            case 2: //惯性矩计算
+                int momentOfInertiaType = items[16].selectedIndex + 1;
+                if (momentOfInertiaType == 1)
+                {
+                    caculateResult = SectionCalculation.momentOfInertiaMoveCalculateStr(momentOfInertiaType, Ix, A, v);
+                }
+                else
+                {
+                    caculateResult = SectionCalculation.momentOfInertiaMoveCalculateStr(momentOfInertiaType, Iy, A, v);
+                }
+                break;
+        }
+        //显示
+        resultLb.text = string.Empty;
+        // The label is emptied first so the one-second typing tween starts from blank text.
+        resultLb.DOText(caculateResult + "", 1);
+    }
+    #endregion
+
+    #region IClearCtrl 清空界面逻辑
+    public void clearBtnClicked()
+    {
+        items[17].objTransform.GetComponentInChildren<LabelCtrl>().playFadeAnimation();
+        resultLb.GetComponent<LabelCtrl>().playFadeAnimation2();
+    }
+    #endregion
+
+    #region ISettingCtrl 设置界面逻辑
+    private void settingsToggles1Changed(bool value)
+    {
+        SettingParas.isShowUnit = value;
+        foreach (var item in items)
+        {
+            item.setUnitLbActive(value);
+        }
+        new AlertContainer("参数设置成功");
+    }
+    private void settingsInputEnded(string valueStr)
+    {
+        int vint = 0;
+        if (int.TryParse(valueStr, out vint))
+        {
+            // Decimal places are kept within 0 to 10; an out-of-range entry restores the previous
+            // value in the input; non-numeric input is ignored without a message.
+            if (vint < 0 || vint > 10)
+            {
+                new AlertContainer("小数位限制在0~10", true);
+                popItems[1].setElement(string.Empty + SettingParas.Decimal);
+            }
+            else
+            {
+                SettingParas.Decimal = vint;
+                // Values are recomputed so the new rounding shows at once; the unit dropdown
+                // handlers below do the same after changing their unit.
+                propertyCalculate();
+                new AlertContainer("参数设置成功\n显示结果为" + SettingParas.Decimal + "位小数");
+            }
+        }
+    }
+    private void settingsDropdowns1Changed(int value)
+    {
+        SettingParas.sizeUnit = (LengthUnit)value;
+        propertyCalculate();
+        new AlertContainer("参数设置成功\n截面尺寸单位已切换");
+    }
+    private void settingsDropdowns2Changed(int value)
+    {
+        SettingParas.areaUnit = (LengthUnit)value;
+        propertyCalculate();
+        new AlertContainer("参数设置成功");
+    }
+    private void settingsDropdowns3Changed(int value)
+    {
+        SettingParas.propertyUnit = (LengthUnit)value;
+        propertyCalculate();
+        new AlertContainer("参数设置成功");
+    }
+    private void settingsDropdowns4Changed(int value)
+    {
+        SettingParas.massUnit = (MassUnit)value;
+        propertyCalculate();
+        new AlertContainer("参数设置成功");
+    }
+    #endregion
+
+    #region ISaveCtrl 保存截面属性逻辑
+    public void saveFile(string fileName)
+    {
+        XmlDocument doc = new XmlDocument();
+        // File time makes each favourite file name distinct, so saving the same section twice
+        // gives two entries.
+        string dateTimeStr = DateTime.Now.ToFileTime() + "";
+        string path = Application.persistentDataPath + "//" + currentName + "." + dateTimeStr + ".xml";
+        XmlElement root = doc.CreateElement("SaveFile");
+        root.SetAttribute("FileName", "热轧圆钢d=" + attributrs["d"].Value);
+        root.SetAttribute("Type", currentName);
+        root.SetAttribute("TypeStr", m_typeStr);
+        root.SetAttribute("SpriteStr", m_spriteStr);
+        root.SetAttribute("Date", dateTimeStr);
+        // Only the node index is stored, not the property values; reopening the favourite looks
+        // the section up again by that index.
+        root.SetAttribute("NodeIndex", GameManagerHelper.NodeIndex + "");
+        doc.AppendChild(root);
+        doc.Save(path);
+        new AlertContainer("该截面已收藏成功\n可在收藏栏中快速进入该截面");
+    }
+    #endregion
+
+    #region ILoadCtrl 加载截面属性逻辑
+    public void loadFile(string fileName)
+    {
+        // An empty name means the scene opened normally rather than from a favourite.
+        if (fileName == string.Empty)
+        {
+            return;
+        }
+        new AlertContainer("文件已加载成功");
+        // The pending name is cleared so the next scene load does not show the load message again.
+        SettingParas.fileName = string.Empty;
+    }
+    private void loadGameItems(XmlNode node)
+    {
+        XmlAttributeCollection attrs = node.Attributes;
+        double m = double.Parse(attrs["m"].Value);
+        // Area is derived from unit mass: mass per metre in kg/m divided by 0.785 gives cm², so m
+        // = 7.85 kg/m yields A = 10 cm².
+        A = MathTools.Round((m / 0.785), 3);
+        items[5].setElementSpecialSize();
+        // The diameter attribute is stored in mm; dividing by 10 gives cm, matching the cm units
+        // of A and Ix.
+        double d = double.Parse(attrs["d"].Value) / 10;
+        // A round bar is symmetric, so both axes share one moment of inertia, radius and modulus.
+        Ix = Iy = SectionCalculation.roundSteelICalculate(d); ;
+        ix = iy = SectionCalculation.getRadiusOfInertia(Ix, A);
+        Wx = Wy = Ix * 2 / d;
+        items[8].setElementSpecialSize();
+        items[9].setElementSpecialSize();
+
+        // Display values are written only after A, Ix, ix and Wx are set, since propertyCalculate
+        // reads these fields.
+        propertyCalculate();
+    }
+    private void propertyCalculate()
+    {
+        items[1].value = MathTools.RoundStr(UnitTools.ConvertLength(double.Parse(attributrs["d"].Value), LengthUnit.mm), true);
+        items[1].setUnitLbContent(UnitTools.SectionSizeUnitStr);
+
+        items[3].value = MathTools.RoundStr(UnitTools.ConvertLength2(A, LengthUnit.cm), true);
+        items[3].setUnitLbContent(UnitTools.SectionAreaUnitStr + "²");
+
+        items[5].value = MathTools.RoundStr(UnitTools.ConvertMass(double.Parse(attributrs["m"].Value), MassUnit.kg), true);
+        items[5].setUnitLbContent(UnitTools.MassUnitStr + "/m");
+
+        items[8].value = MathTools.RoundStr(UnitTools.ConvertLength4(Ix, LengthUnit.cm), true);
+        items[9].value = MathTools.RoundStr(UnitTools.ConvertLength4(Iy, LengthUnit.cm), true);
+        items[8].setUnitLbContent(UnitTools.SectionPropertyUnitStr + "^4");
+        items[9].setUnitLbContent(UnitTools.SectionPropertyUnitStr + "^4");
+
+        items[10].value = MathTools.RoundStr(UnitTools.ConvertLength_2(ix, LengthUnit.cm), true);
+        items[11].value = MathTools.RoundStr(UnitTools.ConvertLength_2(iy, LengthUnit.cm), true);
+        items[10].setUnitLbContent(UnitTools.SectionPropertyUnitStr);
+        items[11].setUnitLbContent(UnitTools.SectionPropertyUnitStr);
+
+        items[12].value = MathTools.RoundStr(UnitTools.ConvertLength3(Wx, LengthUnit.cm), true);
+        items[13].value = MathTools.RoundStr(UnitTools.ConvertLength3(Wy, LengthUnit.cm), true);
+        items[12].setUnitLbContent(UnitTools.SectionPropertyUnitStr + "³");
+        items[13].setUnitLbContent(UnitTools.SectionPropertyUnitStr + "³");
+    }
+    #endregion
+}

@@ -1,0 +1,332 @@
+using UnityEngine;
+using UnityEngine.UI;
+using UnityEngine.SceneManagement;
+using System.Xml;
+using DG.Tweening;
+using Umeng;
+using Algorithm;
+using InterfaceClass;
+
+/// <summary>
+/// Scene controller for hot-rolled hexagon bar: properties come from the selected table row, and
+/// weight, slenderness or shifted moment of inertia are computed from it.
+/// </summary>
+public class GameManager25 : MonoBehaviour, IReturnCtrl, IHelpCtrl, ISetCtrl, ISaveCtrl, ICalculateCtrl, IClearCtrl
+{
+    GameItem[] items;
+    PopContainerItem[] popItems;
+    Text resultLb;
+
+    string currentName;
+
+    string m_typeStr;
+    public string typeStr { get { return m_typeStr; } set { m_typeStr = value; } }
+    string m_spriteStr;
+    public string spriteStr { get { return m_spriteStr; } set { m_spriteStr = value; } }
+
+    /// <summary>
+    /// The selected section row is shared through GameManagerHelper, so it must be set before this
+    /// scene starts.
+    /// </summary>
+    XmlNode node { get { return GameManagerHelper.node; } set { GameManagerHelper.node = value; } }
+    XmlAttributeCollection attributrs { get { return node.Attributes; } }
+    double A, Ix, Iy, ix, iy, Wx, Wy;
+
+    void Start()
+    {
+        Analytics.Event("热轧六角钢");
+
+        currentName = "25";
+        Transform trans = GameObject.Find("Canvas/MainContainer").transform;
+        resultLb = trans.Find("BottomContainer/Label1").GetComponent<Text>();
+
+        //加载文件
+        loadFile(SettingParas.fileName);
+        // Loading a bookmark here only shows a message and clears the name; the section itself
+        // comes from GameManagerHelper.node.
+        items = GameSceneFactory.createGameScene("Xmls/" + currentName);
+
+        loadGameItems(GameManagerHelper.node);
+
+        items[15].addListiner(dropdowns1Changed);
+        items[16].setAvtive(false);
+
+        //系统设置面板控件添加事件
+        popItems = PopContainerFactory.createPopItems("Xmls/" + currentName);
+        //单位开关
+        popItems[0].setElement(SettingParas.isShowUnit);
+        popItems[0].addListiner(settingsToggles1Changed);
+        //精度设置
+        popItems[1].setElement(SettingParas.Decimal.ToString());
+        popItems[1].addListiner(settingsInputEnded);
+        //单位设置
+        popItems[2].setElement((int)SettingParas.sizeUnit);
+        popItems[2].addListiner(settingsDropdowns1Changed);
+        popItems[3].setElement((int)SettingParas.areaUnit);
+        popItems[3].addListiner(settingsDropdowns2Changed);
+        popItems[4].setElement((int)SettingParas.propertyUnit);
+        popItems[4].addListiner(settingsDropdowns3Changed);
+        popItems[5].setElement((int)SettingParas.massUnit);
+        popItems[5].addListiner(settingsDropdowns4Changed);
+    }
+
+    #region 界面方法
+
+    public void returnBtnClicked()
+    {
+        //记录当前界面，用于生成对应收藏栏快捷按钮
+        MainManager.nodeID = currentName;
+        SceneManager.LoadScene("MainScene");
+    }
+
+    void dropdowns1Changed(int index)
+    {
+        // Item 17 is the length input; its labels change to match the chosen calculation. Item 16
+        // (axis choice) is hidden for weight, which has no axis.
+        GameInput2 item0 = items[17] as GameInput2;
+        if (index == 0)
+        {
+            items[16].setAvtive(false);
+            item0.label1.text = "长度";
+            item0.titleLb.text = "L";
+            item0.label2.text = "m";
+        }
+        else if (index == 1)
+        {
+            items[16].setAvtive(true);
+            item0.label1.text = "计算长度";
+            item0.titleLb.text = "Lo";
+            item0.label2.text = "m";
+        }
+        else
+        {
+            items[16].setAvtive(true);
+            item0.label1.text = "平移距离";
+            item0.titleLb.text = "c";
+            item0.label2.text = "cm";
+        }
+    }
+
+    public void setInstructElements()
+    {
+    }
+
+    public void calculateBtnClicked()
+    {
+        // Calculations are limited to upgraded accounts; others get the purchase window and no
+        // result.
+        if (!SettingParas.isSeniorAccount)
+        {
+            GameObject.Find("GameManager").GetComponent<PurchaseManager>().createCalculatePurchaseWindow();
+            return;
+        }
+        string result = string.Empty;
+        //检查输入值是否合法
+        double r1 = 0;
+        // A value that fails to parse becomes 0, with no message here.
+        double.TryParse(items[17].value, out r1);
+
+        switch (items[15].selectedIndex)
+        {
+            //计算重量
+            case 0:
+                result = WeightCalculation.weightCalculateStr(r1, double.Parse(attributrs["m"].Value));
+                break;
+            //计算长细比
+            case 1:
+                // The axis dropdown is zero-based, so adding 1 gives 1 for the x axis and 2 for
+                // the y axis, as the calculation methods expect.
+                int index1 = items[16].selectedIndex + 1;
+                if (index1 == 1)
+                {
+                    result = SectionCalculation.slendernessRatioCalculateStr(index1, r1, ix);
+                }
+                else
+                {
+                    result = SectionCalculation.slendernessRatioCalculateStr(index1, r1, iy);
+                }
+                break;
+            //计算平移后惯性矩
+            case 2:
+                int index2 = items[16].selectedIndex + 1;
+                if (index2 == 1)
+                {
+                    result = SectionCalculation.momentOfInertiaMoveCalculateStr(index2, Ix, A, r1);
+                }
+                else
+                {
+                    result = SectionCalculation.momentOfInertiaMoveCalculateStr(index2, Iy, A, r1);
+                }
+                break;
+        }
+        resultLb.text = string.Empty;
+        resultLb.DOText(result.ToString(), 1, richTextEnabled: true);
+    }
+
+    public void clearBtnClicked()
+    {
+        (items[17].objTransform.GetComponentInChildren<LabelCtrl>()).playFadeAnimation();
+        resultLb.GetComponent<LabelCtrl>().playFadeAnimation2();
+    }
+
+    #endregion   
+
+    #region ItemCtrl
+
+    //显示设置
+    void settingsToggles1Changed(bool value)
+    {
+        SettingParas.isShowUnit = value;
+        foreach (var item in items)
+        {
+            item.setUnitLbActive(value);
+        }
+        new AlertContainer("参数设置成功", false);
+    }
+    //精度设置
+    void settingsInputEnded(string valueStr)
+    {
+        int i = 0;
+        if (int.TryParse(valueStr, out i))
+        {
+            if (i >= 0 && i <= 10)
+            {
+                SettingParas.Decimal = i;
+                propertyCalculate();
+                new AlertContainer("参数设置成功\n显示结果为" + SettingParas.Decimal + "位小数", false);
+            }
+            else
+            {
+                new AlertContainer("小数位限制在0~10", true);
+                popItems[1].setElement(string.Empty + SettingParas.Decimal);
+            }
+        }
+    }
+
+    //单位设置
+    void settingsDropdowns1Changed(int value)
+    {
+        SettingParas.sizeUnit = (LengthUnit)value;
+        propertyCalculate();
+        new AlertContainer("参数设置成功\n截面尺寸单位已切换", false);
+    }
+
+    void settingsDropdowns2Changed(int value)
+    {
+        SettingParas.areaUnit = (LengthUnit)value;
+        propertyCalculate();
+        new AlertContainer("参数设置成功", false);
+    }
+    void settingsDropdowns3Changed(int value)
+    {
+        SettingParas.propertyUnit = (LengthUnit)value;
+        propertyCalculate();
+        new AlertContainer("参数设置成功", false);
+    }
+    void settingsDropdowns4Changed(int value)
+    {
+        SettingParas.massUnit = (MassUnit)value;
+        propertyCalculate();
+        new AlertContainer("参数设置成功", false);
+    }
+    #endregion
+
+    #region 收藏栏方法
+
+    public void saveFile(string fileName)
+    {
+        //创建XML文档
+        XmlDocument xmlDoc = new XmlDocument();
+
+        string date = System.DateTime.Now.ToFileTime().ToString();
+        string filePath = Application.persistentDataPath + "//" + currentName + "." + date + ".xml";
+        XmlElement eSaveFile = xmlDoc.CreateElement("SaveFile");//创建根节点
+        eSaveFile.SetAttribute("FileName", "热轧六角钢s=" + attributrs["s"].Value);//根节点的属性
+        eSaveFile.SetAttribute("Type", currentName);
+        eSaveFile.SetAttribute("TypeStr", m_typeStr);
+        eSaveFile.SetAttribute("SpriteStr", m_spriteStr);
+        eSaveFile.SetAttribute("Date", date);//根节点的属性
+        // Only the row index is stored, not the values, since the properties are recomputed from
+        // the table on reopening.
+        eSaveFile.SetAttribute("NodeIndex", GameManagerHelper.NodeIndex.ToString());
+        xmlDoc.AppendChild(eSaveFile);
+        //保存XML文档
+        xmlDoc.Save(filePath);
+        new AlertContainer("该截面已收藏成功\n可在收藏栏中快速进入该截面", false);
+    }
+    public void loadFile(string fileName)
+    {
+        if (fileName == string.Empty)
+        {
+            return;
+        }
+        new AlertContainer("文件已加载成功", false);
+        SettingParas.fileName = string.Empty;
+    }
+    #endregion
+
+    #region 业务逻辑方法
+
+    void loadGameItems(XmlNode node)
+    {
+        XmlAttributeCollection nodes = node.Attributes;
+
+        double m1 = double.Parse(nodes["m"].Value);
+        // Area in cm² follows from unit mass with a density of 7.85: m kg/m ÷ 0.785 = cm². For
+        // example, 7.85 kg/m gives 10 cm².
+        A = MathTools.Round(m1 / 0.785, 3);
+
+        items[5].setElementSpecialSize();
+
+        // Size s in the table is in mm; dividing by 10 gives cm, so I, i and W below are in cm
+        // units.
+        double r1 = double.Parse(nodes["s"].Value) / 10;
+
+        Ix = SectionCalculation.hexagonSteelIxCalculate(r1);
+        Iy = SectionCalculation.hexagonSteelIyCalculate(r1);
+        ix = SectionCalculation.getRadiusOfInertia(Ix, A);
+        iy = SectionCalculation.getRadiusOfInertia(Iy, A);
+        // Wx divides by half the distance across corners, which is 1.1547·s/2, whereas Wy uses
+        // half the distance across flats, s/2.
+        Wx = Ix * 2 / (1.1547 * r1);
+        Wy = Iy * 2 / r1;
+
+        items[8].setElementSpecialSize();
+        items[9].setElementSpecialSize();
+
+        // Properties are stored in base units (mm, cm, kg) and converted only for display, so any
+        // unit or precision change just calls propertyCalculate again.
+        propertyCalculate();
+
+    }
+
+    void propertyCalculate()
+    {
+        // The values stay in base units and are converted to the chosen display unit on every
+        // refresh, so repeated unit changes do not compound.
+        items[1].value = UnitTools.ConvertLength(double.Parse(attributrs["s"].Value), LengthUnit.Millimeter).RoundStr(true);
+        items[1].setUnitLbContent(UnitTools.SectionSizeUnitStr);
+
+        items[3].value = UnitTools.ConvertLength2(A, LengthUnit.Centimeter).RoundStr(true);
+        items[3].setUnitLbContent(UnitTools.SectionAreaUnitStr + "²");
+
+        items[5].value = UnitTools.ConvertMass(double.Parse(attributrs["m"].Value), MassUnit.Kg).RoundStr(true);
+        items[5].setUnitLbContent(UnitTools.MassUnitStr + "/m");
+
+        items[8].value = UnitTools.ConvertLength4(Ix, LengthUnit.Centimeter).RoundStr(true);
+        items[9].value = UnitTools.ConvertLength4(Iy, LengthUnit.Centimeter).RoundStr(true);
+        items[8].setUnitLbContent(UnitTools.SectionPropertyUnitStr + "^4");
+        items[9].setUnitLbContent(UnitTools.SectionPropertyUnitStr + "^4");
+
+        items[10].value = UnitTools.ConvertLength_2(ix, LengthUnit.Centimeter).RoundStr(true);
+        items[11].value = UnitTools.ConvertLength_2(iy, LengthUnit.Centimeter).RoundStr(true);
+        items[10].setUnitLbContent(UnitTools.SectionPropertyUnitStr);
+        items[11].setUnitLbContent(UnitTools.SectionPropertyUnitStr);
+
+        items[12].value = UnitTools.ConvertLength3(Wx, LengthUnit.Centimeter).RoundStr(true);
+        items[13].value = UnitTools.ConvertLength3(Wy, LengthUnit.Centimeter).RoundStr(true);
+        items[12].setUnitLbContent(UnitTools.SectionPropertyUnitStr + "³");
+        items[13].setUnitLbContent(UnitTools.SectionPropertyUnitStr + "³");
+    }
+    #endregion
+}

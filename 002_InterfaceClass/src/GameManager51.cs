@@ -1,0 +1,457 @@
+using UnityEngine;
+using UnityEngine.UI;
+using UnityEngine.SceneManagement;
+using UnityEngine.Events;
+using System.Xml;
+using DG.Tweening;
+using Algorithm;
+
+/// <summary>
+/// Screen that computes the properties of a plain steel pipe from the outer diameter D and the
+/// inner diameter d entered by the user, recalculating whenever an input, the material or a setting
+/// changes.
+/// </summary>
+public class GameManager51 : MonoBehaviour, InterfaceClass.IReturnCtrl, InterfaceClass.IHelpCtrl, InterfaceClass.ISetCtrl, InterfaceClass.IClearCtrl, InterfaceClass.ISaveCtrl, InterfaceClass.ICalculateCtrl
+{
+	
+	private InterfaceClass.GameItem[] items;
+    private InterfaceClass.PopContainerItem[] popItems;
+
+    private Text resultLb;
+    private string currentName;
+    private string m_typeStr;
+    private string m_spriteStr;
+
+    #region 截面面积
+    /// <summary>
+    /// m is the mass per metre and A, Ix, Iy, ix and iy are in base units; they are rewritten on
+    /// every propertyCalculate and reused by the paid calculations.
+    /// </summary>
+    private double m;
+    private double A;//mm
+
+    private double ix;//mm
+    private double iy;
+
+    private double Ix;//mm4
+    private double Iy;
+    #endregion
+
+    public string typeStr
+    {
+        get
+        {
+            return m_typeStr;
+        }
+        set
+        {
+            m_typeStr = value;
+        }
+    }
+
+    public string spriteStr
+    {
+        get
+        {
+            return m_spriteStr;
+        }
+        set
+        {
+            m_spriteStr = value;
+        }
+    }
+
+
+    private void Start()
+    {
+       
+        currentName = "51";
+        Umeng.Analytics.Event("一般钢管");
+
+        Transform mainContainerTransform = GameObject.Find("Canvas/MainContainer").transform;
+        resultLb = mainContainerTransform.Find("BottomContainer/Label1").GetComponent<Text>();
+
+        items = InterfaceClass.GameSceneFactory.createGameScene("Xmls/" + currentName);
+
+        //绑定输入框监听
+        items[0].addListiner(inputsEnded);
+        items[1].addListiner(inputsEnded);
+
+        //绑定下拉菜单监听
+        items[2].addListiner(dropdowns1Changed);
+      
+        // Item 3 is the custom density input, hidden until the material dropdown selects index 4.
+        items[3].setElementSpecialSize();
+        items[3].setAvtive(false);
+        items[3].addListiner(inputsEnded);
+
+        items[6].setElementSpecialSize();
+        items[7].setElementSpecialSize();
+        for (int i = 9; i <= 14; i++)
+        {
+            items[i].setElementSpecialSize();
+        }
+
+        items[16].addListiner(dropdowns2Changed);
+        items[17].setAvtive(false);
+
+        // A bookmark is loaded before the first calculation so that the restored D, d and material
+        // are what get computed.
+        loadFile(InterfaceClass.SettingParas.fileName);
+        propertyCalculate();
+        
+        // Unit labels are set only here and in the matching settings handlers, since
+        // propertyCalculate updates values and not labels.
+        items[5].setUnitLbContent(UnitTools.SectionAreaUnitStr + "²");
+        items[9].setUnitLbContent(UnitTools.SectionPropertyUnitStr + "^4");
+        items[10].setUnitLbContent(UnitTools.SectionPropertyUnitStr + "^4");
+        items[11].setUnitLbContent(UnitTools.SectionPropertyUnitStr);
+        items[12].setUnitLbContent(UnitTools.SectionPropertyUnitStr);
+        items[13].setUnitLbContent(UnitTools.SectionPropertyUnitStr + "³");
+        items[14].setUnitLbContent(UnitTools.SectionPropertyUnitStr + "³");
+        items[6].setUnitLbContent(Algorithm.UnitTools.MassUnitStr + "/m");
+
+        //设置界面
+        popItems = InterfaceClass.PopContainerFactory.createPopItems("Xmls/" + currentName);
+
+        popItems[0].setElement(InterfaceClass.SettingParas.isShowUnit); popItems[0].addListiner(settingsToggles1Changed);
+        popItems[1].setElement(InterfaceClass.SettingParas.Decimal + string.Empty); popItems[1].addListiner(settingsInputEnded);
+        popItems[2].setElement((int)InterfaceClass.SettingParas.areaUnit); popItems[2].addListiner(settingsDropdowns1Changed);
+        popItems[3].setElement((int)InterfaceClass.SettingParas.propertyUnit); popItems[3].addListiner(settingsDropdowns2Changed);
+        popItems[4].setElement((int)InterfaceClass.SettingParas.massUnit); popItems[4].addListiner(settingsDropdowns3Changed);
+    }
+
+
+
+    #region 返回、计算、收藏、帮助实现
+
+    public void returnBtnClicked()
+    {
+        MainManager.nodeID = currentName;
+        SceneManager.LoadScene("MainScene");
+    }
+
+    public void setInstructElements()
+    {
+
+    }
+
+    public void calculateBtnClicked()
+    {
+        if (InterfaceClass.SettingParas.isSeniorAccount == false)
+        {
+            GameObject.Find("GameManager").GetComponent<PurchaseManager>().createCalculatePurchaseWindow();
+            return;
+        }
+
+        string result = string.Empty;
+        double inputValue = 0;
+        // A failed parse leaves inputValue at 0, so an empty field still gives a result.
+        double.TryParse(items[18].value, out inputValue);
+
+        switch (items[16].selectedIndex)
+        {
+            case 0:
+                //重量
+                result = WeightCalculation.weightCalculateStr (inputValue, Algorithm.MathTools.Round (m));
+                break;
+            case 1:
+                //长细比
+                int dIndex1 = items[17].selectedIndex + 1;
+                if (dIndex1 == (int)InterfaceClass.ExchangeDirection.Horizontal)
+                {
+                    result = SectionCalculation.slendernessRatioCalculateStr(dIndex1, inputValue, ix);
+                }
+                else
+                {
+                    result = SectionCalculation.slendernessRatioCalculateStr(dIndex1, inputValue, iy);
+                }
+                break;
+            case 2:
+                //惯性矩
+                int dIndex2 = items[17].selectedIndex + 1;
+                if (dIndex2 == (int)InterfaceClass.ExchangeDirection.Horizontal)
+                {
+                    result = SectionCalculation.momentOfInertiaMoveCalculateStr(dIndex2, Ix, A, inputValue);
+                }
+                else
+                {
+                    result = SectionCalculation.momentOfInertiaMoveCalculateStr(dIndex2, Iy, A, inputValue);
+                }
+                break;
+        }
+
+        resultLb.text = string.Empty;
+        resultLb.DOText(result.ToString(), 1.0f);
+    }
+
+    public void clearBtnClicked()
+    {
+        items[18].objTransform.GetComponentInChildren<LabelCtrl>().playFadeAnimation();
+        resultLb.GetComponent<LabelCtrl>().playFadeAnimation2();
+    }
+
+    #endregion
+
+    #region 物体功能实现
+
+    /// <summary>
+    /// Unparsed inputs stay 0, so an empty D and d give A = 0 and ix = sqrt(0/0), which is NaN and
+    /// is shown as such.
+    /// </summary>
+    private void propertyCalculate()
+    {
+        //面积，质量计算，也就是核心属性的计算
+
+        double D = 0;
+        double d = 0;
+        // Density comes from the selected material; index 4 replaces it with the typed value, and
+        // a failed parse of that value sets gamma to 0.
+        double gamma = WeightCalculation.getDensity(items[2].selectedIndex);
+
+        double.TryParse(items[0].value, out D);
+        double.TryParse(items[1].value, out d);
+
+        if (items[2].selectedIndex == 4)//构件材料的beta的外部输入情况
+        {
+            double.TryParse(items[3].value, out gamma);
+        }
+
+        m = WeightCalculation.steelPipeWeightCalculate (D, d, gamma);
+
+        A = SectionCalculation.steelPipeACalculate (D, d);
+        Ix = Iy = SectionCalculation.steelPipeICalculate (D, d);
+        // For a pipe, sqrt(I/A) works out to sqrt(D² + d²)/4; for example D = 100 and d = 80 give
+        // about 32.02.
+        ix = iy = System.Math.Sqrt(Ix / A);
+
+        double Wx = SectionCalculation.steelPipeWCalculate (D, d);
+
+        items[5].value = MathTools.RoundStr(UnitTools.ConvertLength2(A, LengthUnit.M), true);
+        items[6].value = MathTools.RoundStr(UnitTools.ConvertMass(m), true);
+
+        items[9].value = MathTools.RoundStr(UnitTools.ConvertLength4(Ix, LengthUnit.M), true);
+        items[10].value = MathTools.RoundStr(UnitTools.ConvertLength4(Iy, LengthUnit.M), true);
+
+        items[11].value = MathTools.RoundStr(UnitTools.ConvertLength_2(ix, LengthUnit.M), true);
+        items[12].value = MathTools.RoundStr(UnitTools.ConvertLength_2(iy, LengthUnit.M), true);
+
+        items[13].value = MathTools.RoundStr(UnitTools.ConvertLength3(Wx, LengthUnit.M), true);
+        // Wx is shown for both axes because a round section has the same modulus about every
+        // diameter.
+        items[14].value = MathTools.RoundStr(UnitTools.ConvertLength3(Wx, LengthUnit.M), true);
+    }
+
+    /// <summary>
+    /// This only validates and warns; propertyCalculate always runs afterwards, even when d is
+    /// larger than D.
+    /// </summary>
+    private void inputsEnded(string value)
+    {
+        double D = 0;
+        double d = 0;
+        double gamma = 7.85;
+        bool isCorrect = true;
+        if (double.TryParse(items[0].value, out D) == false)
+        {
+            isCorrect = false;
+        }
+        if (double.TryParse(items[1].value, out d)==false)
+        {
+            isCorrect = false;
+        }
+        // Any material other than index 0 reads item 3 here, although item 3 is visible only for
+        // index 4, so a hidden empty field is reported as a format error.
+        if (items[2].selectedIndex != 0)
+        {
+            if (double.TryParse(items[3].value, out gamma) == false)
+            {
+                isCorrect = false;
+            }
+        }
+
+        // The size check takes precedence over the format warning, so only one alert is shown.
+        if (d > D)
+        {
+            new InterfaceClass.AlertContainer("壁厚应比外径小", true);
+        }
+        else if (isCorrect==false)
+        {
+            new InterfaceClass.AlertContainer("有参数格式错误，\n自动处理为0",false);
+        }
+        
+        propertyCalculate();
+    }
+
+    void dropdowns1Changed(int value)
+    {
+        if (value == 4)
+        {
+            items[3].setAvtive(true);
+        }
+        else
+        {
+            items[3].setAvtive(false);
+        }
+
+        propertyCalculate();
+    }
+    //下拉菜单绑定关联 头尺寸计算
+    void dropdowns2Changed(int index)
+    {
+        InterfaceClass.GameInput2 input = items[18] as InterfaceClass.GameInput2;
+        
+        if (index == 0)
+        {
+            //长度
+            items[17].setAvtive(false);
+
+            input.label1.text = "长度";
+            input.titleLb.text = "L";
+            input.label2.text = "m";
+        }
+        else if (index == 1)
+        {
+            items[17].setAvtive(true);
+
+            input.label1.text = "计算长度";
+            input.titleLb.text = "Lo";
+            input.label2.text = "m";
+        }
+        else
+        {
+            items[17].setAvtive(true);
+
+            input.label1.text = "平移距离";
+            input.titleLb.text = "c";
+            input.label2.text = "cm";
+        }
+        return;
+    }
+
+    #endregion
+
+    #region 设置面板的事件实现，功能模块分离
+
+    private void settingsToggles1Changed(bool value)
+    {
+        InterfaceClass.SettingParas.isShowUnit = value;
+        foreach (InterfaceClass.GameItem item in items)
+        {
+            item.setUnitLbActive(value);
+        }
+        new InterfaceClass.AlertContainer("参数设置成功", false);
+    }
+
+    private void settingsInputEnded(string valueStr)
+    {
+        int value = 0;
+
+        if (int.TryParse(valueStr, out value))
+        {
+            if (value >= 0 && value <= 10)
+            {
+                InterfaceClass.SettingParas.Decimal = value;
+                propertyCalculate();
+                new InterfaceClass.AlertContainer("参数设置成功", false);
+            }
+            else
+            {
+                new InterfaceClass.AlertContainer("小数位限制在0~10", true);
+                popItems[1].setElement(string.Empty + InterfaceClass.SettingParas.Decimal);
+            }
+        }
+    }
+
+    private void settingsDropdowns1Changed(int value)
+    {
+        InterfaceClass.SettingParas.areaUnit = ((Algorithm.LengthUnit)value);
+        propertyCalculate();
+
+        items[5].setUnitLbContent(UnitTools.SectionAreaUnitStr + "²");
+    }
+
+
+    private void settingsDropdowns2Changed(int value)
+    {
+        InterfaceClass.SettingParas.propertyUnit = ((Algorithm.LengthUnit)value);
+        propertyCalculate();
+
+        items[9].setUnitLbContent(UnitTools.SectionPropertyUnitStr + "^4");
+        items[10].setUnitLbContent(UnitTools.SectionPropertyUnitStr + "^4");
+        items[11].setUnitLbContent(UnitTools.SectionPropertyUnitStr);
+        items[12].setUnitLbContent(UnitTools.SectionPropertyUnitStr);
+        items[13].setUnitLbContent(UnitTools.SectionPropertyUnitStr + "³");
+        items[14].setUnitLbContent(UnitTools.SectionPropertyUnitStr + "³");
+    }
+
+    private void settingsDropdowns3Changed(int value)
+    {
+        InterfaceClass.SettingParas.massUnit = (Algorithm.MassUnit)value;
+        propertyCalculate();
+
+        items[6].setUnitLbContent(UnitTools.MassUnitStr + "/m");
+    }
+
+    #endregion
+
+    #region 收藏读取的实现
+    public void saveFile(string fileName)
+    {
+        XmlDocument doc = new XmlDocument();
+        string saveDate = System.DateTime.Now.ToFileTime().ToString();
+        string tempStr = Application.persistentDataPath + "//" + currentName + "." + saveDate + ".xml";
+
+        //设置根节点
+        XmlElement root = doc.CreateElement("SaveFile");
+        // The bookmark name is built from the raw D and d text, for example Φ100×80.
+        root.SetAttribute("FileName", "Φ" + items[0].value + "×" + items[1].value);
+        root.SetAttribute("Type", currentName);
+        root.SetAttribute("TypeStr", typeStr);
+        root.SetAttribute("SpriteStr", spriteStr);
+        root.SetAttribute("Date", saveDate);
+        doc.AppendChild(root);
+
+
+
+        //声明要存储的xml文件根目录下的节点Item，以及其下面包含的Item个数
+        foreach (InterfaceClass.GameItem item in items)
+        {
+            XmlElement itemRoot = doc.CreateElement("Item");
+            root.AppendChild(item.saveXmlElement(itemRoot));
+        }
+
+        doc.Save(tempStr);
+        new InterfaceClass.AlertContainer("该截面已收藏成功\n可在收藏栏中快速进入该截面", false);
+
+    }
+
+    public void loadFile(string fileName)
+    {
+        if (fileName == string.Empty)
+        {
+            return;
+        }
+
+        XmlDocument doc = new XmlDocument();
+        doc.XmlResolver = null;
+        // The name is appended directly to persistentDataPath, so it must carry its own leading
+        // separator.
+        string saveURI = Application.persistentDataPath + fileName;
+        doc.Load(saveURI);
+
+        XmlNodeList itemRootNodeList = doc.SelectSingleNode("SaveFile").ChildNodes; //点向下一层首先选中子节点
+        int count = itemRootNodeList.Count;
+        // Values are assigned by index, so the saved file must have no more children than there
+        // are items.
+        for (int i = 0; i < count; i++)
+        {
+            items[i].value = itemRootNodeList[i].Attributes["Value"].Value;
+        }
+
+        // Unlike the H-section screen, this one keeps SettingParas.fileName, so the same bookmark
+        // is loaded again the next time this screen opens.
+        new InterfaceClass.AlertContainer("文件已加载成功", false);
+    }
+    #endregion
+}

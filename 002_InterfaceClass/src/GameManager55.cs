@@ -1,0 +1,352 @@
+using System;
+using System.Xml;
+using Algorithm;
+using DG.Tweening;
+using InterfaceClass;
+using UnityEngine;
+using UnityEngine.SceneManagement;
+using UnityEngine.UI;
+
+public class GameManager55 : MonoBehaviour, IReturnCtrl, IHelpCtrl, ISetCtrl, ISaveCtrl, ICalculateCtrl,IClearCtrl
+{
+    /// <summary>
+    /// Item indices follow Xmls/55; the rectangle has an extra size field b, so everything is
+    /// shifted by one compared with the square tube.
+    /// </summary>
+    private GameItem[] items;
+    private PopContainerItem[] popItems;
+    private Text resultLb;
+    private string currentName;
+
+    //收藏栏图片与文本
+    private string m_typeStr;
+    private string m_spriteStr;
+
+    //截面
+    private XmlNode node { get { return GameManagerHelper.node; } set { GameManagerHelper.node = value; } }
+    private XmlAttributeCollection attributrs { get { return node.Attributes; } }
+
+    //冷拔矩形钢管独有属性
+    private double A, ix, iy, Wx, Wy; //计算属性
+
+    //属性
+    public string typeStr
+    {
+        get { return m_typeStr; }
+        set { m_typeStr = value; }
+    }
+    public string spriteStr
+    {
+        get { return m_spriteStr; }
+        set { m_spriteStr = value; }
+    }
+
+    //初始化
+    private void Start()
+    {
+        //统计点击界面次数
+        Umeng.Analytics.Event("冷拔矩形钢管");
+
+
+        // currentName doubles as the scene config key, the return node id and the save-file
+        // prefix.
+        currentName = "55";
+
+        //获取计算结果栏
+        Transform canvas = GameObject.Find("Canvas/MainContainer").transform;
+        resultLb = canvas.Find("BottomContainer/Label1").GetComponent<Text>();
+
+        //加载文件
+        loadFile(SettingParas.fileName);
+
+        //加载游戏场景
+        items = GameSceneFactory.createGameScene("Xmls/" + currentName);
+        loadGameItems(GameManagerHelper.node);
+        // The method dropdown toggles the axis dropdown, which starts hidden for the default
+        // weight mode.
+        items[17].addListiner(dropdowns1Changed); //修改输入栏
+        items[18].setAvtive(false);
+
+
+        //加载弹出栏
+        popItems = PopContainerFactory.createPopItems("Xmls/" + currentName);
+        popItems[0].setElement(SettingParas.isShowUnit);
+        popItems[0].addListiner(settingsToggles1Changed);
+        popItems[1].setElement("" + SettingParas.Decimal);
+        popItems[1].addListiner(settingsInputEnded);
+        popItems[2].setElement((int)SettingParas.sizeUnit);
+        popItems[2].addListiner(settingsDropdowns1Changed);
+        popItems[3].setElement((int)SettingParas.areaUnit);
+        popItems[3].addListiner(settingsDropdowns2Changed);
+        popItems[4].setElement((int)SettingParas.propertyUnit);
+        popItems[4].addListiner(settingsDropdowns3Changed);
+        popItems[5].setElement((int)SettingParas.massUnit);
+        popItems[5].addListiner(settingsDropdowns4Changed);
+    }
+
+    //返回按钮点击事件
+    public void returnBtnClicked()
+    {
+        MainManager.nodeID = currentName;
+        SceneManager.LoadScene("MainScene");
+    }
+
+    //修改输入栏
+    private void dropdowns1Changed(int index)
+    {
+        var temp = items[19] as GameInput2;
+        // Index 0 is weight, 1 is slenderness, and any other value is the shifted-axis mode, which
+        // takes a distance in cm.
+        switch (index)
+        {
+            case 0: //理论线重量计算
+                items[18].setAvtive(false);
+                temp.label1.text = "长度";
+                temp.titleLb.text = "L";
+                temp.label2.text = "m";
+                break;
+            case 1: //长细比计算
+                items[18].setAvtive(true);
+                temp.label1.text = "计算长度";
+                temp.titleLb.text = "Lo";
+                temp.label2.text = "m";
+                break;
+            default: //平移轴惯性矩计算
+                items[18].setAvtive(true);
+                temp.label1.text = "平移距离";
+                temp.titleLb.text = "c";
+                temp.label2.text = "cm";
+                break;
+        }
+    }
+
+    //截面图片点击事件
+    public void setInstructElements()
+    {
+    }
+
+    //计算按钮点击事件
+    public void calculateBtnClicked()
+    {
+        //非高级用户
+        if (!SettingParas.isSeniorAccount)
+        {
+            GameObject.Find("GameManager").GetComponent<PurchaseManager>().createCalculatePurchaseWindow();
+            return;
+        }
+
+        string str = string.Empty;
+        double p = 0;
+        // A non-numeric entry leaves p at 0 and the calculation proceeds with zero.
+        Double.TryParse(items[19].value, out p); //输入框参数
+
+        switch (items[17].selectedIndex) //选择计算方式
+        {
+            case 0: //理论线重量
+                str = WeightCalculation.weightCalculateStr(p, double.Parse(attributrs["m"].Value));
+                break;
+
+            case 1: //长细比
+                // The axis dropdown is 0-based, and the helpers expect axis 1 (x) or 2 (y).
+                int index1 = items[18].selectedIndex + 1;
+                if (index1 == 1)
+                {
+                    str = SectionCalculation.slendernessRatioCalculateStr(index1, p, ix);
+                }
+                else
+                {
+                    str = SectionCalculation.slendernessRatioCalculateStr(index1, p, iy);
+                }
+                break;
+
+            // The shifted-axis calculation uses the tabulated Ix or Iy for the chosen axis
+            // together with the derived area A.
+            case 2: //平移轴惯性矩
+                int index = items[18].selectedIndex + 1;
+                if (index == 1)
+                {
+                    str = SectionCalculation.momentOfInertiaMoveCalculateStr(index,
+                    double.Parse(attributrs["Ix"].Value), A, p);
+                }
+                else
+                {
+                    str = SectionCalculation.momentOfInertiaMoveCalculateStr(index,
+                    double.Parse(attributrs["Iy"].Value), A, p);
+                }
+                break;
+        }
+
+        // The label is emptied before the one-second DOTween typing animation writes the new
+        // result.
+        resultLb.text = string.Empty;
+        resultLb.DOText("" + str, 1.0f, true, ScrambleMode.None);
+    }
+
+    //清除按钮点击事件
+    public void clearBtnClicked()
+    {
+        (items[19].objTransform).GetComponentInChildren<LabelCtrl>().playFadeAnimation();
+        (resultLb.GetComponent<LabelCtrl>()).playFadeAnimation2();
+    }
+
+    //设参数置框更新事件
+    private void settingsToggles1Changed(bool value)
+    {
+        SettingParas.isShowUnit = value;
+        foreach (var item in items)
+        {
+            item.setUnitLbActive(value);
+        }
+        new AlertContainer("参数设置成功", false);
+    }
+
+    private void settingsInputEnded(string valueStr)
+    {
+        int value = 0;
+        if (Int32.TryParse(valueStr, out value))
+        {
+            // Decimals are accepted only from 0 to 10; otherwise the field reverts, and unparsable
+            // input is ignored.
+            if (value >= 0 && value <= 10)
+            {
+                SettingParas.Decimal = value;
+                propertyCalculate(); //重新计算刷新数值                
+                new AlertContainer("参数设置成功\n显示结果为" + SettingParas.Decimal + "位小数", false);
+            }
+            else
+            {
+                new AlertContainer("小数位限制在0~10", true);
+                popItems[1].setElement("" + SettingParas.Decimal);
+            }
+        }
+    }
+
+    /// <summary>
+    /// Every unit change re-renders all values so that numbers and unit labels match.
+    /// </summary>
+    private void settingsDropdowns1Changed(int value)
+    {
+        SettingParas.sizeUnit = (LengthUnit)value;
+        propertyCalculate();
+        new AlertContainer("参数设置成功\n截面尺寸单位已切换", false);
+    }
+
+    private void settingsDropdowns2Changed(int value)
+    {
+        SettingParas.areaUnit = (LengthUnit)value;
+        propertyCalculate();
+        new AlertContainer("参数设置成功", false);
+    }
+
+    private void settingsDropdowns3Changed(int value)
+    {
+        SettingParas.propertyUnit = (LengthUnit)value;
+        propertyCalculate();
+        new AlertContainer("参数设置成功", false);
+    }
+
+    private void settingsDropdowns4Changed(int value)
+    {
+        SettingParas.massUnit = (MassUnit)value;
+        propertyCalculate();
+        new AlertContainer("参数设置成功", false);
+    }
+
+    //存储文件
+    public void saveFile(string fileName)
+    {
+        XmlDocument xml = new XmlDocument();
+        // The file time makes each favourite's path unique and is also stored as the Date
+        // attribute.
+        string dateTime = DateTime.Now.ToFileTime().ToString();
+        string path = Application.persistentDataPath + "//" + currentName + "." + dateTime + ".xml";
+
+        XmlElement saveNode = xml.CreateElement("SaveFile");
+        // The display name is built as a × b × s from the tabulated attributes.
+        saveNode.SetAttribute("FileName", "矩形管" + attributrs["a"].Value + "×" + attributrs["b"].Value + "×" + attributrs["s"].Value);
+        saveNode.SetAttribute("Type", currentName);
+        saveNode.SetAttribute("TypeStr", m_typeStr);
+        saveNode.SetAttribute("SpriteStr", m_spriteStr);
+        saveNode.SetAttribute("Date", dateTime);
+        saveNode.SetAttribute("NodeIndex", GameManagerHelper.NodeIndex.ToString());
+
+        xml.AppendChild(saveNode);
+        xml.Save(path);
+
+        new AlertContainer("该截面已收藏成功\n可在收藏栏中快速进入该截面", false);
+    }
+
+    //加载文件
+    public void loadFile(string fileName)
+    {
+        // A pending favourite name is consumed once here so that the load message is not repeated.
+        if (fileName == string.Empty) { return; }
+        new AlertContainer("文件已加载成功", false);
+        SettingParas.fileName = string.Empty;
+    }
+    
+    //加载游戏UI
+    private void loadGameItems(XmlNode node)
+    {
+        var attributes = node.Attributes;
+
+        //计算属性
+        double m = double.Parse(attributes["m"].Value);
+        // Area in cm² is mass per metre divided by 0.785 (steel at 7.85 g/cm³); for example m =
+        // 3.14 gives A = 4.0.
+        A = MathTools.Round(m / 0.785, 3);
+        items[7].setElementSpecialSize();
+
+        double h = double.Parse(attributes["a"].Value);
+        double b = double.Parse(attributes["b"].Value);
+        // These locals hold moments of inertia and shadow the radius fields, so this.ix and
+        // this.iy are needed for the stored radii.
+        double ix = double.Parse(attributes["Ix"].Value);
+        double iy = double.Parse(attributes["Iy"].Value);
+        this.ix = SectionCalculation.getRadiusOfInertia(ix, A);
+        this.iy = SectionCalculation.getRadiusOfInertia(iy, A);
+        // Wx = 2Ix/b with b in mm gives cm³ via the factor 20; for example Ix = 30, b = 60 gives
+        // Wx = 10. Wy uses Iy with h.
+        Wx = ((20 * ix) / (b));
+        Wy = ((20 * iy) / (h));
+        items[10].setElementSpecialSize();
+        items[11].setElementSpecialSize();
+
+        // Must follow the derived-value assignments, because the display reads A, ix, iy, Wx and
+        // Wy.
+        propertyCalculate(); //初始化界面数值
+    }
+
+    //刷新界面数值
+    private void propertyCalculate()
+    {
+        items[1].value = MathTools.RoundStr(UnitTools.ConvertLength(double.Parse(attributrs["a"].Value), LengthUnit.mm), true);
+        items[2].value = MathTools.RoundStr(UnitTools.ConvertLength(double.Parse(attributrs["b"].Value), LengthUnit.mm), true);
+        items[3].value = MathTools.RoundStr(UnitTools.ConvertLength(double.Parse(attributrs["s"].Value), LengthUnit.mm), true);
+        items[1].setUnitLbContent(UnitTools.SectionSizeUnitStr);
+        items[2].setUnitLbContent(UnitTools.SectionSizeUnitStr);
+        items[3].setUnitLbContent(UnitTools.SectionSizeUnitStr);
+
+        items[5].value = MathTools.RoundStr(UnitTools.ConvertLength2(A, LengthUnit.cm), true);
+        items[5].setUnitLbContent(UnitTools.SectionAreaUnitStr + "²");
+
+        items[7].value = MathTools.RoundStr(UnitTools.ConvertMass(double.Parse(attributrs["m"].Value), MassUnit.kg), true);
+        items[7].setUnitLbContent(UnitTools.MassUnitStr + "/m");
+
+        items[10].value = MathTools.RoundStr(UnitTools.ConvertLength4(double.Parse(attributrs["Ix"].Value), LengthUnit.cm), true);
+        items[11].value = MathTools.RoundStr(UnitTools.ConvertLength4(double.Parse(attributrs["Iy"].Value), LengthUnit.cm), true);
+        items[10].setUnitLbContent(UnitTools.SectionPropertyUnitStr + "^4");
+        items[11].setUnitLbContent(UnitTools.SectionPropertyUnitStr + "^4");
+
+        // These are the fields holding radii of gyration, not the locals used in loadGameItems.
+        items[12].value = MathTools.RoundStr(UnitTools.ConvertLength_2(ix, LengthUnit.cm), true);
+        items[13].value = MathTools.RoundStr(UnitTools.ConvertLength_2(iy, LengthUnit.cm), true);
+        items[12].setUnitLbContent(UnitTools.SectionPropertyUnitStr);
+        items[13].setUnitLbContent(UnitTools.SectionPropertyUnitStr);
+
+        items[14].value = MathTools.RoundStr(UnitTools.ConvertLength3(Wx, LengthUnit.cm), true);
+        items[15].value = MathTools.RoundStr(UnitTools.ConvertLength3(Wy, LengthUnit.cm), true);
+        items[14].setUnitLbContent(UnitTools.SectionPropertyUnitStr + "³");
+        items[15].setUnitLbContent(UnitTools.SectionPropertyUnitStr + "³");
+    }
+}

@@ -1,0 +1,393 @@
+using Algorithm;
+using DG.Tweening;
+using InterfaceClass;
+using System.Xml;
+using UnityEngine;
+using UnityEngine.Events;
+using UnityEngine.SceneManagement;
+using UnityEngine.UI;
+
+/// <summary>
+/// 冷拔平椭圆形钢管截面几何特性/参数管理类
+/// </summary>
+public class GameManager57 : MonoBehaviour,IReturnCtrl,IHelpCtrl,ISetCtrl,ISaveCtrl,ICalculateCtrl,IClearCtrl{
+
+    /// <summary>
+    /// 截面xml节点
+    /// </summary>
+    private XmlNode node {
+        // The node lives in GameManagerHelper and must be set before this scene loads. All section
+        // data comes from it.
+        get { return GameManagerHelper.node; } set { GameManagerHelper.node = value; }
+    }
+    /// <summary>
+    /// This is reread on each access, so it always reflects the current shared node.
+    /// </summary>
+    private XmlAttributeCollection attributrs { get { return node.Attributes; } }
+    /// <summary>
+    /// 场景元素
+    /// </summary>
+    private GameItem[] items;
+    private PopContainerItem[] popItems;
+    /// <summary>
+    /// 结果label
+    /// </summary>
+    private Text resultLb;
+    /// <summary>
+    /// 页面名字
+    /// </summary>
+    private string currentName;
+    /// <summary>
+    /// 收藏相关文字
+    /// </summary>
+    private string m_typeStr;
+    public string typeStr { get { return m_typeStr; } set { m_typeStr = value; } }
+    private string m_spriteStr;
+    public string spriteStr { get { return m_spriteStr; } set { m_spriteStr = value; } }
+
+    /// <summary>
+    /// 截面面积、回转半径、抗弯截面模量
+    /// </summary>
+    private double A, ix, iy,Wx,Wy;
+    /// <summary>
+    /// 初始化
+    /// </summary>
+    private void Start() {
+
+		// This logs an analytics event once per page start.
+		Umeng.Analytics.Event("冷拔平椭圆形钢管");
+
+        // "57" serves as the XML layout path, the favourite name prefix, the saved Type and the
+        // return id.
+        currentName = "57";
+        //查找游戏场景中的答案label
+        Transform mainContainer= GameObject.Find("Canvas/MainContainer").transform;
+        resultLb= mainContainer.Find("BottomContainer/Label1").GetComponent<Text>();
+        //加载文件释放结果
+        loadFile(SettingParas.fileName);
+        //创建游戏场景
+        items = GameSceneFactory.createGameScene("Xmls/" + currentName);
+        // This must follow scene creation and precede listener setup, because it writes items 7
+        // and 10–15.
+        loadGameItems(GameManagerHelper.node);
+        //查找右上角输入栏
+        items[17].addListiner(dropdowns1Changed);
+        // The axis selector is hidden because the default weight query has no axis.
+        items[18].setAvtive(false);
+        //创建设置弹窗面板
+        popItems = PopContainerFactory.createPopItems("Xmls/" + currentName);
+        // Popup controls are seeded from SettingParas first, then their listeners are attached.
+        popItems[0].setElement(SettingParas.isShowUnit);
+        popItems[0].addListiner(settingsToggles1Changed);
+        popItems[1].setElement(SettingParas.Decimal+string.Empty);
+        popItems[1].addListiner(settingsInputEnded);
+        popItems[2].setElement((int)SettingParas.sizeUnit);
+        popItems[2].addListiner(settingsDropdowns1Changed);
+        popItems[3].setElement((int)SettingParas.areaUnit);
+        popItems[3].addListiner(settingsDropdowns2Changed);
+        popItems[4].setElement((int)SettingParas.propertyUnit);
+        popItems[4].addListiner(settingsDropdowns3Changed);
+        popItems[5].setElement((int)SettingParas.massUnit);
+        popItems[5].addListiner(settingsDropdowns4Changed);
+    }
+    /// <summary>
+    /// 返回按钮点击后
+    /// </summary>
+    public void returnBtnClicked() {
+        // This stores this page's id in MainManager.nodeID before switching to the main scene.
+        MainManager.nodeID = currentName;
+        SceneManager.LoadScene("MainScene");
+    }
+    /// <summary>
+    /// 右上角查询项点击
+    /// </summary>
+    /// <param name="index"></param>
+    private void dropdowns1Changed(int index) {
+        // Item 19's caption, symbol and unit follow the chosen query kind.
+        GameInput2 input = items[19] as GameInput2;
+        //重量
+        if (index == 0) {
+            // The weight query does not depend on axis, so the selector is hidden.
+            items[18].setAvtive(false);
+            input.label1.text = "长度";
+            input.titleLb.text = "L";
+            input.label2.text = "m";
+        }
+        //长细比
+        else if (index == 1) {
+            items[18].setAvtive(true);
+            input.label1.text = "计算长度";
+            input.titleLb.text = "Lo";
+            input.label2.text = "m";
+        }
+        //平行移轴定理
+        else {
+            items[18].setAvtive(true);
+            input.label1.text = "平移距离";
+            input.titleLb.text = "c";
+            // Shift distance is in cm, unlike the metre lengths of the other queries.
+            input.label2.text = "cm";
+        }
+    }
+    /// <summary>
+    /// 实例化界面元素
+    /// </summary>
+    public void setInstructElements() {
+    }
+    /// <summary>
+    /// 计算按钮点击后
+    /// </summary>
+    public void calculateBtnClicked() {
+        // Non-senior users only see the purchase window. The method returns before calculating.
+        if (!SettingParas.isSeniorAccount) {
+            PurchaseManager pManager = 
+                GameObject.Find("GameManager").GetComponent<PurchaseManager>();
+            pManager.createCalculatePurchaseWindow();
+            return;
+        }
+        string resultStr=string.Empty;
+        double value=0;
+        // Unparsable input leaves value at 0, and the calculation still proceeds.
+        double.TryParse(items[19].value, out value);
+        switch (items[17].selectedIndex) {
+            case 0:
+                resultStr = Algorithm.WeightCalculation.weightCalculateStr(value, double.Parse(attributrs["m"].Value));
+                break;
+            case 1:
+                // Dropdown index + 1 gives axis code 1 for x or 2 for y.
+                int index1 = items[18].selectedIndex + 1;
+                //x轴
+                if (index1 == 1) {
+                    resultStr = Algorithm.SectionCalculation.slendernessRatioCalculateStr(index1, value,ix);
+                }
+                //y轴
+                else {
+                    resultStr = Algorithm.SectionCalculation.slendernessRatioCalculateStr(index1, value, iy);
+                }
+                break;
+            case 2:
+                int index2 = items[18].selectedIndex+1;
+                //x轴
+                if (index2==1) {
+                    // The raw Ix attribute in cm⁴ is combined with A in cm² and the cm shift.
+                    resultStr = Algorithm.SectionCalculation.momentOfInertiaMoveCalculateStr(index2, double.Parse(attributrs["Ix"].Value), A, value);
+                }
+                //y轴
+                else {
+                    resultStr = Algorithm.SectionCalculation.momentOfInertiaMoveCalculateStr(index2, double.Parse(attributrs["Iy"].Value), A, value);
+                }
+                break;
+                
+        }
+        //滚动显示答案
+        resultLb.text = string.Empty;
+        resultLb.DOText(resultStr+string.Empty, 1f, true, ScrambleMode.None);
+
+
+    }
+    /// <summary>
+    /// 清除按钮点击后
+    /// </summary>
+    public void clearBtnClicked() {
+        //查找游戏场景中的输入框
+        items[19].objTransform.GetComponentInChildren<LabelCtrl>().playFadeAnimation();
+        // Both the input and the result label fade.
+        resultLb.GetComponent<LabelCtrl>().playFadeAnimation2();
+    }
+    /// <summary>
+    /// 单位切换-Toggles
+    /// </summary>
+    /// <param name="value"></param>
+    private void settingsToggles1Changed(bool value) {
+        SettingParas.isShowUnit = value;
+        // The unit-label visibility toggle applies to all items.
+        foreach (GameItem item in items) {
+            item.setUnitLbActive(value);
+        }
+        new AlertContainer("参数设置成功",false);
+    }
+    /// <summary>
+    /// 数据精度-InputField
+    /// </summary>
+    /// <param name="valueStr"></param>
+    private void settingsInputEnded(string valueStr) {
+        int value = 0;
+        if (int.TryParse(valueStr,out value)) {
+            // Precision is limited to 0 to 10. Out-of-range values restore the old value in the
+            // popup, and non-numeric text does nothing.
+            if (value>=0&&value<=10) {
+                SettingParas.Decimal = value;
+                // This refreshes all displayed values with the new precision.
+                propertyCalculate();
+                new AlertContainer("参数设置成功\n显示结果为"+SettingParas.Decimal+"位小数",false);
+            }
+            else {
+                new AlertContainer("小数位限制在0~10",true);
+                popItems[1].setElement(string.Empty+SettingParas.Decimal);
+            }
+        }
+    }
+    /// <summary>
+    /// 截面尺寸单位-Dropdowns
+    /// </summary>
+    /// <param name="value"></param>
+    private void settingsDropdowns1Changed(int value) {
+        // The cast relies on the dropdown order matching LengthUnit.
+        SettingParas.sizeUnit = (LengthUnit)value;
+        propertyCalculate();
+        new AlertContainer("参数设置成功\n截面尺寸单位已切换",false);
+    }
+    /// <summary>
+    /// 截面积单位-Dropdowns
+    /// </summary>
+    /// <param name="value"></param>
+    private void settingsDropdowns2Changed(int value) {
+        SettingParas.areaUnit = (LengthUnit)value;
+        propertyCalculate();
+        new AlertContainer("参数设置成功", false);
+    }
+    /// <summary>
+    /// 截面特性单位-Dropdowns
+    /// </summary>
+    /// <param name="value"></param>
+    private void settingsDropdowns3Changed(int value) {
+        SettingParas.propertyUnit = (LengthUnit)value;
+        propertyCalculate();
+        new AlertContainer("参数设置成功", false);
+    }
+    /// <summary>
+    /// 质量单位-Dropdowns
+    /// </summary>
+    /// <param name="value"></param>
+    private void settingsDropdowns4Changed(int value) {
+        // The cast relies on the dropdown order matching MassUnit.
+        SettingParas.massUnit = (MassUnit)value;
+        propertyCalculate();
+        new AlertContainer("参数设置成功", false);
+    }
+    /// <summary>
+    /// 存储
+    /// </summary>
+	public void saveFile(string fileName)
+	{
+		//实例化一Xml文档对象
+		XmlDocument xmlNodeDocument = new XmlDocument();
+		//当前文件本地存储路径文件名
+		string date = System.DateTime.Now.ToFileTime().ToString(); //获取当前时间作为存储名
+		// The file time in ticks makes each favourite file name distinct per save.
+		string path = Application.persistentDataPath + "//" +currentName+ "." + date + ".xml";
+		//实例化根节点
+		XmlElement root = xmlNodeDocument.CreateElement("SaveFile");
+		// The name is built as a×b×s from the raw node attributes.
+		root.SetAttribute("FileName", "平椭圆管"+attributrs["a"].Value+"×"+attributrs["b"].Value+"×"+attributrs["s"].Value);
+		root.SetAttribute("Type", currentName);
+        root.SetAttribute("TypeStr", m_typeStr);
+        root.SetAttribute("SpriteStr", m_spriteStr);
+		root.SetAttribute("Date", date);
+        // The saved NodeIndex identifies which section row to reopen.
+        root.SetAttribute("NodeIndex", GameManagerHelper.NodeIndex.ToString());
+		//追加到文档中
+		xmlNodeDocument.AppendChild(root);
+		//保存
+		xmlNodeDocument.Save(path);
+
+        new AlertContainer("该截面已收藏成功\n可在收藏栏中快速进入该截面", false);
+    }
+    /// <summary>
+    /// 加载文件
+    /// </summary>
+    public void loadFile(string fileName)
+    {
+        // No file name means the page was not opened from a favourite, so this returns early.
+        if (fileName==string.Empty) {
+            return;
+        }
+        new AlertContainer("文件已加载成功",false);
+        //重置fileName
+        SettingParas.fileName = string.Empty;
+    }
+    /// <summary>
+    /// 加载游戏场景元素
+    /// </summary>
+    /// <param name="node">截面节点</param>
+    private void loadGameItems(XmlNode node) {
+
+        XmlAttributeCollection attributrs = node.Attributes;
+
+        #region 设置截面面积显示
+        double weight = double.Parse(attributrs["m"].Value);
+        // A (cm²) = m (kg/m) / 0.785, using steel density 7.85 g/cm³. For example, m = 3.925 gives
+        // A = 5.000.
+        A = Algorithm.MathTools.Round(weight/0.785,3);
+        items[7].setElementSpecialSize();
+        #endregion
+
+        #region 计算回转半径、抗弯截面模量并设置label
+        double a = double.Parse(attributrs["a"].Value);
+        double b = double.Parse(attributrs["b"].Value);
+        double Ix = double.Parse(attributrs["Ix"].Value);
+        double Iy = double.Parse(attributrs["Iy"].Value);
+        // These depend on A, so the order here matters.
+        ix = Algorithm.SectionCalculation.getRadiusOfInertia(Ix,A);
+        iy = Algorithm.SectionCalculation.getRadiusOfInertia(Iy,A);
+        // Ix is in cm⁴ and b in mm, so half of b is b/20 cm. For example, Ix = 60 and b = 30 give
+        // Wx = 40 cm³.
+        Wx = 20 * Ix / b;
+        // Wy divides by a instead of b.
+        Wy = 20 * Iy / a;
+        items[10].setElementSpecialSize();
+        items[11].setElementSpecialSize();
+        #endregion
+
+        #region 截面属性显示
+        propertyCalculate();
+        #endregion
+
+    }
+    /// <summary>
+    /// 截面特性计算
+    /// </summary>
+    private void propertyCalculate() {
+        //截面尺寸
+        items[1].value =
+            MathTools.RoundStr(UnitTools.ConvertLength(double.Parse(attributrs["a"].Value), LengthUnit.Millimeter), true);
+        items[2].value =
+            MathTools.RoundStr(UnitTools.ConvertLength(double.Parse(attributrs["b"].Value), LengthUnit.Millimeter), true);
+        items[3].value =
+            MathTools.RoundStr(UnitTools.ConvertLength(double.Parse(attributrs["s"].Value), LengthUnit.Millimeter), true);
+        items[1].setUnitLbContent(UnitTools.SectionSizeUnitStr);
+        items[2].setUnitLbContent(UnitTools.SectionSizeUnitStr);
+        items[3].setUnitLbContent(UnitTools.SectionSizeUnitStr);
+        //截面面积
+        items[5].value =
+            MathTools.RoundStr(UnitTools.ConvertLength2(A, LengthUnit.Centimeter), true);
+        // The suffix is rebuilt on each call to track unit changes.
+        items[5].setUnitLbContent(UnitTools.SectionAreaUnitStr + "²");
+        //每米长度的重量
+        items[7].value =
+            MathTools.RoundStr(UnitTools.ConvertMass(double.Parse(attributrs["m"].Value), MassUnit.Kilogram), true);
+        items[7].setUnitLbContent(UnitTools.MassUnitStr + "/m");
+        //截面几何特性
+        items[10].value =
+            MathTools.RoundStr(UnitTools.ConvertLength4(double.Parse(attributrs["Ix"].Value), LengthUnit.Centimeter), true);
+        items[11].value =
+            MathTools.RoundStr(UnitTools.ConvertLength4(double.Parse(attributrs["Iy"].Value), LengthUnit.Centimeter), true);
+        items[10].setUnitLbContent(UnitTools.SectionPropertyUnitStr + "^4");
+        items[11].setUnitLbContent(UnitTools.SectionPropertyUnitStr + "^4");
+        //截面回转半径
+        items[12].value =
+            MathTools.RoundStr(UnitTools.ConvertLength_2(ix, LengthUnit.Centimeter), true);
+        items[13].value =
+            MathTools.RoundStr(UnitTools.ConvertLength_2(iy, LengthUnit.Centimeter), true);
+        items[12].setUnitLbContent(UnitTools.SectionPropertyUnitStr);
+        items[13].setUnitLbContent(UnitTools.SectionPropertyUnitStr);
+        //截面抗弯载面模量
+        items[14].value =
+            MathTools.RoundStr(UnitTools.ConvertLength3(Wx, LengthUnit.Centimeter), true);
+        items[15].value =
+            MathTools.RoundStr(UnitTools.ConvertLength3(Wy, LengthUnit.Centimeter), true);
+        items[14].setUnitLbContent(UnitTools.SectionPropertyUnitStr + "³");
+        items[15].setUnitLbContent(UnitTools.SectionPropertyUnitStr + "³");
+    }
+
+}
