@@ -1,6 +1,5 @@
 using UnityEngine.SceneManagement;
 using InterfaceClass;
-using PreferencesFilesQuaberix;
 using System.Xml;
 using UnityEngine;
 using UnityEngine.UI;

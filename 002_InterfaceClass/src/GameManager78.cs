@@ -5,7 +5,6 @@ using System.Xml;
 using Algorithm;
 using DG.Tweening;
 using UnityEngine.SceneManagement;
-using DG.Tweening.Plugins.Options;
 
 /// <summary>
 /// Screen for one standard channel profile. Section data comes from the shared XML node in
