@@ -13,7 +13,20 @@ namespace Tests
     public sealed class App
     {
         static readonly string[] own = { "Player", "InterfaceClass", "Algorithm", "UnityEngine", "DOTween", "Umeng", "Billing" };
+        /// <summary>Buys the paid features through the main scene's settings menu.</summary>
+        public static readonly string[] Buy = { "click Canvas/LogoContainer/MoreBtn", "click Canvas/SettingsContainer/ScrollRect/Content/2" };
         readonly Context context = new Context();
+
+        /// <summary>The Nth row of the main scene's menu or table.</summary>
+        public static string Menu(int n) { return "click Canvas/ItemParent/ScrollRect/Content/" + n; }
+
+        /// <summary>The Nth item of a calculator screen.</summary>
+        public static string Item(int n) { return "Canvas/MainContainer/ScrollRect/Content/" + n; }
+
+        public static string Type(int item, string text) { return "type " + Item(item) + "/Input " + text; }
+
+        /// <summary>The Nth row of the settings panel.</summary>
+        public static string Setting(int n) { return "Canvas/SettingsContainer/ScrollRect/Content/" + n; }
         public readonly string dataPath;
 
         public App(string dataPath = null)
@@ -26,6 +39,12 @@ namespace Tests
         {
             context.LoadFromAssemblyName(new AssemblyName("Billing")).GetType("Billing.Store").GetMethod("AnswerPaidForTest").Invoke(null, null);
             return this;
+        }
+
+        /// <summary>Commands and arrays of commands, one list.</summary>
+        public static string[] Steps(params object[] parts)
+        {
+            return parts.SelectMany(p => p as string[] ?? new[] { (string)p }).ToArray();
         }
 
         /// <summary>Starts the player, gives it the commands one a line and returns what it printed.</summary>

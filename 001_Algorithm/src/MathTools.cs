@@ -41,7 +41,7 @@ namespace Algorithm
         /// <param name="num"></param>
         /// <param name="isSimplify"></param>
         /// <returns></returns>
-        public static string RoundStr(double num, bool isSimplify = false)
+        public static string RoundStr(this double num, bool isSimplify = false)
         {
             // The simplified form goes through Math.Round and double.ToString(), which drops
             // trailing zeros: 2.50 becomes "2.5". The other form keeps a fixed count of decimals.

@@ -375,16 +375,16 @@ public class GameManager11 : MonoBehaviour, IReturnCtrl, IHelpCtrl, ISetCtrl, IS
         items[7].value = MathTools.RoundStr(UnitTools.ConvertLength(double.Parse(attributrs["r"].Value), LengthUnit.mm), true);
         items[8].value = MathTools.RoundStr(UnitTools.ConvertLength(double.Parse(attributrs["r1"].Value), LengthUnit.mm), true);
         // 截面特征
-        items[10].value = MathTools.RoundStr(UnitTools.ConvertLength2(A, LengthUnit.m), true);
+        items[10].value = MathTools.RoundStr(UnitTools.ConvertLength2(A, LengthUnit.cm), true);
         // 质量
-        items[12].value = MathTools.RoundStr(UnitTools.ConvertMass(double.Parse(attributrs["m"].Value), MassUnit.t), true);
+        items[12].value = MathTools.RoundStr(UnitTools.ConvertMass(double.Parse(attributrs["m"].Value), MassUnit.kg), true);
         // 惯性矩
-        items[15].value = MathTools.RoundStr(UnitTools.ConvertLength4(double.Parse(attributrs["Ix"].Value), LengthUnit.m), true);
-        items[16].value = MathTools.RoundStr(UnitTools.ConvertLength4(double.Parse(attributrs["Iy"].Value), LengthUnit.m), true);
-        items[17].value = MathTools.RoundStr(UnitTools.ConvertLength_2(ix, LengthUnit.m), true);
-        items[18].value = MathTools.RoundStr(UnitTools.ConvertLength_2(iy, LengthUnit.m), true);
-        items[19].value = MathTools.RoundStr(UnitTools.ConvertLength3(Wx, LengthUnit.m), true);
-        items[20].value = MathTools.RoundStr(UnitTools.ConvertLength3(Wy, LengthUnit.m), true);
+        items[15].value = MathTools.RoundStr(UnitTools.ConvertLength4(double.Parse(attributrs["Ix"].Value), LengthUnit.cm), true);
+        items[16].value = MathTools.RoundStr(UnitTools.ConvertLength4(double.Parse(attributrs["Iy"].Value), LengthUnit.cm), true);
+        items[17].value = MathTools.RoundStr(UnitTools.ConvertLength_2(ix, LengthUnit.cm), true);
+        items[18].value = MathTools.RoundStr(UnitTools.ConvertLength_2(iy, LengthUnit.cm), true);
+        items[19].value = MathTools.RoundStr(UnitTools.ConvertLength3(Wx, LengthUnit.cm), true);
+        items[20].value = MathTools.RoundStr(UnitTools.ConvertLength3(Wy, LengthUnit.cm), true);
         // 转换单位
         for (int i = 3; i <= 8; i++)
         {

@@ -260,9 +260,9 @@ public class GameManager110 : MonoBehaviour, IReturnCtrl, IHelpCtrl, ISetCtrl, I
         items[7].value = MathTools.RoundStr(UnitTools.ConvertLength(double.Parse(attributrs["r"].Value), LengthUnit.mm), true);
         items[8].value = MathTools.RoundStr(UnitTools.ConvertLength(double.Parse(attributrs["r1"].Value), LengthUnit.mm), true);
         // 截面特征
-        items[10].value = MathTools.RoundStr(UnitTools.ConvertLength2(double.Parse(attributrs["A"].Value), LengthUnit.m), true);
+        items[10].value = MathTools.RoundStr(UnitTools.ConvertLength2(double.Parse(attributrs["A"].Value), LengthUnit.cm), true);
         // 质量
-        items[12].value = MathTools.RoundStr(UnitTools.ConvertMass(double.Parse(attributrs["m"].Value), MassUnit.t), true);
+        items[12].value = MathTools.RoundStr(UnitTools.ConvertMass(double.Parse(attributrs["m"].Value), MassUnit.kg), true);
         // 转换单位
         for (int i = 3; i <= 8; i++)
         {

@@ -412,22 +412,22 @@ public class GameManager12 : MonoBehaviour, IReturnCtrl, IHelpCtrl ,ISetCtrl ,IS
     void propertyCalculate()
     {
 
-        items[3].value = MathTools.RoundStr(UnitTools.ConvertLength(double.Parse(attributrs["h"].Value), LengthUnit.millimeter), true);
-        items[4].value = MathTools.RoundStr(UnitTools.ConvertLength(double.Parse(attributrs["b"].Value), LengthUnit.millimeter), true);
-        items[5].value = MathTools.RoundStr(UnitTools.ConvertLength(double.Parse(attributrs["d"].Value), LengthUnit.millimeter), true);
-        items[6].value = MathTools.RoundStr(UnitTools.ConvertLength(double.Parse(attributrs["t"].Value), LengthUnit.millimeter), true);
-        items[7].value = MathTools.RoundStr(UnitTools.ConvertLength(double.Parse(attributrs["r"].Value), LengthUnit.millimeter), true);
-        items[8].value = MathTools.RoundStr(UnitTools.ConvertLength(double.Parse(attributrs["r1"].Value), LengthUnit.millimeter), true);
+        items[3].value = MathTools.RoundStr(UnitTools.ConvertLength(double.Parse(attributrs["h"].Value), LengthUnit.mm), true);
+        items[4].value = MathTools.RoundStr(UnitTools.ConvertLength(double.Parse(attributrs["b"].Value), LengthUnit.mm), true);
+        items[5].value = MathTools.RoundStr(UnitTools.ConvertLength(double.Parse(attributrs["d"].Value), LengthUnit.mm), true);
+        items[6].value = MathTools.RoundStr(UnitTools.ConvertLength(double.Parse(attributrs["t"].Value), LengthUnit.mm), true);
+        items[7].value = MathTools.RoundStr(UnitTools.ConvertLength(double.Parse(attributrs["r"].Value), LengthUnit.mm), true);
+        items[8].value = MathTools.RoundStr(UnitTools.ConvertLength(double.Parse(attributrs["r1"].Value), LengthUnit.mm), true);
 
-        items[10].value = MathTools.RoundStr(UnitTools.ConvertLength2(A, LengthUnit.centimeter), true);
-        items[15].value = MathTools.RoundStr(UnitTools.ConvertLength4(double.Parse(attributrs["Ix"].Value), LengthUnit.centimeter), true);
-        items[16].value = MathTools.RoundStr(UnitTools.ConvertLength4(double.Parse(attributrs["Iy"].Value), LengthUnit.centimeter), true);
-        items[17].value = MathTools.RoundStr(UnitTools.ConvertLength4(double.Parse(attributrs["Iy1"].Value), LengthUnit.centimeter), true);
-        items[18].value = MathTools.RoundStr(UnitTools.ConvertLength_2(ix, LengthUnit.centimeter), true);
-        items[19].value = MathTools.RoundStr(UnitTools.ConvertLength_2(iy, LengthUnit.centimeter), true);
-        items[20].value = MathTools.RoundStr(UnitTools.ConvertLength3(Wx, LengthUnit.centimeter), true);
-        items[21].value = MathTools.RoundStr(UnitTools.ConvertLength3(Wy, LengthUnit.centimeter), true);
-        items[22].value = MathTools.RoundStr(UnitTools.ConvertLength_2(double.Parse(attributrs["Z0"].Value), LengthUnit.centimeter), true);
+        items[10].value = MathTools.RoundStr(UnitTools.ConvertLength2(A, LengthUnit.cm), true);
+        items[15].value = MathTools.RoundStr(UnitTools.ConvertLength4(double.Parse(attributrs["Ix"].Value), LengthUnit.cm), true);
+        items[16].value = MathTools.RoundStr(UnitTools.ConvertLength4(double.Parse(attributrs["Iy"].Value), LengthUnit.cm), true);
+        items[17].value = MathTools.RoundStr(UnitTools.ConvertLength4(double.Parse(attributrs["Iy1"].Value), LengthUnit.cm), true);
+        items[18].value = MathTools.RoundStr(UnitTools.ConvertLength_2(ix, LengthUnit.cm), true);
+        items[19].value = MathTools.RoundStr(UnitTools.ConvertLength_2(iy, LengthUnit.cm), true);
+        items[20].value = MathTools.RoundStr(UnitTools.ConvertLength3(Wx, LengthUnit.cm), true);
+        items[21].value = MathTools.RoundStr(UnitTools.ConvertLength3(Wy, LengthUnit.cm), true);
+        items[22].value = MathTools.RoundStr(UnitTools.ConvertLength_2(double.Parse(attributrs["Z0"].Value), LengthUnit.cm), true);
         items[12].value = MathTools.RoundStr(UnitTools.ConvertMass(double.Parse(attributrs["m"].Value), MassUnit.kg), true);
 
         // Slots 3 to 8 hold the section dimensions and share the size unit label.

@@ -400,27 +400,27 @@ public class GameManager13 : MonoBehaviour, IReturnCtrl, IHelpCtrl ,ISetCtrl ,IS
     void propertyCalculate()
     {
 
-        items[3].value = MathTools.RoundStr(UnitTools.ConvertLength(double.Parse(attributrs["b"].Value), LengthUnit.millimeter), true);
-        items[4].value = MathTools.RoundStr(UnitTools.ConvertLength(double.Parse(attributrs["d"].Value), LengthUnit.millimeter), true);
-        items[5].value = MathTools.RoundStr(UnitTools.ConvertLength(double.Parse(attributrs["r"].Value), LengthUnit.millimeter), true);
-        items[7].value = MathTools.RoundStr(UnitTools.ConvertLength2(A, LengthUnit.centimeter), true);
-        items[13].value = MathTools.RoundStr(UnitTools.ConvertLength4(double.Parse(attributrs["Ix"].Value), LengthUnit.centimeter), true);
-        items[14].value = MathTools.RoundStr(UnitTools.ConvertLength4(Ix1, LengthUnit.centimeter), true);
-        items[15].value = MathTools.RoundStr(UnitTools.ConvertLength4(double.Parse(attributrs["Ix0"].Value), LengthUnit.centimeter), true);
-        items[16].value = MathTools.RoundStr(UnitTools.ConvertLength4(double.Parse(attributrs["Iy0"].Value), LengthUnit.centimeter), true);
+        items[3].value = MathTools.RoundStr(UnitTools.ConvertLength(double.Parse(attributrs["b"].Value), LengthUnit.mm), true);
+        items[4].value = MathTools.RoundStr(UnitTools.ConvertLength(double.Parse(attributrs["d"].Value), LengthUnit.mm), true);
+        items[5].value = MathTools.RoundStr(UnitTools.ConvertLength(double.Parse(attributrs["r"].Value), LengthUnit.mm), true);
+        items[7].value = MathTools.RoundStr(UnitTools.ConvertLength2(A, LengthUnit.cm), true);
+        items[13].value = MathTools.RoundStr(UnitTools.ConvertLength4(double.Parse(attributrs["Ix"].Value), LengthUnit.cm), true);
+        items[14].value = MathTools.RoundStr(UnitTools.ConvertLength4(Ix1, LengthUnit.cm), true);
+        items[15].value = MathTools.RoundStr(UnitTools.ConvertLength4(double.Parse(attributrs["Ix0"].Value), LengthUnit.cm), true);
+        items[16].value = MathTools.RoundStr(UnitTools.ConvertLength4(double.Parse(attributrs["Iy0"].Value), LengthUnit.cm), true);
 
 
 
-        items[17].value = MathTools.RoundStr(UnitTools.ConvertLength_2(ix, LengthUnit.centimeter), true);
-        items[18].value = MathTools.RoundStr(UnitTools.ConvertLength_2(ix0, LengthUnit.centimeter), true);
-        items[19].value = MathTools.RoundStr(UnitTools.ConvertLength_2(iy0, LengthUnit.centimeter), true);
+        items[17].value = MathTools.RoundStr(UnitTools.ConvertLength_2(ix, LengthUnit.cm), true);
+        items[18].value = MathTools.RoundStr(UnitTools.ConvertLength_2(ix0, LengthUnit.cm), true);
+        items[19].value = MathTools.RoundStr(UnitTools.ConvertLength_2(iy0, LengthUnit.cm), true);
 
 
 
-        items[20].value = MathTools.RoundStr(UnitTools.ConvertLength3(Wx, LengthUnit.centimeter), true);
-        items[21].value = MathTools.RoundStr(UnitTools.ConvertLength3(Wx0, LengthUnit.centimeter), true);
-        items[22].value = MathTools.RoundStr(UnitTools.ConvertLength3(Wy0, LengthUnit.centimeter), true);
-        items[23].value = MathTools.RoundStr(UnitTools.ConvertLength_2(double.Parse(attributrs["Z0"].Value), LengthUnit.centimeter), true);
+        items[20].value = MathTools.RoundStr(UnitTools.ConvertLength3(Wx, LengthUnit.cm), true);
+        items[21].value = MathTools.RoundStr(UnitTools.ConvertLength3(Wx0, LengthUnit.cm), true);
+        items[22].value = MathTools.RoundStr(UnitTools.ConvertLength3(Wy0, LengthUnit.cm), true);
+        items[23].value = MathTools.RoundStr(UnitTools.ConvertLength_2(double.Parse(attributrs["Z0"].Value), LengthUnit.cm), true);
 
 
 

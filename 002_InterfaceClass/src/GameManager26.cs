@@ -293,27 +293,27 @@ public class GameManager26 : MonoBehaviour, IReturnCtrl, IHelpCtrl, ISetCtrl, IS
 
     void propertyCalculate()
     {
-        items[1].value = UnitTools.ConvertLength(double.Parse(attributrs["s"].Value), LengthUnit.Millimeter).RoundStr(true);
+        items[1].value = UnitTools.ConvertLength(double.Parse(attributrs["s"].Value), LengthUnit.mm).RoundStr(true);
         items[1].setUnitLbContent(UnitTools.SectionSizeUnitStr);
 
-        items[3].value = UnitTools.ConvertLength2(A, LengthUnit.Centimeter).RoundStr(true);
+        items[3].value = UnitTools.ConvertLength2(A, LengthUnit.cm).RoundStr(true);
         items[3].setUnitLbContent(UnitTools.SectionAreaUnitStr + "²");
 
-        items[5].value = UnitTools.ConvertMass(double.Parse(attributrs["m"].Value), MassUnit.Kg).RoundStr(true);
+        items[5].value = UnitTools.ConvertMass(double.Parse(attributrs["m"].Value), MassUnit.kg).RoundStr(true);
         items[5].setUnitLbContent(UnitTools.MassUnitStr + "/m");
 
-        items[8].value = UnitTools.ConvertLength4(Ix, LengthUnit.Centimeter).RoundStr(true);
-        items[9].value = UnitTools.ConvertLength4(Iy, LengthUnit.Centimeter).RoundStr(true);
+        items[8].value = UnitTools.ConvertLength4(Ix, LengthUnit.cm).RoundStr(true);
+        items[9].value = UnitTools.ConvertLength4(Iy, LengthUnit.cm).RoundStr(true);
         items[8].setUnitLbContent(UnitTools.SectionPropertyUnitStr + "^4");
         items[9].setUnitLbContent(UnitTools.SectionPropertyUnitStr + "^4");
 
-        items[10].value = UnitTools.ConvertLength_2(ix, LengthUnit.Centimeter).RoundStr(true);
-        items[11].value = UnitTools.ConvertLength_2(iy, LengthUnit.Centimeter).RoundStr(true);
+        items[10].value = UnitTools.ConvertLength_2(ix, LengthUnit.cm).RoundStr(true);
+        items[11].value = UnitTools.ConvertLength_2(iy, LengthUnit.cm).RoundStr(true);
         items[10].setUnitLbContent(UnitTools.SectionPropertyUnitStr);
         items[11].setUnitLbContent(UnitTools.SectionPropertyUnitStr);
 
-        items[12].value = UnitTools.ConvertLength3(Wx, LengthUnit.Centimeter).RoundStr(true);
-        items[13].value = UnitTools.ConvertLength3(Wy, LengthUnit.Centimeter).RoundStr(true);
+        items[12].value = UnitTools.ConvertLength3(Wx, LengthUnit.cm).RoundStr(true);
+        items[13].value = UnitTools.ConvertLength3(Wy, LengthUnit.cm).RoundStr(true);
         items[12].setUnitLbContent(UnitTools.SectionPropertyUnitStr + "³");
         items[13].setUnitLbContent(UnitTools.SectionPropertyUnitStr + "³");
     }

@@ -327,22 +327,22 @@ public class GameManager31 : MonoBehaviour, IReturnCtrl, IHelpCtrl, ISetCtrl, IS
     private void propertyCalculate()
     {
         //截面尺寸
-        items[1].value = MathTools.RoundStr(UnitTools.ConvertLength(double.Parse(attributrs["h"].Value), LengthUnit.MilliMeter2CentiMeter), true);
-        items[2].value = MathTools.RoundStr(UnitTools.ConvertLength(double.Parse(attributrs["t"].Value), LengthUnit.MilliMeter2CentiMeter), true);
+        items[1].value = MathTools.RoundStr(UnitTools.ConvertLength(double.Parse(attributrs["h"].Value), LengthUnit.mm), true);
+        items[2].value = MathTools.RoundStr(UnitTools.ConvertLength(double.Parse(attributrs["t"].Value), LengthUnit.mm), true);
         items[1].setUnitLbContent(UnitTools.SectionSizeUnitStr);
         items[2].setUnitLbContent(UnitTools.SectionSizeUnitStr);
         //截面积
-        items[4].value = MathTools.RoundStr(UnitTools.ConvertLength2(A, LengthUnit.Meter2CentiMeter), true);
+        items[4].value = MathTools.RoundStr(UnitTools.ConvertLength2(A, LengthUnit.cm), true);
 
         items[4].setUnitLbContent(UnitTools.SectionAreaUnitStr + "²");
 
-        items[9].value = MathTools.RoundStr(UnitTools.ConvertLength4(double.Parse(attributrs["Ix"].Value), LengthUnit.Meter2CentiMeter), true);
-        items[10].value = MathTools.RoundStr(UnitTools.ConvertLength3(Wx, LengthUnit.Meter2CentiMeter), true);
+        items[9].value = MathTools.RoundStr(UnitTools.ConvertLength4(double.Parse(attributrs["Ix"].Value), LengthUnit.cm), true);
+        items[10].value = MathTools.RoundStr(UnitTools.ConvertLength3(Wx, LengthUnit.cm), true);
 
         items[9].setUnitLbContent(UnitTools.SectionPropertyUnitStr + "^4");
         items[10].setUnitLbContent(UnitTools.SectionPropertyUnitStr + "³");
 
-        items[6].value = MathTools.RoundStr(UnitTools.ConvertMass(double.Parse(attributrs["m"].Value), MassUnit.Kilogram2gram), true);
+        items[6].value = MathTools.RoundStr(UnitTools.ConvertMass(double.Parse(attributrs["m"].Value), MassUnit.kg), true);
         items[6].setUnitLbContent(UnitTools.MassUnitStr + "/m");
     }
 

@@ -339,31 +339,31 @@ public class GameManager32 : MonoBehaviour, IReturnCtrl, IHelpCtrl, ISetCtrl, IS
     private void propertyCalculate()
     {
         //截面尺寸
-        items[1].value = MathTools.RoundStr(UnitTools.ConvertLength(double.Parse(attributrs["h"].Value), LengthUnit.MilliMeter2CentiMeter), true);//h
-        items[2].value = MathTools.RoundStr(UnitTools.ConvertLength(double.Parse(attributrs["t"].Value), LengthUnit.MilliMeter2CentiMeter), true);//t
+        items[1].value = MathTools.RoundStr(UnitTools.ConvertLength(double.Parse(attributrs["h"].Value), LengthUnit.mm), true);//h
+        items[2].value = MathTools.RoundStr(UnitTools.ConvertLength(double.Parse(attributrs["t"].Value), LengthUnit.mm), true);//t
         // Rows 1 and 2 (h and t) share the size unit label.
         for (int i = 1; i <= 2; i++)
         {
             items[i].setUnitLbContent(UnitTools.SectionSizeUnitStr);
         }
         //截面积
-        items[4].value = MathTools.RoundStr(UnitTools.ConvertLength2(A, LengthUnit.Meter2CentiMeter), true);
+        items[4].value = MathTools.RoundStr(UnitTools.ConvertLength2(A, LengthUnit.cm), true);
         items[4].setUnitLbContent(UnitTools.SectionAreaUnitStr + "²");
 
         // Lengths such as y0, the i values and e0 use the property unit, not the size unit. Only h
         // and t follow the size unit setting.
-        items[9].value = MathTools.RoundStr(UnitTools.ConvertLength_2(double.Parse(attributrs["y0"].Value), LengthUnit.Meter2CentiMeter), true);//y0
-        items[10].value = MathTools.RoundStr(UnitTools.ConvertLength4(double.Parse(attributrs["Ix0"].Value), LengthUnit.Meter2CentiMeter), true);
-        items[11].value = MathTools.RoundStr(UnitTools.ConvertLength_2(ix0, LengthUnit.Meter2CentiMeter), true);
-        items[12].value = MathTools.RoundStr(UnitTools.ConvertLength3(Wx0max, LengthUnit.Meter2CentiMeter), true);
-        items[13].value = MathTools.RoundStr(UnitTools.ConvertLength3(Wx0min, LengthUnit.Meter2CentiMeter), true);
-        items[14].value = MathTools.RoundStr(UnitTools.ConvertLength4(double.Parse(attributrs["Ix"].Value), LengthUnit.Meter2CentiMeter), true);
-        items[15].value = MathTools.RoundStr(UnitTools.ConvertLength_2(ix, LengthUnit.Meter2CentiMeter), true);
-        items[16].value = MathTools.RoundStr(UnitTools.ConvertLength4(double.Parse(attributrs["Iy"].Value), LengthUnit.Meter2CentiMeter), true);
-        items[17].value = MathTools.RoundStr(UnitTools.ConvertLength_2(iy, LengthUnit.Meter2CentiMeter), true);
-        items[18].value = MathTools.RoundStr(UnitTools.ConvertLength4(Ix1, LengthUnit.Meter2CentiMeter), true);//x1
-        items[19].value = MathTools.RoundStr(UnitTools.ConvertLength_2(double.Parse(attributrs["e0"].Value), LengthUnit.Meter2CentiMeter), true);
-        items[20].value = MathTools.RoundStr(UnitTools.ConvertLength4(double.Parse(attributrs["It"].Value), LengthUnit.Meter2CentiMeter), true);
+        items[9].value = MathTools.RoundStr(UnitTools.ConvertLength_2(double.Parse(attributrs["y0"].Value), LengthUnit.cm), true);//y0
+        items[10].value = MathTools.RoundStr(UnitTools.ConvertLength4(double.Parse(attributrs["Ix0"].Value), LengthUnit.cm), true);
+        items[11].value = MathTools.RoundStr(UnitTools.ConvertLength_2(ix0, LengthUnit.cm), true);
+        items[12].value = MathTools.RoundStr(UnitTools.ConvertLength3(Wx0max, LengthUnit.cm), true);
+        items[13].value = MathTools.RoundStr(UnitTools.ConvertLength3(Wx0min, LengthUnit.cm), true);
+        items[14].value = MathTools.RoundStr(UnitTools.ConvertLength4(double.Parse(attributrs["Ix"].Value), LengthUnit.cm), true);
+        items[15].value = MathTools.RoundStr(UnitTools.ConvertLength_2(ix, LengthUnit.cm), true);
+        items[16].value = MathTools.RoundStr(UnitTools.ConvertLength4(double.Parse(attributrs["Iy"].Value), LengthUnit.cm), true);
+        items[17].value = MathTools.RoundStr(UnitTools.ConvertLength_2(iy, LengthUnit.cm), true);
+        items[18].value = MathTools.RoundStr(UnitTools.ConvertLength4(Ix1, LengthUnit.cm), true);//x1
+        items[19].value = MathTools.RoundStr(UnitTools.ConvertLength_2(double.Parse(attributrs["e0"].Value), LengthUnit.cm), true);
+        items[20].value = MathTools.RoundStr(UnitTools.ConvertLength4(double.Parse(attributrs["It"].Value), LengthUnit.cm), true);
         items[9].setUnitLbContent(UnitTools.SectionPropertyUnitStr);
         items[10].setUnitLbContent(UnitTools.SectionPropertyUnitStr + "^4");
         items[11].setUnitLbContent(UnitTools.SectionPropertyUnitStr);
@@ -378,7 +378,7 @@ public class GameManager32 : MonoBehaviour, IReturnCtrl, IHelpCtrl, ISetCtrl, IS
         items[20].setUnitLbContent(UnitTools.SectionPropertyUnitStr + "^4");
 
         // m is in kg/m. It is converted to the chosen mass unit and shown per metre.
-        items[6].value = MathTools.RoundStr(UnitTools.ConvertMass(double.Parse(attributrs["m"].Value), MassUnit.Kilogram2gram), true);
+        items[6].value = MathTools.RoundStr(UnitTools.ConvertMass(double.Parse(attributrs["m"].Value), MassUnit.kg), true);
         items[6].setUnitLbContent(UnitTools.MassUnitStr + "/m");
     }
 

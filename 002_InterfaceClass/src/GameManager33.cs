@@ -473,69 +473,69 @@ public class GameManager33 : MonoBehaviour, IReturnCtrl, IHelpCtrl, ISetCtrl, IS
 
         // Each property is converted with the helper that matches its power of length: area ²,
         // modulus ³, inertia ^4, warping ^6. Each one also gets the matching unit suffix.
-        items[5].value = MathTools.RoundStr(UnitTools.ConvertLength2(A, LengthUnit.m), true);
+        items[5].value = MathTools.RoundStr(UnitTools.ConvertLength2(A, LengthUnit.cm), true);
         items[5].setUnitLbContent(UnitTools.SectionAreaUnitStr + "²");
 
         items[10].value = MathTools.RoundStr(UnitTools.ConvertLength_2(double.Parse(attributrs["x0"].Value),
-            LengthUnit.m), true);
+            LengthUnit.cm), true);
         items[10].setUnitLbContent(UnitTools.SectionPropertyUnitStr);
 
         items[11].value = MathTools.RoundStr(UnitTools.ConvertLength4(double.Parse(attributrs["Ix"].Value),
-            LengthUnit.m), true);
+            LengthUnit.cm), true);
         items[11].setUnitLbContent(UnitTools.SectionPropertyUnitStr + "^4");
 
         items[12].value = MathTools.RoundStr(UnitTools.ConvertLength_2(ix,
-            LengthUnit.m), true);
+            LengthUnit.cm), true);
         items[12].setUnitLbContent(UnitTools.SectionPropertyUnitStr);
 
         items[13].value = MathTools.RoundStr(UnitTools.ConvertLength3(Wx,
-            LengthUnit.m), true);
+            LengthUnit.cm), true);
         items[13].setUnitLbContent(UnitTools.SectionPropertyUnitStr + "³");
 
         items[14].value = MathTools.RoundStr(UnitTools.ConvertLength4(double.Parse(attributrs["Iy"].Value),
-            LengthUnit.m), true);
+            LengthUnit.cm), true);
         items[14].setUnitLbContent(UnitTools.SectionPropertyUnitStr + "^4");
 
         items[15].value = MathTools.RoundStr(UnitTools.ConvertLength_2(iy,
-            LengthUnit.m), true);
+            LengthUnit.cm), true);
         items[15].setUnitLbContent(UnitTools.SectionPropertyUnitStr);
 
         items[16].value = MathTools.RoundStr(UnitTools.ConvertLength3(Wymax,
-            LengthUnit.m), true);
+            LengthUnit.cm), true);
         items[16].setUnitLbContent(UnitTools.SectionPropertyUnitStr + "³");
 
         items[17].value = MathTools.RoundStr(UnitTools.ConvertLength3(Wymin,
-            LengthUnit.m), true);
+            LengthUnit.cm), true);
         items[17].setUnitLbContent(UnitTools.SectionPropertyUnitStr + "³");
 
         items[18].value = MathTools.RoundStr(UnitTools.ConvertLength4(Iy1,
-            LengthUnit.m), true);
+            LengthUnit.cm), true);
         items[18].setUnitLbContent(UnitTools.SectionPropertyUnitStr + "^4");
 
         items[19].value = MathTools.RoundStr(UnitTools.ConvertLength_2(double.Parse(attributrs["e0"].Value),
-            LengthUnit.m), true);
+            LengthUnit.cm), true);
         items[19].setUnitLbContent(UnitTools.SectionPropertyUnitStr);
 
         items[20].value = MathTools.RoundStr(UnitTools.ConvertLength4(double.Parse(attributrs["It"].Value),
-            LengthUnit.m), true);
+            LengthUnit.cm), true);
         items[20].setUnitLbContent(UnitTools.SectionPropertyUnitStr + "^4");
 
         items[21].value = MathTools.RoundStr(UnitTools.ConvertLength6(double.Parse(attributrs["Iw"].Value),
-            LengthUnit.m), true);
+            LengthUnit.cm), true);
         items[21].setUnitLbContent(UnitTools.SectionPropertyUnitStr + "^6");
 
         items[23].value = MathTools.RoundStr(UnitTools.ConvertLength4(double.Parse(attributrs["Ww1"].Value),
-            LengthUnit.m), true);
+            LengthUnit.cm), true);
         items[23].setUnitLbContent(UnitTools.SectionPropertyUnitStr + "^4");
 
         items[24].value = MathTools.RoundStr(UnitTools.ConvertLength4(double.Parse(attributrs["Ww2"].Value),
-            LengthUnit.m), true);
+            LengthUnit.cm), true);
         items[24].setUnitLbContent(UnitTools.SectionPropertyUnitStr + "^4");
 
-        // The mass attribute is converted as tonnes to the chosen mass unit and labelled per
+        // The mass attribute is converted from kg to the chosen mass unit and labelled per
         // metre.
         items[7].value = MathTools.RoundStr(UnitTools.ConvertMass(double.Parse(attributrs["m"].Value),
-            MassUnit.t), true);
+            MassUnit.kg), true);
         items[7].setUnitLbContent(UnitTools.MassUnitStr + "/m");
     }
 

@@ -301,46 +301,46 @@ public class GameManager34 : MonoBehaviour, IReturnCtrl, IHelpCtrl, ISetCtrl, IS
 	{
 		// Raw dimensions are in mm and are reconverted from the XML on every unit change, so
 		// repeated switches do not build up rounding error.
-		items[1].value = Algorithm.MathTools.RoundStr(Algorithm.UnitTools.ConvertLength(double.Parse(attributrs ["h"].Value), LengthUnit.Millimeter), true);
-		items[2].value = Algorithm.MathTools.RoundStr(Algorithm.UnitTools.ConvertLength(double.Parse(attributrs ["b"].Value), LengthUnit.Millimeter), true);
-		items[3].value = Algorithm.MathTools.RoundStr(Algorithm.UnitTools.ConvertLength(double.Parse(attributrs ["a"].Value), LengthUnit.Millimeter), true);
-		items[4].value = Algorithm.MathTools.RoundStr(Algorithm.UnitTools.ConvertLength(double.Parse(attributrs ["t"].Value), LengthUnit.Millimeter), true);
+		items[1].value = Algorithm.MathTools.RoundStr(Algorithm.UnitTools.ConvertLength(double.Parse(attributrs ["h"].Value), LengthUnit.mm), true);
+		items[2].value = Algorithm.MathTools.RoundStr(Algorithm.UnitTools.ConvertLength(double.Parse(attributrs ["b"].Value), LengthUnit.mm), true);
+		items[3].value = Algorithm.MathTools.RoundStr(Algorithm.UnitTools.ConvertLength(double.Parse(attributrs ["a"].Value), LengthUnit.mm), true);
+		items[4].value = Algorithm.MathTools.RoundStr(Algorithm.UnitTools.ConvertLength(double.Parse(attributrs ["t"].Value), LengthUnit.mm), true);
 		for(int i = 1; i <= 4; ++i)
 		{
 			items[i].setUnitLbContent(Algorithm.UnitTools.SectionSizeUnitStr);
 		}
 		// A is held in cm², so it is converted from cm, not from mm like the dimensions.
-		items[6].value = Algorithm.MathTools.RoundStr(Algorithm.UnitTools.ConvertLength2(A, LengthUnit.Centimeter), true);
+		items[6].value = Algorithm.MathTools.RoundStr(Algorithm.UnitTools.ConvertLength2(A, LengthUnit.cm), true);
 		items[6].setUnitLbContent(Algorithm.UnitTools.SectionAreaUnitStr + "²");	
-		items[11].value = Algorithm.MathTools.RoundStr(Algorithm.UnitTools.ConvertLength_2(double.Parse(attributrs["x0"].Value), LengthUnit.Centimeter), true);
+		items[11].value = Algorithm.MathTools.RoundStr(Algorithm.UnitTools.ConvertLength_2(double.Parse(attributrs["x0"].Value), LengthUnit.cm), true);
 		items[11].setUnitLbContent(Algorithm.UnitTools.SectionPropertyUnitStr);
-		items[12].value = Algorithm.MathTools.RoundStr(Algorithm.UnitTools.ConvertLength4(double.Parse(attributrs ["Ix"].Value), LengthUnit.Centimeter), true);
+		items[12].value = Algorithm.MathTools.RoundStr(Algorithm.UnitTools.ConvertLength4(double.Parse(attributrs ["Ix"].Value), LengthUnit.cm), true);
 		items[12].setUnitLbContent(Algorithm.UnitTools.SectionPropertyUnitStr + "^4");
-		items[13].value = Algorithm.MathTools.RoundStr(Algorithm.UnitTools.ConvertLength_2(ix, LengthUnit.Centimeter), true);
+		items[13].value = Algorithm.MathTools.RoundStr(Algorithm.UnitTools.ConvertLength_2(ix, LengthUnit.cm), true);
 		items[13].setUnitLbContent(Algorithm.UnitTools.SectionPropertyUnitStr);
-		items[14].value =Algorithm.MathTools.RoundStr(Algorithm.UnitTools.ConvertLength3(Wx, LengthUnit.Centimeter), true);
+		items[14].value =Algorithm.MathTools.RoundStr(Algorithm.UnitTools.ConvertLength3(Wx, LengthUnit.cm), true);
 		items[14].setUnitLbContent(Algorithm.UnitTools.SectionPropertyUnitStr + "³");
-		items[15].value = Algorithm.MathTools.RoundStr(Algorithm.UnitTools.ConvertLength4(double.Parse(attributrs ["Iy"].Value), LengthUnit.Centimeter), true);
+		items[15].value = Algorithm.MathTools.RoundStr(Algorithm.UnitTools.ConvertLength4(double.Parse(attributrs ["Iy"].Value), LengthUnit.cm), true);
 		items[15].setUnitLbContent(Algorithm.UnitTools.SectionPropertyUnitStr + "^4");
-		items[16].value = Algorithm.MathTools.RoundStr(Algorithm.UnitTools.ConvertLength_2(iy, LengthUnit.Centimeter), true);
+		items[16].value = Algorithm.MathTools.RoundStr(Algorithm.UnitTools.ConvertLength_2(iy, LengthUnit.cm), true);
 		items[16].setUnitLbContent(Algorithm.UnitTools.SectionPropertyUnitStr);
-		items[17].value = Algorithm.MathTools.RoundStr(Algorithm.UnitTools.ConvertLength3(Wymax, LengthUnit.Centimeter), true);
+		items[17].value = Algorithm.MathTools.RoundStr(Algorithm.UnitTools.ConvertLength3(Wymax, LengthUnit.cm), true);
 		items[17].setUnitLbContent(Algorithm.UnitTools.SectionPropertyUnitStr + "³");
-		items[18].value = Algorithm.MathTools.RoundStr(Algorithm.UnitTools.ConvertLength3(Wymin, LengthUnit.Centimeter), true);
+		items[18].value = Algorithm.MathTools.RoundStr(Algorithm.UnitTools.ConvertLength3(Wymin, LengthUnit.cm), true);
 		items[18].setUnitLbContent(Algorithm.UnitTools.SectionPropertyUnitStr + "³");
-		items[19].value = Algorithm.MathTools.RoundStr(Algorithm.UnitTools.ConvertLength4(Iy1, LengthUnit.Centimeter), true);
+		items[19].value = Algorithm.MathTools.RoundStr(Algorithm.UnitTools.ConvertLength4(Iy1, LengthUnit.cm), true);
 		items[19].setUnitLbContent(Algorithm.UnitTools.SectionPropertyUnitStr + "^4");
-		items[20].value = Algorithm.MathTools.RoundStr(Algorithm.UnitTools.ConvertLength_2(double.Parse(attributrs ["e0"].Value), LengthUnit.Centimeter), true);
+		items[20].value = Algorithm.MathTools.RoundStr(Algorithm.UnitTools.ConvertLength_2(double.Parse(attributrs ["e0"].Value), LengthUnit.cm), true);
 		items[20].setUnitLbContent(Algorithm.UnitTools.SectionPropertyUnitStr);
-		items[21].value = Algorithm.MathTools.RoundStr(Algorithm.UnitTools.ConvertLength4(double.Parse(attributrs ["It"].Value), LengthUnit.Centimeter), true);
+		items[21].value = Algorithm.MathTools.RoundStr(Algorithm.UnitTools.ConvertLength4(double.Parse(attributrs ["It"].Value), LengthUnit.cm), true);
 		items[21].setUnitLbContent(Algorithm.UnitTools.SectionPropertyUnitStr + "^4");
-		items[22].value = Algorithm.MathTools.RoundStr(Algorithm.UnitTools.ConvertLength6(double.Parse(attributrs ["Iw"].Value), LengthUnit.Centimeter), true);
+		items[22].value = Algorithm.MathTools.RoundStr(Algorithm.UnitTools.ConvertLength6(double.Parse(attributrs ["Iw"].Value), LengthUnit.cm), true);
 		items[22].setUnitLbContent(Algorithm.UnitTools.SectionPropertyUnitStr + "^6");
-		items[24].value = Algorithm.MathTools.RoundStr(Algorithm.UnitTools.ConvertLength4(double.Parse(attributrs ["Ww1"].Value), LengthUnit.Centimeter), true);
+		items[24].value = Algorithm.MathTools.RoundStr(Algorithm.UnitTools.ConvertLength4(double.Parse(attributrs ["Ww1"].Value), LengthUnit.cm), true);
 		items[24].setUnitLbContent(Algorithm.UnitTools.SectionPropertyUnitStr + "^4");
-		items[25].value = Algorithm.MathTools.RoundStr(Algorithm.UnitTools.ConvertLength4(double.Parse(attributrs ["Ww2"].Value), LengthUnit.Centimeter), true);
+		items[25].value = Algorithm.MathTools.RoundStr(Algorithm.UnitTools.ConvertLength4(double.Parse(attributrs ["Ww2"].Value), LengthUnit.cm), true);
 		items[25].setUnitLbContent(Algorithm.UnitTools.SectionPropertyUnitStr + "^4");
-		items[8].value = Algorithm.MathTools.RoundStr(Algorithm.UnitTools.ConvertMass(double.Parse(attributrs ["m"].Value), MassUnit.Kilogram), true);
+		items[8].value = Algorithm.MathTools.RoundStr(Algorithm.UnitTools.ConvertMass(double.Parse(attributrs ["m"].Value), MassUnit.kg), true);
 		items[8].setUnitLbContent(Algorithm.UnitTools.MassUnitStr + "/m");
 	}
 }

@@ -392,10 +392,10 @@ public class GameManager35:MonoBehaviour, IReturnCtrl, IHelpCtrl, ISetCtrl, ISav
         // Dimensions are re-read from the node on every refresh rather than from the displayed
         // text. This keeps repeated unit switches from compounding rounding or converting an
         // already-converted value.
-        items[1].value = MathTools.RoundStr(UnitTools.ConvertLength(Double.Parse(attributrs["h"].Value), LengthUnit.Millimeter), true);
-        items[2].value = MathTools.RoundStr(UnitTools.ConvertLength(Double.Parse(attributrs["b"].Value), LengthUnit.Millimeter), true);
-        items[3].value = MathTools.RoundStr(UnitTools.ConvertLength(Double.Parse(attributrs["a"].Value), LengthUnit.Millimeter), true);
-        items[4].value = MathTools.RoundStr(UnitTools.ConvertLength(Double.Parse(attributrs["t"].Value), LengthUnit.Millimeter), true);
+        items[1].value = MathTools.RoundStr(UnitTools.ConvertLength(Double.Parse(attributrs["h"].Value), LengthUnit.mm), true);
+        items[2].value = MathTools.RoundStr(UnitTools.ConvertLength(Double.Parse(attributrs["b"].Value), LengthUnit.mm), true);
+        items[3].value = MathTools.RoundStr(UnitTools.ConvertLength(Double.Parse(attributrs["a"].Value), LengthUnit.mm), true);
+        items[4].value = MathTools.RoundStr(UnitTools.ConvertLength(Double.Parse(attributrs["t"].Value), LengthUnit.mm), true);
 
         // Items 1 to 4 are the four section dimensions sharing the size unit.
         for (int i = 1; i <= 4; i++)
@@ -405,70 +405,70 @@ public class GameManager35:MonoBehaviour, IReturnCtrl, IHelpCtrl, ISetCtrl, ISav
 
 
         // A is held in cm² after the computation above, so it converts from centimetres.
-        items[6].value = MathTools.RoundStr(UnitTools.ConvertLength2(A, LengthUnit.Centimeter), true);
+        items[6].value = MathTools.RoundStr(UnitTools.ConvertLength2(A, LengthUnit.cm), true);
         items[6].setUnitLbContent(UnitTools.SectionAreaUnitStr + "²");
 
-        items[12].value = MathTools.RoundStr(UnitTools.ConvertLength4(Double.Parse(attributrs["Ix1"].Value), LengthUnit.Centimeter), true);
+        items[12].value = MathTools.RoundStr(UnitTools.ConvertLength4(Double.Parse(attributrs["Ix1"].Value), LengthUnit.cm), true);
         items[12].setUnitLbContent(UnitTools.SectionPropertyUnitStr + "^4");
 
-        items[13].value = MathTools.RoundStr(UnitTools.ConvertLength_2(ix1, LengthUnit.Centimeter), true);
+        items[13].value = MathTools.RoundStr(UnitTools.ConvertLength_2(ix1, LengthUnit.cm), true);
         items[13].setUnitLbContent(UnitTools.SectionPropertyUnitStr);
 
-        items[14].value = MathTools.RoundStr(UnitTools.ConvertLength3(Wx1, LengthUnit.Centimeter), true);
+        items[14].value = MathTools.RoundStr(UnitTools.ConvertLength3(Wx1, LengthUnit.cm), true);
         items[14].setUnitLbContent(UnitTools.SectionPropertyUnitStr + "³");
 
-        items[15].value = MathTools.RoundStr(UnitTools.ConvertLength4(Double.Parse(attributrs["Iy1"].Value), LengthUnit.Centimeter), true);
+        items[15].value = MathTools.RoundStr(UnitTools.ConvertLength4(Double.Parse(attributrs["Iy1"].Value), LengthUnit.cm), true);
         items[15].setUnitLbContent(UnitTools.SectionPropertyUnitStr + "^4");
 
-        items[16].value = MathTools.RoundStr(UnitTools.ConvertLength_2(iy1, LengthUnit.Centimeter), true);
+        items[16].value = MathTools.RoundStr(UnitTools.ConvertLength_2(iy1, LengthUnit.cm), true);
         items[16].setUnitLbContent(UnitTools.SectionPropertyUnitStr);
 
 
-        items[17].value = MathTools.RoundStr(UnitTools.ConvertLength3(Double.Parse(attributrs["Wy1"].Value), LengthUnit.Centimeter), true);
+        items[17].value = MathTools.RoundStr(UnitTools.ConvertLength3(Double.Parse(attributrs["Wy1"].Value), LengthUnit.cm), true);
         items[17].setUnitLbContent(UnitTools.SectionPropertyUnitStr + "³");
 
-        items[18].value = MathTools.RoundStr(UnitTools.ConvertLength4(Double.Parse(attributrs["Ix"].Value), LengthUnit.Centimeter), true);
+        items[18].value = MathTools.RoundStr(UnitTools.ConvertLength4(Double.Parse(attributrs["Ix"].Value), LengthUnit.cm), true);
         items[18].setUnitLbContent(UnitTools.SectionPropertyUnitStr + "^4");
 
-        items[19].value = MathTools.RoundStr(UnitTools.ConvertLength_2(ix, LengthUnit.Centimeter), true);
+        items[19].value = MathTools.RoundStr(UnitTools.ConvertLength_2(ix, LengthUnit.cm), true);
         items[19].setUnitLbContent(UnitTools.SectionPropertyUnitStr);
 
-        items[20].value = MathTools.RoundStr(UnitTools.ConvertLength3(Double.Parse(attributrs["Wx11"].Value), LengthUnit.Centimeter), true);
+        items[20].value = MathTools.RoundStr(UnitTools.ConvertLength3(Double.Parse(attributrs["Wx11"].Value), LengthUnit.cm), true);
         items[20].setUnitLbContent(UnitTools.SectionPropertyUnitStr + "³");
 
-        items[21].value = MathTools.RoundStr(UnitTools.ConvertLength3(Double.Parse(attributrs["Wx2"].Value), LengthUnit.Centimeter), true);
+        items[21].value = MathTools.RoundStr(UnitTools.ConvertLength3(Double.Parse(attributrs["Wx2"].Value), LengthUnit.cm), true);
         items[21].setUnitLbContent(UnitTools.SectionPropertyUnitStr + "³");
 
-        items[22].value = MathTools.RoundStr(UnitTools.ConvertLength4(Double.Parse(attributrs["Iy"].Value), LengthUnit.Centimeter), true);
+        items[22].value = MathTools.RoundStr(UnitTools.ConvertLength4(Double.Parse(attributrs["Iy"].Value), LengthUnit.cm), true);
         items[22].setUnitLbContent(UnitTools.SectionPropertyUnitStr + "^4");
 
-        items[23].value = MathTools.RoundStr(UnitTools.ConvertLength_2(iy, LengthUnit.Centimeter), true);
+        items[23].value = MathTools.RoundStr(UnitTools.ConvertLength_2(iy, LengthUnit.cm), true);
         items[23].setUnitLbContent(UnitTools.SectionPropertyUnitStr);
 
-        items[24].value = MathTools.RoundStr(UnitTools.ConvertLength3(Double.Parse(attributrs["Wy11"].Value), LengthUnit.Centimeter), true);
+        items[24].value = MathTools.RoundStr(UnitTools.ConvertLength3(Double.Parse(attributrs["Wy11"].Value), LengthUnit.cm), true);
         items[24].setUnitLbContent(UnitTools.SectionPropertyUnitStr + "³");
 
-        items[25].value = MathTools.RoundStr(UnitTools.ConvertLength3(Double.Parse(attributrs["Wy2"].Value), LengthUnit.Centimeter), true);
+        items[25].value = MathTools.RoundStr(UnitTools.ConvertLength3(Double.Parse(attributrs["Wy2"].Value), LengthUnit.cm), true);
         items[25].setUnitLbContent(UnitTools.SectionPropertyUnitStr + "³");
 
-        items[26].value = MathTools.RoundStr(UnitTools.ConvertLength4(Double.Parse(attributrs["Ix1y1"].Value), LengthUnit.Centimeter), true);
+        items[26].value = MathTools.RoundStr(UnitTools.ConvertLength4(Double.Parse(attributrs["Ix1y1"].Value), LengthUnit.cm), true);
         items[26].setUnitLbContent(UnitTools.SectionPropertyUnitStr + "^4");
 
-        items[27].value = MathTools.RoundStr(UnitTools.ConvertLength4(Double.Parse(attributrs["It"].Value), LengthUnit.Centimeter), true);
+        items[27].value = MathTools.RoundStr(UnitTools.ConvertLength4(Double.Parse(attributrs["It"].Value), LengthUnit.cm), true);
         items[27].setUnitLbContent(UnitTools.SectionPropertyUnitStr + "^4");
 
 
-        items[28].value = MathTools.RoundStr(UnitTools.ConvertLength6(Double.Parse(attributrs["Iw"].Value), LengthUnit.Centimeter), true);
+        items[28].value = MathTools.RoundStr(UnitTools.ConvertLength6(Double.Parse(attributrs["Iw"].Value), LengthUnit.cm), true);
         items[28].setUnitLbContent(UnitTools.SectionPropertyUnitStr + "^6");
 
-        items[30].value = MathTools.RoundStr(UnitTools.ConvertLength4(Double.Parse(attributrs["Ww1"].Value), LengthUnit.Centimeter), true);
+        items[30].value = MathTools.RoundStr(UnitTools.ConvertLength4(Double.Parse(attributrs["Ww1"].Value), LengthUnit.cm), true);
         items[30].setUnitLbContent(UnitTools.SectionPropertyUnitStr + "^4");
 
-        items[31].value = MathTools.RoundStr(UnitTools.ConvertLength4(Double.Parse(attributrs["Ww2"].Value), LengthUnit.Centimeter), true);
+        items[31].value = MathTools.RoundStr(UnitTools.ConvertLength4(Double.Parse(attributrs["Ww2"].Value), LengthUnit.cm), true);
         items[31].setUnitLbContent(UnitTools.SectionPropertyUnitStr + "^4");
 
         // Mass stays per metre whatever mass unit is chosen, hence the fixed "/m" suffix.
-        items[8].value = MathTools.RoundStr(UnitTools.ConvertMass(Double.Parse(attributrs["m"].Value), MassUnit.Kilogram), true);
+        items[8].value = MathTools.RoundStr(UnitTools.ConvertMass(Double.Parse(attributrs["m"].Value), MassUnit.kg), true);
         items[8].setUnitLbContent(UnitTools.MassUnitStr + "/m");
     }
 }

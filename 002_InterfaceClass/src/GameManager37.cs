@@ -360,11 +360,11 @@ public class GameManager37
     {
         //截面尺寸
         items[1].value = 
-            MathTools.RoundStr(UnitTools.ConvertLength(double.Parse(attributrs["h"].Value), LengthUnit.Millimeter), true);
+            MathTools.RoundStr(UnitTools.ConvertLength(double.Parse(attributrs["h"].Value), LengthUnit.mm), true);
         items[2].value = 
-            MathTools.RoundStr(UnitTools.ConvertLength(double.Parse(attributrs["b"].Value), LengthUnit.Millimeter), true);
+            MathTools.RoundStr(UnitTools.ConvertLength(double.Parse(attributrs["b"].Value), LengthUnit.mm), true);
         items[3].value = 
-            MathTools.RoundStr(UnitTools.ConvertLength(double.Parse(attributrs["t"].Value), LengthUnit.Millimeter), true);
+            MathTools.RoundStr(UnitTools.ConvertLength(double.Parse(attributrs["t"].Value), LengthUnit.mm), true);
         for (int i = 1; i <= 3; i++)
         {
             items[i].setUnitLbContent(UnitTools.SectionSizeUnitStr);
@@ -372,65 +372,65 @@ public class GameManager37
 
         //截面面积
         items[5].value =
-            MathTools.RoundStr(UnitTools.ConvertLength2(A, LengthUnit.Centimeter), true);
+            MathTools.RoundStr(UnitTools.ConvertLength2(A, LengthUnit.cm), true);
         items[5].setUnitLbContent(UnitTools.SectionAreaUnitStr + "²");
 
         //几何特征
         items[10].value =
-            MathTools.RoundStr(UnitTools.ConvertLength_2(double.Parse(attributrs["y0"].Value), LengthUnit.Centimeter), true);
+            MathTools.RoundStr(UnitTools.ConvertLength_2(double.Parse(attributrs["y0"].Value), LengthUnit.cm), true);
         items[10].setUnitLbContent(UnitTools.SectionPropertyUnitStr);
 
         items[11].value =
-            MathTools.RoundStr(UnitTools.ConvertLength4(double.Parse(attributrs["Ix0"].Value), LengthUnit.Centimeter), true);
+            MathTools.RoundStr(UnitTools.ConvertLength4(double.Parse(attributrs["Ix0"].Value), LengthUnit.cm), true);
         items[11].setUnitLbContent(UnitTools.SectionPropertyUnitStr + "^4");
 
         items[12].value =
-            MathTools.RoundStr(UnitTools.ConvertLength_2(ix0, LengthUnit.Centimeter), true);
+            MathTools.RoundStr(UnitTools.ConvertLength_2(ix0, LengthUnit.cm), true);
         items[12].setUnitLbContent(UnitTools.SectionPropertyUnitStr);
 
         items[13].value =
-            MathTools.RoundStr(UnitTools.ConvertLength3(Wx0max, LengthUnit.Centimeter), true);
+            MathTools.RoundStr(UnitTools.ConvertLength3(Wx0max, LengthUnit.cm), true);
         items[13].setUnitLbContent(UnitTools.SectionPropertyUnitStr + "³");
 
         items[14].value =
-            MathTools.RoundStr(UnitTools.ConvertLength3(Wx0min, LengthUnit.Centimeter), true);
+            MathTools.RoundStr(UnitTools.ConvertLength3(Wx0min, LengthUnit.cm), true);
         items[14].setUnitLbContent(UnitTools.SectionPropertyUnitStr + "³");
 
         items[15].value =
-            MathTools.RoundStr(UnitTools.ConvertLength4(double.Parse(attributrs["Ix"].Value), LengthUnit.Centimeter), true);
+            MathTools.RoundStr(UnitTools.ConvertLength4(double.Parse(attributrs["Ix"].Value), LengthUnit.cm), true);
         items[15].setUnitLbContent(UnitTools.SectionPropertyUnitStr + "^4");
 
         items[16].value =
-            MathTools.RoundStr(UnitTools.ConvertLength_2(ix, LengthUnit.Centimeter), true);
+            MathTools.RoundStr(UnitTools.ConvertLength_2(ix, LengthUnit.cm), true);
         items[16].setUnitLbContent(UnitTools.SectionPropertyUnitStr);
 
         items[17].value =
-            MathTools.RoundStr(UnitTools.ConvertLength4(double.Parse(attributrs["Iy"].Value), LengthUnit.Centimeter), true);
+            MathTools.RoundStr(UnitTools.ConvertLength4(double.Parse(attributrs["Iy"].Value), LengthUnit.cm), true);
         items[17].setUnitLbContent(UnitTools.SectionPropertyUnitStr + "^4");
 
         items[18].value =
-            MathTools.RoundStr(UnitTools.ConvertLength_2(iy, LengthUnit.Centimeter), true);
+            MathTools.RoundStr(UnitTools.ConvertLength_2(iy, LengthUnit.cm), true);
         items[18].setUnitLbContent(UnitTools.SectionPropertyUnitStr);
 
         items[19].value =
-            MathTools.RoundStr(UnitTools.ConvertLength4(Ix1, LengthUnit.Centimeter), true);
+            MathTools.RoundStr(UnitTools.ConvertLength4(Ix1, LengthUnit.cm), true);
         items[19].setUnitLbContent(UnitTools.SectionPropertyUnitStr + "^4");
 
         items[20].value =
-            MathTools.RoundStr(UnitTools.ConvertLength_2(double.Parse(attributrs["e0"].Value), LengthUnit.Centimeter), true);
+            MathTools.RoundStr(UnitTools.ConvertLength_2(double.Parse(attributrs["e0"].Value), LengthUnit.cm), true);
         items[20].setUnitLbContent(UnitTools.SectionPropertyUnitStr);
 
         //几何特征——薄壁特征
         items[21].value =
-            MathTools.RoundStr(UnitTools.ConvertLength4(double.Parse(attributrs["It"].Value), LengthUnit.Centimeter), true);
+            MathTools.RoundStr(UnitTools.ConvertLength4(double.Parse(attributrs["It"].Value), LengthUnit.cm), true);
         items[21].setUnitLbContent(UnitTools.SectionPropertyUnitStr + "^4");
 
         items[22].value =
-            MathTools.RoundStr(UnitTools.ConvertLength6(double.Parse(attributrs["Iw"].Value), LengthUnit.Centimeter), true);
+            MathTools.RoundStr(UnitTools.ConvertLength6(double.Parse(attributrs["Iw"].Value), LengthUnit.cm), true);
         items[22].setUnitLbContent(UnitTools.SectionPropertyUnitStr + "^6");
 
         items[24].value =
-            MathTools.RoundStr(UnitTools.ConvertLength4(double.Parse(attributrs["Ww"].Value), LengthUnit.Centimeter), true);
+            MathTools.RoundStr(UnitTools.ConvertLength4(double.Parse(attributrs["Ww"].Value), LengthUnit.cm), true);
         items[24].setUnitLbContent(UnitTools.SectionPropertyUnitStr + "^4");
 
         //一般特征

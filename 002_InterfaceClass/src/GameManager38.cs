@@ -283,28 +283,28 @@ public class GameManager38
     {
         //截面尺寸
         items[1].value =
-            MathTools.RoundStr(UnitTools.ConvertLength(double.Parse(attributrs["d"].Value), LengthUnit.Millimeter), true);
+            MathTools.RoundStr(UnitTools.ConvertLength(double.Parse(attributrs["d"].Value), LengthUnit.mm), true);
         items[2].value =
-            MathTools.RoundStr(UnitTools.ConvertLength(double.Parse(attributrs["t"].Value), LengthUnit.Millimeter), true);
+            MathTools.RoundStr(UnitTools.ConvertLength(double.Parse(attributrs["t"].Value), LengthUnit.mm), true);
         items[1].setUnitLbContent(UnitTools.SectionSizeUnitStr);
         items[2].setUnitLbContent(UnitTools.SectionSizeUnitStr);
 
         //截面面积
         items[4].value =
-            MathTools.RoundStr(UnitTools.ConvertLength2(A, LengthUnit.Centimeter), true);
+            MathTools.RoundStr(UnitTools.ConvertLength2(A, LengthUnit.cm), true);
         items[4].setUnitLbContent(UnitTools.SectionAreaUnitStr + "²");
 
         //几何特征
         items[9].value =
-            MathTools.RoundStr(UnitTools.ConvertLength4(I, LengthUnit.Centimeter), true);
+            MathTools.RoundStr(UnitTools.ConvertLength4(I, LengthUnit.cm), true);
         items[9].setUnitLbContent(UnitTools.SectionPropertyUnitStr + "^4");
 
         items[10].value =
-            MathTools.RoundStr(UnitTools.ConvertLength_2(i, LengthUnit.Centimeter), true);
+            MathTools.RoundStr(UnitTools.ConvertLength_2(i, LengthUnit.cm), true);
         items[10].setUnitLbContent(UnitTools.SectionPropertyUnitStr);
 
         items[11].value =
-            MathTools.RoundStr(UnitTools.ConvertLength3(W, LengthUnit.Centimeter), true);
+            MathTools.RoundStr(UnitTools.ConvertLength3(W, LengthUnit.cm), true);
         items[11].setUnitLbContent(UnitTools.SectionPropertyUnitStr + "³");
 
         //一般特征

@@ -284,21 +284,21 @@ public class GameManager42 : MonoBehaviour, InterfaceClass.IReturnCtrl, Interfac
             items[i].setUnitLbContent(Algorithm.UnitTools.SectionSizeUnitStr);           
         }
 
-        items[10].value = MathTools.RoundStr(Algorithm.UnitTools.ConvertLength2(A, LengthUnit.M), true);
+        items[10].value = MathTools.RoundStr(Algorithm.UnitTools.ConvertLength2(A, LengthUnit.cm), true);
         items[10].setUnitLbContent(Algorithm.UnitTools.SectionAreaUnitStr + "²");
 
-        items[15].value = MathTools.RoundStr(Algorithm.UnitTools.ConvertLength4(double.Parse(attributrs["Ix"].Value), LengthUnit.M), true);
-        items[16].value = MathTools.RoundStr(Algorithm.UnitTools.ConvertLength4(double.Parse(attributrs["Iy"].Value), LengthUnit.M), true);
+        items[15].value = MathTools.RoundStr(Algorithm.UnitTools.ConvertLength4(double.Parse(attributrs["Ix"].Value), LengthUnit.cm), true);
+        items[16].value = MathTools.RoundStr(Algorithm.UnitTools.ConvertLength4(double.Parse(attributrs["Iy"].Value), LengthUnit.cm), true);
         items[15].setUnitLbContent(Algorithm.UnitTools.SectionPropertyUnitStr + "^4");
         items[16].setUnitLbContent(Algorithm.UnitTools.SectionPropertyUnitStr + "^4");
 
-        items[17].value = MathTools.RoundStr(Algorithm.UnitTools.ConvertLength_2(ix, LengthUnit.M), true);
-        items[18].value = MathTools.RoundStr(Algorithm.UnitTools.ConvertLength_2(iy, LengthUnit.M), true);
+        items[17].value = MathTools.RoundStr(Algorithm.UnitTools.ConvertLength_2(ix, LengthUnit.cm), true);
+        items[18].value = MathTools.RoundStr(Algorithm.UnitTools.ConvertLength_2(iy, LengthUnit.cm), true);
         items[17].setUnitLbContent(Algorithm.UnitTools.SectionPropertyUnitStr);
         items[18].setUnitLbContent(Algorithm.UnitTools.SectionPropertyUnitStr);
 
-        items[19].value = MathTools.RoundStr(Algorithm.UnitTools.ConvertLength3(Wx, LengthUnit.M), true);
-        items[20].value = MathTools.RoundStr(Algorithm.UnitTools.ConvertLength3(Wy, LengthUnit.M), true);
+        items[19].value = MathTools.RoundStr(Algorithm.UnitTools.ConvertLength3(Wx, LengthUnit.cm), true);
+        items[20].value = MathTools.RoundStr(Algorithm.UnitTools.ConvertLength3(Wy, LengthUnit.cm), true);
         items[19].setUnitLbContent(Algorithm.UnitTools.SectionPropertyUnitStr  + "³");
         items[20].setUnitLbContent(Algorithm.UnitTools.SectionPropertyUnitStr + "³");
 

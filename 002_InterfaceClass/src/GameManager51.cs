@@ -227,19 +227,19 @@ public class GameManager51 : MonoBehaviour, InterfaceClass.IReturnCtrl, Interfac
 
         double Wx = SectionCalculation.steelPipeWCalculate (D, d);
 
-        items[5].value = MathTools.RoundStr(UnitTools.ConvertLength2(A, LengthUnit.M), true);
+        items[5].value = MathTools.RoundStr(UnitTools.ConvertLength2(A, LengthUnit.cm), true);
         items[6].value = MathTools.RoundStr(UnitTools.ConvertMass(m), true);
 
-        items[9].value = MathTools.RoundStr(UnitTools.ConvertLength4(Ix, LengthUnit.M), true);
-        items[10].value = MathTools.RoundStr(UnitTools.ConvertLength4(Iy, LengthUnit.M), true);
+        items[9].value = MathTools.RoundStr(UnitTools.ConvertLength4(Ix, LengthUnit.cm), true);
+        items[10].value = MathTools.RoundStr(UnitTools.ConvertLength4(Iy, LengthUnit.cm), true);
 
-        items[11].value = MathTools.RoundStr(UnitTools.ConvertLength_2(ix, LengthUnit.M), true);
-        items[12].value = MathTools.RoundStr(UnitTools.ConvertLength_2(iy, LengthUnit.M), true);
+        items[11].value = MathTools.RoundStr(UnitTools.ConvertLength_2(ix, LengthUnit.cm), true);
+        items[12].value = MathTools.RoundStr(UnitTools.ConvertLength_2(iy, LengthUnit.cm), true);
 
-        items[13].value = MathTools.RoundStr(UnitTools.ConvertLength3(Wx, LengthUnit.M), true);
+        items[13].value = MathTools.RoundStr(UnitTools.ConvertLength3(Wx, LengthUnit.cm), true);
         // Wx is shown for both axes because a round section has the same modulus about every
         // diameter.
-        items[14].value = MathTools.RoundStr(UnitTools.ConvertLength3(Wx, LengthUnit.M), true);
+        items[14].value = MathTools.RoundStr(UnitTools.ConvertLength3(Wx, LengthUnit.cm), true);
     }
 
     /// <summary>

@@ -176,7 +176,7 @@ public class GameManager52 : MonoBehaviour,IReturnCtrl,IHelpCtrl,ISetCtrl,IClear
 
 		double result = 0;
 		if (items [4].selectedIndex == 0) {
-			result = WeightCalculation.galvanizedStraightSteelPipeWeightCalculate (ref k, items [5].selectedIndex + 1,
+			result = WeightCalculation.galvanizedStraightSteelPipeWeightCalculate (out k, items [5].selectedIndex + 1,
 				outerDiameter, innerDiameter, factor);
 			items [6].value = MathTools.RoundStr (k, true);
 

@@ -170,7 +170,7 @@ public class GameManager53 : MonoBehaviour,IReturnCtrl,IHelpCtrl,ISetCtrl,IClear
 
 		double result = 0;
 		if (items [4].selectedIndex == 0) {
-			result = WeightCalculation.galvanizedlowPressureSteelPipeWeightCalculate (ref k,
+			result = WeightCalculation.galvanizedlowPressureSteelPipeWeightCalculate (out k,
 				outerDiameter, innerDiameter, factor);
 			items [5].value = MathTools.RoundStr (k, true);
 

@@ -350,42 +350,42 @@ public class GameManager57 : MonoBehaviour,IReturnCtrl,IHelpCtrl,ISetCtrl,ISaveC
     private void propertyCalculate() {
         //截面尺寸
         items[1].value =
-            MathTools.RoundStr(UnitTools.ConvertLength(double.Parse(attributrs["a"].Value), LengthUnit.Millimeter), true);
+            MathTools.RoundStr(UnitTools.ConvertLength(double.Parse(attributrs["a"].Value), LengthUnit.mm), true);
         items[2].value =
-            MathTools.RoundStr(UnitTools.ConvertLength(double.Parse(attributrs["b"].Value), LengthUnit.Millimeter), true);
+            MathTools.RoundStr(UnitTools.ConvertLength(double.Parse(attributrs["b"].Value), LengthUnit.mm), true);
         items[3].value =
-            MathTools.RoundStr(UnitTools.ConvertLength(double.Parse(attributrs["s"].Value), LengthUnit.Millimeter), true);
+            MathTools.RoundStr(UnitTools.ConvertLength(double.Parse(attributrs["s"].Value), LengthUnit.mm), true);
         items[1].setUnitLbContent(UnitTools.SectionSizeUnitStr);
         items[2].setUnitLbContent(UnitTools.SectionSizeUnitStr);
         items[3].setUnitLbContent(UnitTools.SectionSizeUnitStr);
         //截面面积
         items[5].value =
-            MathTools.RoundStr(UnitTools.ConvertLength2(A, LengthUnit.Centimeter), true);
+            MathTools.RoundStr(UnitTools.ConvertLength2(A, LengthUnit.cm), true);
         // The suffix is rebuilt on each call to track unit changes.
         items[5].setUnitLbContent(UnitTools.SectionAreaUnitStr + "²");
         //每米长度的重量
         items[7].value =
-            MathTools.RoundStr(UnitTools.ConvertMass(double.Parse(attributrs["m"].Value), MassUnit.Kilogram), true);
+            MathTools.RoundStr(UnitTools.ConvertMass(double.Parse(attributrs["m"].Value), MassUnit.kg), true);
         items[7].setUnitLbContent(UnitTools.MassUnitStr + "/m");
         //截面几何特性
         items[10].value =
-            MathTools.RoundStr(UnitTools.ConvertLength4(double.Parse(attributrs["Ix"].Value), LengthUnit.Centimeter), true);
+            MathTools.RoundStr(UnitTools.ConvertLength4(double.Parse(attributrs["Ix"].Value), LengthUnit.cm), true);
         items[11].value =
-            MathTools.RoundStr(UnitTools.ConvertLength4(double.Parse(attributrs["Iy"].Value), LengthUnit.Centimeter), true);
+            MathTools.RoundStr(UnitTools.ConvertLength4(double.Parse(attributrs["Iy"].Value), LengthUnit.cm), true);
         items[10].setUnitLbContent(UnitTools.SectionPropertyUnitStr + "^4");
         items[11].setUnitLbContent(UnitTools.SectionPropertyUnitStr + "^4");
         //截面回转半径
         items[12].value =
-            MathTools.RoundStr(UnitTools.ConvertLength_2(ix, LengthUnit.Centimeter), true);
+            MathTools.RoundStr(UnitTools.ConvertLength_2(ix, LengthUnit.cm), true);
         items[13].value =
-            MathTools.RoundStr(UnitTools.ConvertLength_2(iy, LengthUnit.Centimeter), true);
+            MathTools.RoundStr(UnitTools.ConvertLength_2(iy, LengthUnit.cm), true);
         items[12].setUnitLbContent(UnitTools.SectionPropertyUnitStr);
         items[13].setUnitLbContent(UnitTools.SectionPropertyUnitStr);
         //截面抗弯载面模量
         items[14].value =
-            MathTools.RoundStr(UnitTools.ConvertLength3(Wx, LengthUnit.Centimeter), true);
+            MathTools.RoundStr(UnitTools.ConvertLength3(Wx, LengthUnit.cm), true);
         items[15].value =
-            MathTools.RoundStr(UnitTools.ConvertLength3(Wy, LengthUnit.Centimeter), true);
+            MathTools.RoundStr(UnitTools.ConvertLength3(Wy, LengthUnit.cm), true);
         items[14].setUnitLbContent(UnitTools.SectionPropertyUnitStr + "³");
         items[15].setUnitLbContent(UnitTools.SectionPropertyUnitStr + "³");
     }

@@ -106,7 +106,7 @@ public class GameManager73 : MonoBehaviour, IReturnCtrl, IHelpCtrl, ISetCtrl, IS
                 break;
         }
         // The labels added here must match the case labels in calculateBtnClicked exactly, or the
-        // material falls back to Fiber.
+        // material falls back to SyntheticFiber.
         items[6].gameObject.GetComponentInChildren<Dropdown>().AddOptions(strList);
         strList = new List<string>();
         // Tensile grades per rope ID; an unlisted ID still gets the custom entry added after the
@@ -229,19 +229,19 @@ public class GameManager73 : MonoBehaviour, IReturnCtrl, IHelpCtrl, ISetCtrl, IS
         double.TryParse(items[5].value, out p);
 
         // 绳芯材料
-        WireRopeCalculation.WireRopeMaterial ropeMaterialValue = WireRopeCalculation.WireRopeMaterial.Fiber;
-        // "纤维芯" and "合成纤维芯" both map to Fiber; an unknown label keeps the Fiber default.
+        WireRopeCalculation.WireRopeMaterial ropeMaterialValue = WireRopeCalculation.WireRopeMaterial.SyntheticFiber;
+        // "纤维芯" and "合成纤维芯" both map to SyntheticFiber; an unknown label keeps that default.
         switch (items[6].value)
         {
             case "纤维芯":
             case "合成纤维芯":
-                ropeMaterialValue = WireRopeCalculation.WireRopeMaterial.Fiber;
+                ropeMaterialValue = WireRopeCalculation.WireRopeMaterial.SyntheticFiber;
                 break;
             case "天然纤维芯":
                 ropeMaterialValue = WireRopeCalculation.WireRopeMaterial.NaturalFiber;
                 break;
             case "钢芯":
-                ropeMaterialValue = WireRopeCalculation.WireRopeMaterial.Steel;
+                ropeMaterialValue = WireRopeCalculation.WireRopeMaterial.SteelCore;
                 break;
             default:
                 break;

@@ -346,41 +346,41 @@ public class GameManager74 : MonoBehaviour, IReturnCtrl, IHelpCtrl, ISetCtrl, IS
     /// </summary>
     private void propertyCalculate()
     {
-        items[3].value = MathTools.RoundStr(UnitTools.ConvertLength(double.Parse(attributrs["h"].Value), LengthUnit.millimeter), true);
-        items[4].value = MathTools.RoundStr(UnitTools.ConvertLength(double.Parse(attributrs["B"].Value), LengthUnit.millimeter), true);
-        items[5].value = MathTools.RoundStr(UnitTools.ConvertLength(double.Parse(attributrs["b"].Value), LengthUnit.millimeter), true);
-        items[6].value = MathTools.RoundStr(UnitTools.ConvertLength(double.Parse(attributrs["tw"].Value), LengthUnit.millimeter), true);
+        items[3].value = MathTools.RoundStr(UnitTools.ConvertLength(double.Parse(attributrs["h"].Value), LengthUnit.mm), true);
+        items[4].value = MathTools.RoundStr(UnitTools.ConvertLength(double.Parse(attributrs["B"].Value), LengthUnit.mm), true);
+        items[5].value = MathTools.RoundStr(UnitTools.ConvertLength(double.Parse(attributrs["b"].Value), LengthUnit.mm), true);
+        items[6].value = MathTools.RoundStr(UnitTools.ConvertLength(double.Parse(attributrs["tw"].Value), LengthUnit.mm), true);
         for (int i = 3; i <= 6; i++)
         {
             items[i].setUnitLbContent(UnitTools.SectionSizeUnitStr);
         }
 
-        items[8].value = MathTools.RoundStr(UnitTools.ConvertLength2(A, LengthUnit.centimeter), true);
+        items[8].value = MathTools.RoundStr(UnitTools.ConvertLength2(A, LengthUnit.cm), true);
         // The "²" is added here because SectionAreaUnitStr holds only the length unit.
         items[8].setUnitLbContent(UnitTools.SectionAreaUnitStr + "²");
 
-        items[13].value = MathTools.RoundStr(UnitTools.ConvertLength_2(double.Parse(attributrs["y1"].Value), LengthUnit.centimeter), true);
+        items[13].value = MathTools.RoundStr(UnitTools.ConvertLength_2(double.Parse(attributrs["y1"].Value), LengthUnit.cm), true);
         items[13].setUnitLbContent(UnitTools.SectionPropertyUnitStr);
 
-        items[14].value = MathTools.RoundStr(UnitTools.ConvertLength_2(y2, LengthUnit.centimeter), true);
+        items[14].value = MathTools.RoundStr(UnitTools.ConvertLength_2(y2, LengthUnit.cm), true);
         items[14].setUnitLbContent(UnitTools.SectionPropertyUnitStr);
 
-        items[15].value = MathTools.RoundStr(UnitTools.ConvertLength4(double.Parse(attributrs["Ix"].Value), LengthUnit.centimeter), true);
+        items[15].value = MathTools.RoundStr(UnitTools.ConvertLength4(double.Parse(attributrs["Ix"].Value), LengthUnit.cm), true);
         items[15].setUnitLbContent(UnitTools.SectionPropertyUnitStr + '^' + "4");
 
-        items[16].value = MathTools.RoundStr(UnitTools.ConvertLength3(double.Parse(attributrs["W1"].Value), LengthUnit.centimeter), true);
+        items[16].value = MathTools.RoundStr(UnitTools.ConvertLength3(double.Parse(attributrs["W1"].Value), LengthUnit.cm), true);
         items[16].setUnitLbContent(UnitTools.SectionPropertyUnitStr + '³');
 
-        items[17].value = MathTools.RoundStr(UnitTools.ConvertLength3(double.Parse(attributrs["W2"].Value), LengthUnit.centimeter), true);
+        items[17].value = MathTools.RoundStr(UnitTools.ConvertLength3(double.Parse(attributrs["W2"].Value), LengthUnit.cm), true);
         items[17].setUnitLbContent(UnitTools.SectionPropertyUnitStr + '³');
 
-        items[18].value = MathTools.RoundStr(UnitTools.ConvertLength4(double.Parse(attributrs["Iy"].Value), LengthUnit.centimeter), true);
+        items[18].value = MathTools.RoundStr(UnitTools.ConvertLength4(double.Parse(attributrs["Iy"].Value), LengthUnit.cm), true);
         items[18].setUnitLbContent(UnitTools.SectionPropertyUnitStr + '^' + "4");
 
-        items[19].value = MathTools.RoundStr(UnitTools.ConvertLength3(double.Parse(attributrs["Wy"].Value), LengthUnit.centimeter), true);
+        items[19].value = MathTools.RoundStr(UnitTools.ConvertLength3(double.Parse(attributrs["Wy"].Value), LengthUnit.cm), true);
         items[19].setUnitLbContent(UnitTools.SectionPropertyUnitStr + '³');
 
-        items[10].value = MathTools.RoundStr(UnitTools.ConvertMass(double.Parse(attributrs["m"].Value), MassUnit.kilogram), true);
+        items[10].value = MathTools.RoundStr(UnitTools.ConvertMass(double.Parse(attributrs["m"].Value), MassUnit.kg), true);
         items[10].setUnitLbContent(UnitTools.MassUnitStr + "/m");
     }
 

@@ -300,38 +300,38 @@ public class GameManager78 : MonoBehaviour, IReturnCtrl, IHelpCtrl, ISetCtrl, IS
     private void propertyCalculate()
     {
         //长度单位改变的计算
-        items[3].value = MathTools.RoundStr(UnitTools.ConvertLength(double.Parse(attributrs["H1"].Value), LengthUnit.millimeter), true);
-        items[4].value = MathTools.RoundStr(UnitTools.ConvertLength(double.Parse(attributrs["H2"].Value), LengthUnit.millimeter), true);
-        items[5].value = MathTools.RoundStr(UnitTools.ConvertLength(double.Parse(attributrs["H3"].Value), LengthUnit.millimeter), true);
-        items[6].value = MathTools.RoundStr(UnitTools.ConvertLength(double.Parse(attributrs["B1"].Value), LengthUnit.millimeter), true);
-        items[7].value = MathTools.RoundStr(UnitTools.ConvertLength(double.Parse(attributrs["B2"].Value), LengthUnit.millimeter), true);
-        items[8].value = MathTools.RoundStr(UnitTools.ConvertLength(double.Parse(attributrs["B3"].Value), LengthUnit.millimeter), true);
-        items[9].value = MathTools.RoundStr(UnitTools.ConvertLength(double.Parse(attributrs["M"].Value), LengthUnit.millimeter), true);
+        items[3].value = MathTools.RoundStr(UnitTools.ConvertLength(double.Parse(attributrs["H1"].Value), LengthUnit.mm), true);
+        items[4].value = MathTools.RoundStr(UnitTools.ConvertLength(double.Parse(attributrs["H2"].Value), LengthUnit.mm), true);
+        items[5].value = MathTools.RoundStr(UnitTools.ConvertLength(double.Parse(attributrs["H3"].Value), LengthUnit.mm), true);
+        items[6].value = MathTools.RoundStr(UnitTools.ConvertLength(double.Parse(attributrs["B1"].Value), LengthUnit.mm), true);
+        items[7].value = MathTools.RoundStr(UnitTools.ConvertLength(double.Parse(attributrs["B2"].Value), LengthUnit.mm), true);
+        items[8].value = MathTools.RoundStr(UnitTools.ConvertLength(double.Parse(attributrs["B3"].Value), LengthUnit.mm), true);
+        items[9].value = MathTools.RoundStr(UnitTools.ConvertLength(double.Parse(attributrs["M"].Value), LengthUnit.mm), true);
         for (int i = 3; i <= 9; i++)
             items[i].setUnitLbContent(UnitTools.SectionSizeUnitStr);
         //面积单位改变的计算
-        items[11].value = MathTools.RoundStr(UnitTools.ConvertLength2(A, LengthUnit.centimeter), true);
+        items[11].value = MathTools.RoundStr(UnitTools.ConvertLength2(A, LengthUnit.cm), true);
         items[11].setUnitLbContent(UnitTools.SectionAreaUnitStr + "²");
         //截面性质单位改变的计算
-        items[16].value = MathTools.RoundStr(UnitTools.ConvertLength4(double.Parse(attributrs["Ix"].Value), LengthUnit.centimeter), true);
+        items[16].value = MathTools.RoundStr(UnitTools.ConvertLength4(double.Parse(attributrs["Ix"].Value), LengthUnit.cm), true);
         items[16].setUnitLbContent(UnitTools.SectionPropertyUnitStr + "^4");
         // ix and iy are radii in cm and use the same unit string as the other section properties.
-        items[17].value = MathTools.RoundStr(UnitTools.ConvertLength_2(ix, LengthUnit.centimeter), true);
+        items[17].value = MathTools.RoundStr(UnitTools.ConvertLength_2(ix, LengthUnit.cm), true);
         items[17].setUnitLbContent(UnitTools.SectionPropertyUnitStr);
-        items[18].value = MathTools.RoundStr(UnitTools.ConvertLength3(double.Parse(attributrs["Wx1"].Value), LengthUnit.centimeter), true);
+        items[18].value = MathTools.RoundStr(UnitTools.ConvertLength3(double.Parse(attributrs["Wx1"].Value), LengthUnit.cm), true);
         items[18].setUnitLbContent(UnitTools.SectionPropertyUnitStr + "³");
-        items[19].value = MathTools.RoundStr(UnitTools.ConvertLength3(double.Parse(attributrs["Wx2"].Value), LengthUnit.centimeter), true);
+        items[19].value = MathTools.RoundStr(UnitTools.ConvertLength3(double.Parse(attributrs["Wx2"].Value), LengthUnit.cm), true);
         items[19].setUnitLbContent(UnitTools.SectionPropertyUnitStr + "³");
-        items[20].value = MathTools.RoundStr(UnitTools.ConvertLength4(double.Parse(attributrs["Iy"].Value), LengthUnit.centimeter), true);
+        items[20].value = MathTools.RoundStr(UnitTools.ConvertLength4(double.Parse(attributrs["Iy"].Value), LengthUnit.cm), true);
         items[20].setUnitLbContent(UnitTools.SectionPropertyUnitStr + "^4");
-        items[21].value = MathTools.RoundStr(UnitTools.ConvertLength_2(iy, LengthUnit.centimeter), true);
+        items[21].value = MathTools.RoundStr(UnitTools.ConvertLength_2(iy, LengthUnit.cm), true);
         items[21].setUnitLbContent(UnitTools.SectionPropertyUnitStr);
-        items[22].value = MathTools.RoundStr(UnitTools.ConvertLength3(double.Parse(attributrs["Wy"].Value), LengthUnit.centimeter), true);
+        items[22].value = MathTools.RoundStr(UnitTools.ConvertLength3(double.Parse(attributrs["Wy"].Value), LengthUnit.cm), true);
         items[22].setUnitLbContent(UnitTools.SectionPropertyUnitStr + "³");
-        items[23].value = MathTools.RoundStr(UnitTools.ConvertLength_2(double.Parse(attributrs["Sx"].Value), LengthUnit.centimeter), true);
+        items[23].value = MathTools.RoundStr(UnitTools.ConvertLength_2(double.Parse(attributrs["Sx"].Value), LengthUnit.cm), true);
         items[23].setUnitLbContent(UnitTools.SectionPropertyUnitStr);
         //质量单位改变的计算
-        items[13].value = MathTools.RoundStr(UnitTools.ConvertMass(double.Parse(attributrs["m"].Value), MassUnit.kilogram), true);
+        items[13].value = MathTools.RoundStr(UnitTools.ConvertMass(double.Parse(attributrs["m"].Value), MassUnit.kg), true);
         items[13].setUnitLbContent(UnitTools.MassUnitStr + "/m");
     }
 }

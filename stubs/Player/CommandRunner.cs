@@ -188,7 +188,8 @@ namespace Player
             if (toggle != null) return toggle.isOn ? "(on)" : "(off)";
             Text text = Own<Text>(go);
             bool partOfControl = parent != null && (Own<InputField>(parent.gameObject) != null || Own<Dropdown>(parent.gameObject) != null);
-            return text != null && !partOfControl ? text.text : null;
+            if (text == null || partOfControl) return null;
+            return text.color.r > 0.9f && text.color.g < 0.1f && text.color.b < 0.1f ? "(red) " + text.text : text.text;
         }
 
         /// <summary>The object's own component, without making one up.</summary>
