@@ -92,7 +92,7 @@ namespace Tests
         {
             string output = new App().Run(App.Steps(open81, "click Canvas/LogoContainer/ReturnBtn", "show"));
             Assert.EndsWith("Canvas/LogoContainer/Label: 截面计算器", output.TrimEnd());
-            Assert.Contains("Canvas/ItemParent/ScrollRect/Content/MainSceneSmallItem/Label: 矩形截面", output);
+            Assert.Contains("Canvas/ItemParent/ScrollRect/Content/0/Label: 矩形截面", output);
         }
     }
 }
