@@ -7,7 +7,7 @@ using UnityEngine.UI;
 
 namespace DG.Tweening
 {
-    public enum Ease { Unset, Linear, InQuart, OutQuad }
+    public enum Ease { Linear, InQuart, OutQuad }
 
     public enum ScrambleMode { None }
 
@@ -54,10 +54,6 @@ namespace DG.Tweening
         }
     }
 
-    public class Tweener : Tween
-    {
-    }
-
     public static class TweenSettingsExtensions
     {
         public static T SetDelay<T>(this T t, float delay) where T : Tween { t.delay = delay; return t; }
@@ -67,18 +63,18 @@ namespace DG.Tweening
     }
 
     /// <summary>Runs the tweens once a frame from an object kept across scenes.</summary>
-    public class DOTween : MonoBehaviour
+    public class TweenRunner : MonoBehaviour
     {
-        static DOTween instance;
+        static TweenRunner instance;
         readonly List<Tween> tweens = new List<Tween>();
 
         internal static T Play<T>(T tween) where T : Tween
         {
             if (instance == null)
             {
-                GameObject go = new GameObject("[DOTween]");
+                GameObject go = new GameObject("[Tweens]");
                 DontDestroyOnLoad(go);
-                instance = go.AddComponent<DOTween>();
+                instance = go.AddComponent<TweenRunner>();
             }
             instance.tweens.Add(tween);
             return tween;
@@ -94,9 +90,9 @@ namespace DG.Tweening
     public static class ShortcutExtensions46
     {
         /// <summary>Types endValue out over duration; with rich text a tag appears whole.</summary>
-        public static Tweener DOText(this Text target, string endValue, float duration, bool richTextEnabled = true, ScrambleMode scrambleMode = ScrambleMode.None, string scrambleChars = null)
+        public static Tween DOText(this Text target, string endValue, float duration, bool richTextEnabled = true, ScrambleMode scrambleMode = ScrambleMode.None, string scrambleChars = null)
         {
-            Tweener t = new Tweener { target = target, duration = duration, ease = Ease.OutQuad };
+            Tween t = new Tween { target = target, duration = duration };
             t.apply = p =>
             {
                 int n = (int)Math.Round(p * endValue.Length);
@@ -104,12 +100,12 @@ namespace DG.Tweening
                 if (richTextEnabled && open >= 0 && endValue.IndexOf('>', open) >= n) n = endValue.IndexOf('>', open) + 1;
                 target.text = endValue.Substring(0, n);
             };
-            return DOTween.Play(t);
+            return TweenRunner.Play(t);
         }
 
-        public static Tweener DOFade(this Graphic target, float endValue, float duration)
+        public static Tween DOFade(this Graphic target, float endValue, float duration)
         {
-            Tweener t = new Tweener { target = target, duration = duration };
+            Tween t = new Tween { target = target, duration = duration };
             float from = 1f;
             t.begin = () => from = target.color.a;
             t.apply = p =>
@@ -118,7 +114,7 @@ namespace DG.Tweening
                 c.a = from + (endValue - from) * p;
                 target.color = c;
             };
-            return DOTween.Play(t);
+            return TweenRunner.Play(t);
         }
     }
 
