@@ -38,7 +38,6 @@ namespace UnityEngine
         public static void RunFrame(float deltaTime)
         {
             Time.deltaTime = deltaTime;
-            Time.time += deltaTime;
             foreach (GameObject root in keptRoots.Concat(roots).ToArray()) Tick(root);
             keysDown.Clear();
             EndOfFrame();
@@ -77,12 +76,10 @@ namespace UnityEngine
     public static class Time
     {
         public static float deltaTime;
-        public static float time;
     }
 
     public enum KeyCode
     {
-        None = 0,
         Escape = 27,
     }
 

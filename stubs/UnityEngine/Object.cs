@@ -73,7 +73,6 @@ namespace UnityEngine
             if (inScene) Engine.roots.Add(this);
         }
 
-        public GameObject gameObject { get { return this; } }
         public bool activeSelf { get { return activeSelfFlag; } }
 
         public bool activeInHierarchy
@@ -244,7 +243,6 @@ namespace UnityEngine
 
     public class Behaviour : Component
     {
-        public bool enabled = true;
     }
 
     /// <summary>
@@ -276,7 +274,7 @@ namespace UnityEngine
 
         internal void Tick()
         {
-            if (!enabledNow || destroyed || !enabled) return;
+            if (!enabledNow || destroyed) return;
             if (!started)
             {
                 started = true;
