@@ -127,6 +127,7 @@ namespace UnityEngine.UI
         public void AddOptions(List<string> optionTexts)
         {
             foreach (string s in optionTexts) options.Add(new OptionData(s));
+            RefreshShownValue();
         }
     }
 
