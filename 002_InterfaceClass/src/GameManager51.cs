@@ -446,7 +446,7 @@ public class GameManager51 : MonoBehaviour, InterfaceClass.IReturnCtrl, Interfac
         // are items.
         for (int i = 0; i < count; i++)
         {
-            items[i].value = itemRootNodeList[i].Attributes["Value"].Value;
+            items[i].loadXmlNode(itemRootNodeList[i]);
         }
 
         // Unlike the H-section screen, this one keeps SettingParas.fileName, so the same bookmark

@@ -298,7 +298,7 @@ public class GameManager52 : MonoBehaviour,IReturnCtrl,IHelpCtrl,ISetCtrl,IClear
 		XmlNodeList nodeList = xmlDoc.SelectSingleNode ("SaveFile").ChildNodes;
 		int count = nodeList.Count;
 		for (int i = 0; i < count; i++) {
-			items [i].value = nodeList[i].Attributes ["Value"].Value;
+			items [i].loadXmlNode (nodeList[i]);
 		}
 		new AlertContainer ("文件已加载成功", false);
 	}
