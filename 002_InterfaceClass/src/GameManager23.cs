@@ -250,7 +250,7 @@ public class GameManager23 : MonoBehaviour, IReturnCtrl, IHelpCtrl, ISetCtrl, IC
         {
             // Saved items are mapped to scene items by position; a file with more children than
             // items would overrun the array.
-            items[i].value = itemNodeList[i].Attributes["Value"].Value;
+            items[i].loadXmlNode(itemNodeList[i]);
         }
         
         new AlertContainer("文件已加载成功");

@@ -248,7 +248,7 @@ public class GameManager24 : MonoBehaviour, IReturnCtrl, IHelpCtrl, ISetCtrl, IC
         // throws.
         for (int i = 0; i < nodeCount; i++)
         {
-            items[i].value = nodeList[i].Attributes["Value"].Value;
+            items[i].loadXmlNode(nodeList[i]);
         }
 
         new AlertContainer("文件已加载成功", false);
