@@ -38,7 +38,7 @@ namespace Player
             while (!Engine.quitRequested && (line = input.ReadLine()) != null)
             {
                 line = line.Trim();
-                if (line.Length == 0 || line.StartsWith("#")) continue;
+                if (line.Length == 0) continue;
                 float seconds = 1f;
                 try
                 {
