@@ -459,13 +459,13 @@ public class GameManager33 : MonoBehaviour, IReturnCtrl, IHelpCtrl, ISetCtrl, IS
     /// </summary>
     private void propertyCalculate()
     {
-        // The h, b and t attributes are read as centimetres and converted to the chosen size unit.
+        // The h, b and t attributes are read as millimetres and converted to the chosen size unit.
         items[1].value = MathTools.RoundStr(UnitTools.ConvertLength(double.Parse(attributrs["h"].Value),
-            LengthUnit.cm), true);
+            LengthUnit.mm), true);
         items[2].value = MathTools.RoundStr(UnitTools.ConvertLength(double.Parse(attributrs["b"].Value),
-            LengthUnit.cm), true);
+            LengthUnit.mm), true);
         items[3].value = MathTools.RoundStr(UnitTools.ConvertLength(double.Parse(attributrs["t"].Value),
-            LengthUnit.cm), true);
+            LengthUnit.mm), true);
         for (int i = 1; i <= 3; i++)
         {
             items[i].setUnitLbContent(UnitTools.SectionSizeUnitStr);
