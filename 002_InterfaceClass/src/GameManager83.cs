@@ -182,7 +182,7 @@ public class GameManager83 : MonoBehaviour, IReturnCtrl, IHelpCtrl, ISetCtrl, IC
 
         XmlElement root = xmlDoc.CreateElement("SaveFile");
         // Display name shown in the saved-file list, built from the two raw input strings.
-        root.SetAttribute("FileName", "矩形截面" + items[1].value + "×" + items[2].value);
+        root.SetAttribute("FileName", "等腰三角形截面" + items[1].value + "×" + items[2].value);
         root.SetAttribute("Type", currentName);
         root.SetAttribute("TypeStr", typeStr);
         root.SetAttribute("SpriteStr", spriteStr);
