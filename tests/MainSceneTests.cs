@@ -48,9 +48,9 @@ namespace Tests
                 "click " + Search + "ClearBtn", "show", "type " + Search + "Input 工字16", App.Menu(2), "show"));
             string[] shows = output.Split(new[] { Search + "Input" }, StringSplitOptions.None);
             Assert.Contains(Rows + "1/Label: 热轧工字钢", shows[1]);
-            Assert.Contains(Rows + "SearchItem/Label2: 14", shows[2]);
-            Assert.Contains(Rows + "SearchItem/Label3: 16.890", shows[2]);
-            Assert.Contains(Rows + "SearchItem/Label2: 16", shows[3]);
+            Assert.Contains(Rows + "2/Label2: 14", shows[2]);
+            Assert.Contains(Rows + "2/Label3: 16.890", shows[2]);
+            Assert.Contains(Rows + "4/Label1: 热轧圆钢", shows[3]);
             Assert.Contains(Rows + "8/Label: 截面计算器", shows[4]);
             Assert.Contains(App.Item(0) + "/Label: 工16", output);
         }
