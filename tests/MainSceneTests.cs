@@ -45,14 +45,30 @@ namespace Tests
         {
             string output = new App().Paid().Run(App.Steps(App.Buy, "click Canvas/LogoContainer/SearchBtn",
                 "type " + Search + "Input 工字", "show", "type " + Search + "Input 工字14", "show", "type " + Search + "Input 16", "show",
-                "click " + Search + "ClearBtn", "show", "type " + Search + "Input 工字16", App.Menu(2), "show"));
+                "click " + Search + "ClearBtn", "show", "type " + Search + "Input 工字16", App.Menu(2), "show", "click Canvas/LogoContainer/FileBtn",
+                "click Canvas/FileContainer/Content/SaveBtn", "click Canvas/LogoContainer/ReturnBtn", App.Menu(1), "show",
+                "click Canvas/LogoContainer/ReturnBtn", "click Canvas/LogoContainer/OpenBtn", "click Canvas/ProductsContainer/ScrollRect/Content/0", "show"));
             string[] shows = output.Split(new[] { Search + "Input" }, StringSplitOptions.None);
             Assert.Contains(Rows + "1/Label: 热轧工字钢", shows[1]);
             Assert.Contains(Rows + "2/Label2: 14", shows[2]);
             Assert.Contains(Rows + "2/Label3: 16.890", shows[2]);
             Assert.Contains(Rows + "4/Label1: 热轧圆钢", shows[3]);
             Assert.Contains(Rows + "8/Label: 截面计算器", shows[4]);
-            Assert.Contains(App.Item(0) + "/Label: 工16", output);
+            string[] screens = output.Split(App.Item(0) + "/Label: ");
+            Assert.StartsWith("工16", screens[1]);
+            Assert.StartsWith("工10", screens[2]);
+            Assert.StartsWith("工16", screens[3]);
+        }
+
+        [Fact]
+        public void PaidEscapeLeavesATableOpenedFromASearchLikeReturn()
+        {
+            string output = new App().Paid().Run(App.Steps(App.Buy, "click Canvas/LogoContainer/SearchBtn", "type " + Search + "Input 槽钢",
+                App.Menu(2), "show", "key Escape", "show"));
+            string[] parts = output.Split(new[] { Title }, StringSplitOptions.None);
+            Assert.StartsWith("冷弯内卷边槽钢", parts[1]);
+            Assert.StartsWith("型钢手册", parts[2]);
+            Assert.DoesNotContain("AlertWindow", output);
         }
 
         [Fact]
@@ -71,17 +87,34 @@ namespace Tests
             App app = new App().Paid();
             string[] save = { "click Canvas/LogoContainer/FileBtn", "click Canvas/FileContainer/Content/SaveBtn", "click Canvas/LogoContainer/ReturnBtn" };
             string output = app.Run(App.Steps(App.Buy, App.Menu(0), App.Menu(0), App.Menu(3), save, App.Menu(5), save,
-                "click Canvas/LogoContainer/OpenBtn", "show", "click Canvas/ProductsContainer/ScrollRect/Content/1", "show",
+                "click Canvas/LogoContainer/OpenBtn", "show", "click Canvas/ProductsContainer/ScrollRect/Content/1", "show", save,
+                "click Canvas/LogoContainer/OpenBtn", "click Canvas/ProductsContainer/ScrollRect/Content/0", "show",
                 "click Canvas/LogoContainer/ReturnBtn", "click Canvas/LogoContainer/OpenBtn", "click Canvas/ProductsContainer/ScrollRect/Content/0/DeleteBtn", "show",
                 "click Canvas/AlertWindow/Btn2", "show"));
             Assert.Contains("Canvas/ProductsContainer/ScrollRect/Content/0/TitleLb: 工20a", output);
             Assert.Contains("Canvas/ProductsContainer/ScrollRect/Content/1/TitleLb: 工14", output);
-            Assert.Contains(App.Item(0) + "/Label: 工14", output);
+            Assert.Equal(3, output.Split(App.Item(0) + "/Label: 工14").Length);
+            Assert.DoesNotContain(App.Item(0) + "/Label: 工20a", output);
             Assert.Contains("Canvas/AlertWindow/Label: 确定删除该文件吗？", output);
-            Assert.Single(app.SavedFiles());
+            Assert.Equal(2, app.SavedFiles().Length);
             Assert.Contains("/11.", app.SavedFiles()[0]);
-            Assert.EndsWith("Canvas/ProductsContainer/ScrollRect/Content/OpenFileItem/TitleLb: 工14",
-                output.Substring(0, output.LastIndexOf("Canvas/ProductsContainer/ScrollRect/Content/OpenFileItem/ContentLb")).TrimEnd());
+            Assert.EndsWith("Canvas/ProductsContainer/ScrollRect/Content/1/TitleLb: 工14",
+                output.Substring(0, output.LastIndexOf("Canvas/ProductsContainer/ScrollRect/Content/1/ContentLb")).TrimEnd());
+        }
+
+        /// <summary>Flat bars (23, 24) and pipes (51, 52, 53): a favourite is loaded when opened from the list, not again when a table's size is opened next.</summary>
+        [Theory]
+        [InlineData(1, 2, 0)]
+        [InlineData(1, 3, 0)]
+        [InlineData(4, 0, 9)]
+        [InlineData(4, 1, 9)]
+        [InlineData(4, 2, 9)]
+        public void PaidFavouriteOfATypedSizeLoadsOnlyWhenOpened(int family, int entry, int table)
+        {
+            string output = new App().Paid().Run(App.Steps(App.Buy, App.Menu(family), App.Menu(entry), "click Canvas/LogoContainer/FileBtn",
+                "click Canvas/FileContainer/Content/SaveBtn", "click Canvas/LogoContainer/ReturnBtn", "click Canvas/LogoContainer/OpenBtn",
+                "click Canvas/ProductsContainer/ScrollRect/Content/0", "show", "click Canvas/LogoContainer/ReturnBtn", App.Menu(table), App.Menu(1), "show"));
+            Assert.Equal(2, output.Split("Label: 文件已加载成功").Length);
         }
 
         [Fact]

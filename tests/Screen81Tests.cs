@@ -51,12 +51,12 @@ namespace Tests
         [Fact]
         public void HelpShowsPagesAndOpensItsLink()
         {
-            string output = new App().Run(App.Steps(open81, "click Canvas/LogoContainer/HelpBtn", "show", "click Canvas/HelpImage/Btn2", "show",
+            string output = new App().Run(App.Steps(open81, "click Canvas/LogoContainer/HelpBtn", "click Canvas/LogoContainer/HelpBtn", "click Canvas/LogoContainer/HelpBtn", "show", "click Canvas/HelpImage/Btn2", "show",
                 "click Canvas/HelpImage/Btn1", "click Canvas/HelpImage/UrlBtn", "show", "click Canvas/LogoContainer/HelpBtn", "show"));
             string[] shows = output.Split(new[] { "Canvas/LogoContainer/Label: 矩形截面" }, System.StringSplitOptions.None);
             Assert.Contains("Canvas/HelpImage/Label: 1/2", shows[1]);
             Assert.Contains("Canvas/HelpImage/Label: 2/2", shows[2]);
-            Assert.Contains("open http://app.example/help/81", shows[2]);
+            Assert.Equal(2, shows[2].Split("open http://app.example/help/81").Length);
             Assert.Contains("Canvas/HelpImage/Label: 1/2", shows[3]);
             Assert.DoesNotContain("HelpImage", shows[4]);
         }

@@ -41,6 +41,14 @@ namespace Tests
         }
 
         [Fact]
+        public void Screen51TakesAListedDensityWithoutReadingTheHiddenField()
+        {
+            string output = new App().Run(App.Menu(4), App.Menu(0), Pick(2, 2), App.Type(0, "100"), App.Type(1, "5"), "show");
+            Assert.Contains(App.Item(6) + "/Label: 11.83", output);
+            Assert.DoesNotContain("有参数格式错误", output);
+        }
+
+        [Fact]
         public void Screen52WeightOfTheGalvanisedPipe()
         {
             string output = RunPaid(App.Menu(4), App.Menu(1), App.Type(0, "60"), App.Type(1, "3"), App.Type(12, "6"));
@@ -71,6 +79,15 @@ namespace Tests
             Assert.Contains(App.Item(9) + "/Label: 4.89", output);
             Assert.Contains(App.Item(13) + "/Label: 12.19", output);
             Assert.Contains(Result + "无计算内容", output);
+        }
+
+        [Fact]
+        public void Screen510FavouriteTellsOnceThatItIsLoaded()
+        {
+            string output = new App().Paid().Run(App.Steps(App.Buy, App.Menu(4), App.Menu(9), App.Menu(3), "click Canvas/LogoContainer/FileBtn",
+                "click Canvas/FileContainer/Content/SaveBtn", "click Canvas/LogoContainer/ReturnBtn", "click Canvas/LogoContainer/OpenBtn",
+                "click Canvas/ProductsContainer/ScrollRect/Content/0", "show"));
+            Assert.Equal(2, output.Split("Label: 文件已加载成功").Length);
         }
     }
 }

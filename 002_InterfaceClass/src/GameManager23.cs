@@ -253,6 +253,7 @@ public class GameManager23 : MonoBehaviour, IReturnCtrl, IHelpCtrl, ISetCtrl, IC
             items[i].loadXmlNode(itemNodeList[i]);
         }
         
+        SettingParas.fileName = string.Empty;
         new AlertContainer("文件已加载成功");
     }
     #endregion

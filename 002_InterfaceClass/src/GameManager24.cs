@@ -251,6 +251,7 @@ public class GameManager24 : MonoBehaviour, IReturnCtrl, IHelpCtrl, ISetCtrl, IC
             items[i].loadXmlNode(nodeList[i]);
         }
 
+        SettingParas.fileName = string.Empty;
         new AlertContainer("文件已加载成功", false);
     }
     #endregion

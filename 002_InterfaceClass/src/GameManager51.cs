@@ -260,9 +260,7 @@ public class GameManager51 : MonoBehaviour, InterfaceClass.IReturnCtrl, Interfac
         {
             isCorrect = false;
         }
-        // Any material other than index 0 reads item 3 here, although item 3 is visible only for
-        // index 4, so a hidden empty field is reported as a format error.
-        if (items[2].selectedIndex != 0)
+        if (items[2].selectedIndex == 4)
         {
             if (double.TryParse(items[3].value, out gamma) == false)
             {
@@ -449,8 +447,7 @@ public class GameManager51 : MonoBehaviour, InterfaceClass.IReturnCtrl, Interfac
             items[i].loadXmlNode(itemRootNodeList[i]);
         }
 
-        // Unlike the H-section screen, this one keeps SettingParas.fileName, so the same bookmark
-        // is loaded again the next time this screen opens.
+        InterfaceClass.SettingParas.fileName = string.Empty;
         new InterfaceClass.AlertContainer("文件已加载成功", false);
     }
     #endregion

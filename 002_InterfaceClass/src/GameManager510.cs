@@ -278,6 +278,5 @@ public class GameManager510 : MonoBehaviour,IReturnCtrl,IHelpCtrl,ISetCtrl,IClea
 		}
 		new AlertContainer ("文件已加载成功",false);
 		SettingParas.fileName = string.Empty;
-		new AlertContainer ("文件已加载成功",false);
 	}
 }

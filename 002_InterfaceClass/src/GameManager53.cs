@@ -286,6 +286,7 @@ public class GameManager53 : MonoBehaviour,IReturnCtrl,IHelpCtrl,ISetCtrl,IClear
 		for (int i = 0; i < count; i++) {
 			items [i].loadXmlNode (nodeList[i]);
 		}
+		SettingParas.fileName = string.Empty;
 		new AlertContainer ("文件已加载成功", false);
 	}
 }

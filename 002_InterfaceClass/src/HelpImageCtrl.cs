@@ -27,8 +27,7 @@ public class HelpImageCtrl : MonoBehaviour
         else
         {
             urlBtn.gameObject.SetActive(true);
-            // Added on every enable without removing earlier listeners, so repeated enables stack
-            // click handlers.
+            urlBtn.onClick.RemoveAllListeners();
             urlBtn.onClick.AddListener(() => {
                 Umeng.Analytics.Event("HelpInstruction");
                 Application.OpenURL(GameManagerHelper.HelpUrl);

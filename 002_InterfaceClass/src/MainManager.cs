@@ -121,7 +121,7 @@ public class MainManager : MonoBehaviour {
 	void Update()
 	{
 		if (Input.GetKeyDown(KeyCode.Escape)) {
-			if(currentNode.Name == "MainItems")
+			if(currentNode.Name == "MainItems" && !isListMode)
 				addQuitWindow ();
 			else
 				returnBtnClicked ();

@@ -81,6 +81,7 @@ namespace InterfaceClass
                 xmlDocument.Load(new StringReader(textAsset.text));
                 XmlNodeList nodeList = xmlDocument.SelectSingleNode("Contents").ChildNodes;
                 GameManagerHelper.node = nodeList[nodeIndex];
+                GameManagerHelper.NodeIndex = nodeIndex;
             }
 
             SceneManager.LoadScene(sceneName);

@@ -48,7 +48,13 @@ namespace InterfaceClass
                 if (node.ParentNode.Attributes["Script"] != null)
                 {
                     GameManagerHelper.ScriptName = "GameManager" + node.ParentNode.Attributes["Script"].Value;
+                    ResultItem.ScriptName = node.ParentNode.Attributes["Script"].Value;
                     GameManagerHelper.node = node;                                                  //生成当前页面钢的一些所需加载数据
+                    GameManagerHelper.NodeIndex = 0;
+                    for (XmlNode previous = node.PreviousSibling; previous != null; previous = previous.PreviousSibling)
+                    {
+                        GameManagerHelper.NodeIndex++;
+                    }
                     SceneManager.LoadScene("GameScene");
                 }
                 else
