@@ -15,6 +15,10 @@ namespace Tests
         static readonly string[] own = { "Player", "InterfaceClass", "Algorithm", "UnityEngine", "DOTween", "Umeng", "Billing" };
         /// <summary>Buys the paid features through the main scene's settings menu.</summary>
         public static readonly string[] Buy = { "click Canvas/LogoContainer/MoreBtn", "click Canvas/SettingsContainer/ScrollRect/Content/2" };
+        /// <summary>Saves the calculator screen as a favourite and returns to the main scene.</summary>
+        public static readonly string[] Save = { "click Canvas/LogoContainer/FileBtn", "click Canvas/FileContainer/Content/SaveBtn", "click Canvas/LogoContainer/ReturnBtn" };
+        /// <summary>Opens the newest favourite from the main scene.</summary>
+        public static readonly string[] OpenNewest = { "click Canvas/LogoContainer/OpenBtn", "click Canvas/ProductsContainer/ScrollRect/Content/0" };
         readonly Context context = new Context();
 
         /// <summary>The Nth row of the main scene's menu or table.</summary>

@@ -45,9 +45,8 @@ namespace Tests
         {
             string output = new App().Paid().Run(App.Steps(App.Buy, "click Canvas/LogoContainer/SearchBtn",
                 "type " + Search + "Input 工字", "show", "type " + Search + "Input 工字14", "show", "type " + Search + "Input 16", "show",
-                "click " + Search + "ClearBtn", "show", "type " + Search + "Input 工字16", App.Menu(2), "show", "click Canvas/LogoContainer/FileBtn",
-                "click Canvas/FileContainer/Content/SaveBtn", "click Canvas/LogoContainer/ReturnBtn", App.Menu(1), "show",
-                "click Canvas/LogoContainer/ReturnBtn", "click Canvas/LogoContainer/OpenBtn", "click Canvas/ProductsContainer/ScrollRect/Content/0", "show"));
+                "click " + Search + "ClearBtn", "show", "type " + Search + "Input 工字16", App.Menu(2), "show", App.Save, App.Menu(1), "show",
+                "click Canvas/LogoContainer/ReturnBtn", App.OpenNewest, "show"));
             string[] shows = output.Split(new[] { Search + "Input" }, StringSplitOptions.None);
             Assert.Contains(Rows + "1/Label: 热轧工字钢", shows[1]);
             Assert.Contains(Rows + "2/Label2: 14", shows[2]);
@@ -85,10 +84,8 @@ namespace Tests
         public void PaidFavouritesOpenOnTheSavedSizeAndDeleteAfterAsking()
         {
             App app = new App().Paid();
-            string[] save = { "click Canvas/LogoContainer/FileBtn", "click Canvas/FileContainer/Content/SaveBtn", "click Canvas/LogoContainer/ReturnBtn" };
-            string output = app.Run(App.Steps(App.Buy, App.Menu(0), App.Menu(0), App.Menu(3), save, App.Menu(5), save,
-                "click Canvas/LogoContainer/OpenBtn", "show", "click Canvas/ProductsContainer/ScrollRect/Content/1", "show", save,
-                "click Canvas/LogoContainer/OpenBtn", "click Canvas/ProductsContainer/ScrollRect/Content/0", "show",
+            string output = app.Run(App.Steps(App.Buy, App.Menu(0), App.Menu(0), App.Menu(3), App.Save, App.Menu(5), App.Save,
+                "click Canvas/LogoContainer/OpenBtn", "show", "click Canvas/ProductsContainer/ScrollRect/Content/1", "show", App.Save, App.OpenNewest, "show",
                 "click Canvas/LogoContainer/ReturnBtn", "click Canvas/LogoContainer/OpenBtn", "click Canvas/ProductsContainer/ScrollRect/Content/0/DeleteBtn", "show",
                 "click Canvas/AlertWindow/Btn2", "show"));
             Assert.Contains("Canvas/ProductsContainer/ScrollRect/Content/0/TitleLb: 工20a", output);
@@ -111,9 +108,8 @@ namespace Tests
         [InlineData(4, 2, 9)]
         public void PaidFavouriteOfATypedSizeLoadsOnlyWhenOpened(int family, int entry, int table)
         {
-            string output = new App().Paid().Run(App.Steps(App.Buy, App.Menu(family), App.Menu(entry), "click Canvas/LogoContainer/FileBtn",
-                "click Canvas/FileContainer/Content/SaveBtn", "click Canvas/LogoContainer/ReturnBtn", "click Canvas/LogoContainer/OpenBtn",
-                "click Canvas/ProductsContainer/ScrollRect/Content/0", "show", "click Canvas/LogoContainer/ReturnBtn", App.Menu(table), App.Menu(1), "show"));
+            string output = new App().Paid().Run(App.Steps(App.Buy, App.Menu(family), App.Menu(entry), App.Save, App.OpenNewest, "show",
+                "click Canvas/LogoContainer/ReturnBtn", App.Menu(table), App.Menu(1), "show"));
             Assert.Equal(2, output.Split("Label: 文件已加载成功").Length);
         }
 

@@ -58,9 +58,7 @@ namespace Tests
         [Fact]
         public void Screen52FavouriteReopensWithItsChosenGradeAndCalculation()
         {
-            string output = RunPaid(App.Menu(4), App.Menu(1), App.Type(0, "60"), App.Type(1, "3"), Pick(5, 1), Pick(11, 1),
-                "click Canvas/LogoContainer/FileBtn", "click Canvas/FileContainer/Content/SaveBtn", "click Canvas/LogoContainer/ReturnBtn",
-                "click Canvas/LogoContainer/OpenBtn", "click Canvas/ProductsContainer/ScrollRect/Content/0");
+            string output = RunPaid(App.Menu(4), App.Menu(1), App.Type(0, "60"), App.Type(1, "3"), Pick(5, 1), Pick(11, 1), App.Save, App.OpenNewest);
             Assert.Contains(Result + @"壁厚为3mm，精度为B\n根据《直缝电焊钢管 GB/T 13793-2008》，\n查表，得C=1.033", output);
         }
 
@@ -84,9 +82,7 @@ namespace Tests
         [Fact]
         public void Screen510FavouriteTellsOnceThatItIsLoaded()
         {
-            string output = new App().Paid().Run(App.Steps(App.Buy, App.Menu(4), App.Menu(9), App.Menu(3), "click Canvas/LogoContainer/FileBtn",
-                "click Canvas/FileContainer/Content/SaveBtn", "click Canvas/LogoContainer/ReturnBtn", "click Canvas/LogoContainer/OpenBtn",
-                "click Canvas/ProductsContainer/ScrollRect/Content/0", "show"));
+            string output = new App().Paid().Run(App.Steps(App.Buy, App.Menu(4), App.Menu(9), App.Menu(3), App.Save, App.OpenNewest, "show"));
             Assert.Equal(2, output.Split("Label: 文件已加载成功").Length);
         }
     }
