@@ -54,6 +54,8 @@ namespace Tests
             string output = Run(9, 4, App.Type(15, "2"));
             Assert.Contains(Result + @"该型材重量为\n2x8.59\n=17.18kg\n=0.02吨", output);
             Assert.Contains(App.Item(0) + "/Label: 轻〔10", output);
+            Assert.Contains(App.Item(10) + "/Label: 10.9", output);
+            Assert.Contains(App.Item(12) + "/Label: 8.59", output);
         }
     }
 }

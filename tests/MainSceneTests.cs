@@ -99,6 +99,19 @@ namespace Tests
                 output.Substring(0, output.LastIndexOf("Canvas/ProductsContainer/ScrollRect/Content/1/ContentLb")).TrimEnd());
         }
 
+        [Fact]
+        public void PaidFavouritesSavedUnderOneNumberAreBothListed()
+        {
+            App app = new App().Paid();
+            app.Run(App.Steps(App.Buy, App.Menu(0), App.Menu(0), App.Menu(3), App.Save, "click Canvas/LogoContainer/ReturnBtn", App.Menu(1), App.Menu(2), App.Save));
+            string[] files = app.SavedFiles();
+            string number = Path.GetFileName(Array.Find(files, f => f.Contains("/11."))).Split('.')[1];
+            File.Move(Array.Find(files, f => f.Contains("/12.")), Path.Combine(app.dataPath, "12." + number + ".xml"));
+            string output = new App(app.dataPath).Paid().Run(App.Steps(App.Buy, "click Canvas/LogoContainer/OpenBtn", "show"));
+            Assert.Contains("TitleLb: 工14", output);
+            Assert.Contains("TitleLb: 〔6.3", output);
+        }
+
         /// <summary>Flat bars (23, 24) and pipes (51, 52, 53): a favourite is loaded when opened from the list, not again when a table's size is opened next.</summary>
         [Theory]
         [InlineData(1, 2, 0)]

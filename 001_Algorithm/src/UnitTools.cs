@@ -187,10 +187,10 @@ namespace Algorithm
                     break;
                 case LengthUnit.inch:
                     // The factors 25.4 and 304.8 are the exact inch and foot lengths in mm.
-                    value *= 25.4f;
+                    value *= 25.4;
                     break;
                 case LengthUnit.ft:
-                    value *= 304.8f;
+                    value *= 304.8;
                     break;
             }
             return value;

@@ -29,6 +29,7 @@ namespace Algorithm
             // coefficients for natural fibre core, synthetic fibre core and steel core. Columns 3
             // and 4 are the breaking force coefficients for fibre core and steel core. A zero
             // means that core type gives 0 for that row.
+            ks.Clear();
             ks.Add(new double[] { 0.000, 0.000, 0.522, 0.000, 0.540 });
             ks.Add(new double[] { 0.000, 0.000, 0.507, 0.000, 0.530 });
             ks.Add(new double[] { 0.000, 0.000, 0.501, 0.000, 0.490 });
@@ -93,8 +94,6 @@ namespace Algorithm
         /// <param name="maxD">规范规定最大直径</param>
         public string resultOutput(int ID, WireRopeMaterial mat, double R0, double D, double minD, double maxD)
         {
-            // Rows are appended to ks on every call and never cleared, so the list keeps growing.
-            // Lookups still hit the first 25 rows, because the index never goes past them.
             setKs();
             // ID is 1-based. An ID below 1 or above 25 throws an index out-of-range exception.
             ID--;

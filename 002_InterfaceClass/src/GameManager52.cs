@@ -98,8 +98,10 @@ public class GameManager52 : MonoBehaviour,IReturnCtrl,IHelpCtrl,ISetCtrl,IClear
 			if (Double.TryParse (items [0].value, out outerDiameter) == false)
 				isSuccessCalculate = false;
 			double innerDiameter;
-			if (Double.TryParse (items [1].value, out innerDiameter) == false)
+			if (Double.TryParse (items [1].value, out innerDiameter) == false) {
 				isSuccessCalculate = false;
+				new AlertContainer ("有参数格式错误，\n自动处理为0", false);
+			}
 			if (Double.TryParse (items [6].value, out thickness) == false)
 				isSuccessCalculate = false;
 
@@ -157,7 +159,7 @@ public class GameManager52 : MonoBehaviour,IReturnCtrl,IHelpCtrl,ISetCtrl,IClear
 		if (Double.TryParse (items[1].value, out innerDiameter) == false) {
 			isSuccessCalculate = false;
 		}
-		if (Double.TryParse (items[6].value, out k) == false) {
+		if (items [4].selectedIndex != 0 && Double.TryParse (items[6].value, out k) == false) {
 			isSuccessCalculate = false;
 		}
 		// Density index 4 means a custom density typed into item 3. A failed parse there leaves

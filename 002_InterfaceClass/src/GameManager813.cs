@@ -134,7 +134,7 @@ public class GameManager813 : MonoBehaviour, IReturnCtrl, IHelpCtrl, ISetCtrl, I
             AlertContainer alert = new AlertContainer("有参数格式错误，\n自动处理为0");
         }
 
-        SectionPropertyElements elements = SectionCalculation.snakeSizePropertyCalculate(b, h, r, t);
+        SectionPropertyElements elements = SectionCalculation.cSizePropertyCalculate(b, h, r, t);
         string resultStr = SectionCalculation.outputPropertyResults(elements,(bool)SettingParas.isShowUnit);
 
         // Cleared first so the one-second tween types the result in from empty.

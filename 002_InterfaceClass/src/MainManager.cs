@@ -378,8 +378,9 @@ public class MainManager : MonoBehaviour {
 			}
 			
 		} else {
+			items = new MainSceneItem[searchedItemsList.count];
 			for (int i = 0; i < searchedItemsList.count; ++i) {
-				createItem (searchedItemsList.searchedItems[i].node, 0);
+				items [i] = createItem (searchedItemsList.searchedItems[i].node, 0);
 			}
 			resetItemParent ();
 		}

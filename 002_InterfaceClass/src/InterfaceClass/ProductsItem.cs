@@ -155,10 +155,11 @@ namespace InterfaceClass
                 
             for (int i = 0; i < len; ++i)
             {
-                // Equal numbers map to the first file carrying that number, so a duplicate
-                // timestamp shows that file twice and drops the other.
+                // A file that is placed has its number cleared, so an equal number maps to the next
+                // file carrying it.
                 int index = getIndex(newNumbers[i], numbers);
                 newFiles[i] = files[index];
+                numbers[index] = long.MinValue;
             }
                 
             return newFiles;
