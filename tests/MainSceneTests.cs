@@ -63,11 +63,13 @@ namespace Tests
         public void PaidEscapeLeavesATableOpenedFromASearchLikeReturn()
         {
             string output = new App().Paid().Run(App.Steps(App.Buy, "click Canvas/LogoContainer/SearchBtn", "type " + Search + "Input 槽钢",
-                App.Menu(2), "show", "key Escape", "show"));
+                App.Menu(2), "show", "key Escape", "show", "click Canvas/LogoContainer/ReturnBtn", "key Escape", "show"));
             string[] parts = output.Split(new[] { Title }, StringSplitOptions.None);
             Assert.StartsWith("冷弯内卷边槽钢", parts[1]);
             Assert.StartsWith("型钢手册", parts[2]);
-            Assert.DoesNotContain("AlertWindow", output);
+            Assert.Contains("ReturnBtn is not shown", output);
+            Assert.Contains("Canvas/AlertWindow/Label: 确定退出本软件吗？", parts[3]);
+            Assert.DoesNotContain("AlertWindow", parts[2]);
         }
 
         [Fact]
@@ -112,18 +114,21 @@ namespace Tests
             Assert.Contains("TitleLb: 〔6.3", output);
         }
 
-        /// <summary>Flat bars (23, 24) and pipes (51, 52, 53): a favourite is loaded when opened from the list, not again when a table's size is opened next.</summary>
+        /// <summary>Flat bars (23, 24), pipes (51, 52, 53) and section calculators (81, 813): a favourite is loaded when opened from the list, not again when a table's size is opened next.</summary>
         [Theory]
-        [InlineData(1, 2, 0)]
-        [InlineData(1, 3, 0)]
-        [InlineData(4, 0, 9)]
-        [InlineData(4, 1, 9)]
-        [InlineData(4, 2, 9)]
-        public void PaidFavouriteOfATypedSizeLoadsOnlyWhenOpened(int family, int entry, int table)
+        [InlineData(1, 2)]
+        [InlineData(1, 3)]
+        [InlineData(4, 0)]
+        [InlineData(4, 1)]
+        [InlineData(4, 2)]
+        [InlineData(7, 0)]
+        [InlineData(7, 12)]
+        public void PaidFavouriteOfATypedSizeLoadsOnlyWhenOpened(int family, int entry)
         {
             string output = new App().Paid().Run(App.Steps(App.Buy, App.Menu(family), App.Menu(entry), App.Save, App.OpenNewest, "show",
-                "click Canvas/LogoContainer/ReturnBtn", App.Menu(table), App.Menu(1), "show"));
+                "click Canvas/LogoContainer/ReturnBtn", "click Canvas/LogoContainer/ReturnBtn", App.Menu(0), App.Menu(0), App.Menu(1), "show"));
             Assert.Equal(2, output.Split("Label: 文件已加载成功").Length);
+            Assert.Contains(App.Item(0) + "/Label: 工10", output);
         }
 
         [Fact]

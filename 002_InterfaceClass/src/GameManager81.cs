@@ -186,6 +186,7 @@ SectionCalculation.rectanglePropertyCalculate(b, h), SettingParas.isShowUnit);
             items[i].value = nodes[i].Attributes["Value"].Value;
         }
         new AlertContainer("文件已加载成功", false);
+        SettingParas.fileName = string.Empty;
     }
     #endregion
 }

@@ -234,6 +234,7 @@ SectionCalculation.iSpecialSizePropertyCalculate(B1, B2, H1, H2, T1, T2), Settin
             items[i].value = nodes[i].Attributes["Value"].Value;
         }
         new AlertContainer("文件已加载成功", false);
+        SettingParas.fileName = string.Empty;
     }
     #endregion
 }

@@ -282,6 +282,7 @@ public class GameManager814 : MonoBehaviour, IReturnCtrl, IHelpCtrl, ISetCtrl, I
             items[i].value = gameItemNodeList[i].Attributes["Value"].Value;
         }
         new AlertContainer("文件已加载成功");
+        SettingParas.fileName = string.Empty;
     }
     #endregion
 }

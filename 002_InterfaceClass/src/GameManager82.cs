@@ -214,6 +214,7 @@ public class GameManager82 : MonoBehaviour ,IReturnCtrl,IHelpCtrl,ISetCtrl,IClea
         }
 
         new AlertContainer("文件已加载成功", false);
+        SettingParas.fileName = string.Empty;
     }
 
 }

@@ -221,6 +221,7 @@ public class GameManager83 : MonoBehaviour, IReturnCtrl, IHelpCtrl, ISetCtrl, IC
         }
 
         new AlertContainer("文件已加载成功", false);
+        SettingParas.fileName = string.Empty;
     }
 
 }

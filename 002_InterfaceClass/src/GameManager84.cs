@@ -236,6 +236,7 @@ public class GameManager84 : MonoBehaviour, IReturnCtrl, IHelpCtrl, ISetCtrl, IC
         }
 
         new AlertContainer("文件已加载成功", false);
+        SettingParas.fileName = string.Empty;
     }
 
 }

@@ -227,6 +227,7 @@ public class GameManager85 : MonoBehaviour, IReturnCtrl, IHelpCtrl, ISetCtrl, IC
         }
 
         new AlertContainer("文件已加载成功", false);
+        SettingParas.fileName = string.Empty;
     }
 
 }

@@ -241,5 +241,6 @@ public class GameManager86 : MonoBehaviour, IReturnCtrl, IHelpCtrl, ISetCtrl, IC
             items[i].value = nodeLists[i].Attributes["Value"].Value;
         }
         new AlertContainer("文件已加载成功", false);
+        SettingParas.fileName = string.Empty;
     }
 }

@@ -221,5 +221,6 @@ public class GameManager89 : MonoBehaviour, IReturnCtrl, IHelpCtrl, ISetCtrl, IC
             items[i].value = nodeLists[i].Attributes["Value"].Value;
         }
         new AlertContainer("文件已加载成功", false);
+        SettingParas.fileName = string.Empty;
     }
 }

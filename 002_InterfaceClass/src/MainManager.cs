@@ -139,6 +139,7 @@ public class MainManager : MonoBehaviour {
 			searchBtn.gameObject.SetActive (true);
 			resultItemsTitle.gameObject.SetActive (false);
 			isListMode = false;
+			setCurrentNode (currentNode);
 		} else
 			setCurrentNode (currentNode.ParentNode);
 
@@ -391,6 +392,7 @@ public class MainManager : MonoBehaviour {
 		settingsContainer.SetActive (false);
 		moreAppsContainer.SetActive (false);
 		productsContainer.SetActive (false);
+		cover.SetActive (false);
 		lastWindow = new AlertWindow (true);
 		lastWindow.setElement ("确定退出本软件吗？");
 		lastWindow.setLabelBigSize ();
