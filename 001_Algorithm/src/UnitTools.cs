@@ -112,11 +112,11 @@ namespace Algorithm
         /// <param name="value"></param>
         /// <param name="originalUnit"></param>
         /// <returns></returns>
-        public static double ConvertLength_2(double value, LengthUnit originalUnit = LengthUnit.cm)
+        public static double ConvertLengthIntoPropertyUnit(double value, LengthUnit originalUnit = LengthUnit.cm)
         {
             // Converts to the property unit (default cm), not the size unit.
             double mmValue = ConvertLengthIntomm(value, originalUnit);
-            return ConvertLengthmmIntoSizeUnit_2(mmValue);
+            return ConvertLengthmmIntoPropertyUnit(mmValue);
         }
         /// <summary>
         /// 面积单位转换
@@ -257,34 +257,6 @@ namespace Algorithm
         {
             // Divides by the same factors used to multiply into mm. mm falls through unchanged.
             switch (SectionSizeUnit)
-            {
-                case LengthUnit.cm:
-                    value /= 10;
-                    break;
-                case LengthUnit.dm:
-                    value /= 100;
-                    break;
-                case LengthUnit.m:
-                    value /= 1000;
-                    break;
-                case LengthUnit.inch:
-                    value /= 25.4;
-                    break;
-                case LengthUnit.ft:
-                    value /= 304.8;
-                    break;
-            }
-            return value;
-        }
-        /// <summary>
-        /// mm转换到Property单位，显示
-        /// </summary>
-        /// <param name="value"></param>
-        /// <returns></returns>
-        private static double ConvertLengthmmIntoSizeUnit_2(double value)
-        {
-            // Same as the size-unit version, but this one reads SectionPropertyUnit.
-            switch (SectionPropertyUnit)
             {
                 case LengthUnit.cm:
                     value /= 10;

@@ -381,8 +381,8 @@ public class GameManager11 : MonoBehaviour, IReturnCtrl, IHelpCtrl, ISetCtrl, IS
         // 惯性矩
         items[15].value = MathTools.RoundStr(UnitTools.ConvertLength4(double.Parse(attributrs["Ix"].Value), LengthUnit.cm), true);
         items[16].value = MathTools.RoundStr(UnitTools.ConvertLength4(double.Parse(attributrs["Iy"].Value), LengthUnit.cm), true);
-        items[17].value = MathTools.RoundStr(UnitTools.ConvertLength_2(ix, LengthUnit.cm), true);
-        items[18].value = MathTools.RoundStr(UnitTools.ConvertLength_2(iy, LengthUnit.cm), true);
+        items[17].value = MathTools.RoundStr(UnitTools.ConvertLengthIntoPropertyUnit(ix, LengthUnit.cm), true);
+        items[18].value = MathTools.RoundStr(UnitTools.ConvertLengthIntoPropertyUnit(iy, LengthUnit.cm), true);
         items[19].value = MathTools.RoundStr(UnitTools.ConvertLength3(Wx, LengthUnit.cm), true);
         items[20].value = MathTools.RoundStr(UnitTools.ConvertLength3(Wy, LengthUnit.cm), true);
         // 转换单位

@@ -423,11 +423,11 @@ public class GameManager12 : MonoBehaviour, IReturnCtrl, IHelpCtrl ,ISetCtrl ,IS
         items[15].value = MathTools.RoundStr(UnitTools.ConvertLength4(double.Parse(attributrs["Ix"].Value), LengthUnit.cm), true);
         items[16].value = MathTools.RoundStr(UnitTools.ConvertLength4(double.Parse(attributrs["Iy"].Value), LengthUnit.cm), true);
         items[17].value = MathTools.RoundStr(UnitTools.ConvertLength4(double.Parse(attributrs["Iy1"].Value), LengthUnit.cm), true);
-        items[18].value = MathTools.RoundStr(UnitTools.ConvertLength_2(ix, LengthUnit.cm), true);
-        items[19].value = MathTools.RoundStr(UnitTools.ConvertLength_2(iy, LengthUnit.cm), true);
+        items[18].value = MathTools.RoundStr(UnitTools.ConvertLengthIntoPropertyUnit(ix, LengthUnit.cm), true);
+        items[19].value = MathTools.RoundStr(UnitTools.ConvertLengthIntoPropertyUnit(iy, LengthUnit.cm), true);
         items[20].value = MathTools.RoundStr(UnitTools.ConvertLength3(Wx, LengthUnit.cm), true);
         items[21].value = MathTools.RoundStr(UnitTools.ConvertLength3(Wy, LengthUnit.cm), true);
-        items[22].value = MathTools.RoundStr(UnitTools.ConvertLength_2(double.Parse(attributrs["Z0"].Value), LengthUnit.cm), true);
+        items[22].value = MathTools.RoundStr(UnitTools.ConvertLengthIntoPropertyUnit(double.Parse(attributrs["Z0"].Value), LengthUnit.cm), true);
         items[12].value = MathTools.RoundStr(UnitTools.ConvertMass(double.Parse(attributrs["m"].Value), MassUnit.kg), true);
 
         // Slots 3 to 8 hold the section dimensions and share the size unit label.

@@ -411,16 +411,16 @@ public class GameManager13 : MonoBehaviour, IReturnCtrl, IHelpCtrl ,ISetCtrl ,IS
 
 
 
-        items[17].value = MathTools.RoundStr(UnitTools.ConvertLength_2(ix, LengthUnit.cm), true);
-        items[18].value = MathTools.RoundStr(UnitTools.ConvertLength_2(ix0, LengthUnit.cm), true);
-        items[19].value = MathTools.RoundStr(UnitTools.ConvertLength_2(iy0, LengthUnit.cm), true);
+        items[17].value = MathTools.RoundStr(UnitTools.ConvertLengthIntoPropertyUnit(ix, LengthUnit.cm), true);
+        items[18].value = MathTools.RoundStr(UnitTools.ConvertLengthIntoPropertyUnit(ix0, LengthUnit.cm), true);
+        items[19].value = MathTools.RoundStr(UnitTools.ConvertLengthIntoPropertyUnit(iy0, LengthUnit.cm), true);
 
 
 
         items[20].value = MathTools.RoundStr(UnitTools.ConvertLength3(Wx, LengthUnit.cm), true);
         items[21].value = MathTools.RoundStr(UnitTools.ConvertLength3(Wx0, LengthUnit.cm), true);
         items[22].value = MathTools.RoundStr(UnitTools.ConvertLength3(Wy0, LengthUnit.cm), true);
-        items[23].value = MathTools.RoundStr(UnitTools.ConvertLength_2(double.Parse(attributrs["Z0"].Value), LengthUnit.cm), true);
+        items[23].value = MathTools.RoundStr(UnitTools.ConvertLengthIntoPropertyUnit(double.Parse(attributrs["Z0"].Value), LengthUnit.cm), true);
 
 
 

@@ -394,15 +394,15 @@ public class GameManager14 : MonoBehaviour, IReturnCtrl, IHelpCtrl, ISetCtrl, IS
         items[17].value = MathTools.RoundStr(UnitTools.ConvertLength4(Iy1, LengthUnit.cm), true);
         items[18].value = MathTools.RoundStr(UnitTools.ConvertLength4(double.Parse(attributrs["Iu"].Value), LengthUnit.cm), true);
 
-        items[19].value = MathTools.RoundStr(UnitTools.ConvertLength_2(ix, LengthUnit.cm), true);
-        items[20].value = MathTools.RoundStr(UnitTools.ConvertLength_2(iy, LengthUnit.cm), true);
-        items[21].value = MathTools.RoundStr(UnitTools.ConvertLength_2(iu, LengthUnit.cm), true);
+        items[19].value = MathTools.RoundStr(UnitTools.ConvertLengthIntoPropertyUnit(ix, LengthUnit.cm), true);
+        items[20].value = MathTools.RoundStr(UnitTools.ConvertLengthIntoPropertyUnit(iy, LengthUnit.cm), true);
+        items[21].value = MathTools.RoundStr(UnitTools.ConvertLengthIntoPropertyUnit(iu, LengthUnit.cm), true);
         items[22].value = MathTools.RoundStr(UnitTools.ConvertLength3(double.Parse(attributrs["Wx"].Value), LengthUnit.cm), true);
         items[23].value = MathTools.RoundStr(UnitTools.ConvertLength3(double.Parse(attributrs["Wy"].Value), LengthUnit.cm), true);
         items[24].value = MathTools.RoundStr(UnitTools.ConvertLength3(double.Parse(attributrs["Wu"].Value), LengthUnit.cm), true);
 
-        items[26].value = MathTools.RoundStr(UnitTools.ConvertLength_2(double.Parse(attributrs["X0"].Value), LengthUnit.cm), true);
-        items[27].value = MathTools.RoundStr(UnitTools.ConvertLength_2(double.Parse(attributrs["Y0"].Value), LengthUnit.cm), true);
+        items[26].value = MathTools.RoundStr(UnitTools.ConvertLengthIntoPropertyUnit(double.Parse(attributrs["X0"].Value), LengthUnit.cm), true);
+        items[27].value = MathTools.RoundStr(UnitTools.ConvertLengthIntoPropertyUnit(double.Parse(attributrs["Y0"].Value), LengthUnit.cm), true);
 
         items[11].value = MathTools.RoundStr(UnitTools.ConvertMass(double.Parse(attributrs["m"].Value), MassUnit.kg), true);
 

@@ -325,7 +325,7 @@ public class GameManager15 : MonoBehaviour, IReturnCtrl, IHelpCtrl, ISetCtrl, IS
         items[10].value = MathTools.RoundStr(UnitTools.ConvertLength2(A, LengthUnit.cm), true);
 
         items[15].value = MathTools.RoundStr(UnitTools.ConvertLength4(double.Parse(attributrs["Ix"].Value), LengthUnit.cm), true);
-        items[16].value = MathTools.RoundStr(UnitTools.ConvertLength_2(double.Parse(attributrs["Y0"].Value), LengthUnit.cm), true);
+        items[16].value = MathTools.RoundStr(UnitTools.ConvertLengthIntoPropertyUnit(double.Parse(attributrs["Y0"].Value), LengthUnit.cm), true);
 
         items[12].value = MathTools.RoundStr(UnitTools.ConvertMass(double.Parse(attributrs["m"].Value), MassUnit.kg), true);
 

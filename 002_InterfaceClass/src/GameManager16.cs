@@ -375,7 +375,7 @@ public class GameManager16 : MonoBehaviour, IReturnCtrl, IHelpCtrl, ISetCtrl, IS
         //A
         items[9].value = MathTools.RoundStr(UnitTools.
             ConvertLength2(A, LengthUnit.cm));
-        // ConvertLength2, ConvertLength4, ConvertLength3 and ConvertLength_2 scale area, inertia,
+        // ConvertLength2, ConvertLength4, ConvertLength3 and ConvertLengthIntoPropertyUnit scale area, inertia,
         // modulus and radius by matching powers of the unit ratio.
         items[9].setUnitLbContent(UnitTools.SectionAreaUnitStr + "²");
 
@@ -390,10 +390,10 @@ public class GameManager16 : MonoBehaviour, IReturnCtrl, IHelpCtrl, ISetCtrl, IS
         items[15].setUnitLbContent(UnitTools.SectionPropertyUnitStr + "^4");
         //ix
         items[16].value = MathTools.RoundStr(UnitTools.
-            ConvertLength_2(ix, LengthUnit.cm));
+            ConvertLengthIntoPropertyUnit(ix, LengthUnit.cm));
         //iy
         items[17].value = MathTools.RoundStr(UnitTools.
-            ConvertLength_2(iy, LengthUnit.cm));
+            ConvertLengthIntoPropertyUnit(iy, LengthUnit.cm));
         //ix,iy单位
         items[16].setUnitLbContent(UnitTools.SectionPropertyUnitStr);
         items[17].setUnitLbContent(UnitTools.SectionPropertyUnitStr);

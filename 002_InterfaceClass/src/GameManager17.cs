@@ -379,10 +379,10 @@ public class GameManager17 : MonoBehaviour, IReturnCtrl, IHelpCtrl, ISetCtrl, IS
         items[15].setUnitLbContent(UnitTools.SectionPropertyUnitStr + "^4");
         //ix
         items[16].value = MathTools.RoundStr(UnitTools.
-            ConvertLength_2(ix, LengthUnit.cm));
+            ConvertLengthIntoPropertyUnit(ix, LengthUnit.cm));
         //iy
         items[17].value = MathTools.RoundStr(UnitTools.
-            ConvertLength_2(iy, LengthUnit.cm));
+            ConvertLengthIntoPropertyUnit(iy, LengthUnit.cm));
         //ix,iy单位
         items[16].setUnitLbContent(UnitTools.SectionPropertyUnitStr);
         items[17].setUnitLbContent(UnitTools.SectionPropertyUnitStr);
@@ -400,7 +400,7 @@ public class GameManager17 : MonoBehaviour, IReturnCtrl, IHelpCtrl, ISetCtrl, IS
 
         //Cx
         items[20].value = MathTools.RoundStr(UnitTools.
-            ConvertLength_2(double.Parse(attributrs["Cx"].Value), LengthUnit.cm));
+            ConvertLengthIntoPropertyUnit(double.Parse(attributrs["Cx"].Value), LengthUnit.cm));
         // Cx is a distance in cm, so it is converted like a radius and uses the property unit.
         items[20].setUnitLbContent(UnitTools.SectionPropertyUnitStr);
 

@@ -373,8 +373,8 @@ public class GameManager18 : MonoBehaviour ,IReturnCtrl,IHelpCtrl,ISetCtrl,ISave
 		items[14].setUnitLbContent (UnitTools.SectionPropertyUnitStr + "^4");
 		items[15].setUnitLbContent (UnitTools.SectionPropertyUnitStr + "^4");
 		
-		items[16].value = UnitTools.ConvertLength_2 (ix, LengthUnit.cm).RoundStr (true);
-		items[17].value = UnitTools.ConvertLength_2 (iy, LengthUnit.cm).RoundStr (true);
+		items[16].value = UnitTools.ConvertLengthIntoPropertyUnit (ix, LengthUnit.cm).RoundStr (true);
+		items[17].value = UnitTools.ConvertLengthIntoPropertyUnit (iy, LengthUnit.cm).RoundStr (true);
 		
 		items[16].setUnitLbContent (UnitTools.SectionPropertyUnitStr);
 		items[17].setUnitLbContent (UnitTools.SectionPropertyUnitStr);

@@ -334,8 +334,8 @@ public class GameManager21 : MonoBehaviour, IReturnCtrl, IHelpCtrl, ISetCtrl, IS
         items[8].setUnitLbContent(UnitTools.SectionPropertyUnitStr + "^4");
         items[9].setUnitLbContent(UnitTools.SectionPropertyUnitStr + "^4");
 
-        items[10].value = MathTools.RoundStr(UnitTools.ConvertLength_2(ix, LengthUnit.cm), true);
-        items[11].value = MathTools.RoundStr(UnitTools.ConvertLength_2(iy, LengthUnit.cm), true);
+        items[10].value = MathTools.RoundStr(UnitTools.ConvertLengthIntoPropertyUnit(ix, LengthUnit.cm), true);
+        items[11].value = MathTools.RoundStr(UnitTools.ConvertLengthIntoPropertyUnit(iy, LengthUnit.cm), true);
         items[10].setUnitLbContent(UnitTools.SectionPropertyUnitStr);
         items[11].setUnitLbContent(UnitTools.SectionPropertyUnitStr);
 

@@ -307,8 +307,8 @@ public class GameManager26 : MonoBehaviour, IReturnCtrl, IHelpCtrl, ISetCtrl, IS
         items[8].setUnitLbContent(UnitTools.SectionPropertyUnitStr + "^4");
         items[9].setUnitLbContent(UnitTools.SectionPropertyUnitStr + "^4");
 
-        items[10].value = UnitTools.ConvertLength_2(ix, LengthUnit.cm).RoundStr(true);
-        items[11].value = UnitTools.ConvertLength_2(iy, LengthUnit.cm).RoundStr(true);
+        items[10].value = UnitTools.ConvertLengthIntoPropertyUnit(ix, LengthUnit.cm).RoundStr(true);
+        items[11].value = UnitTools.ConvertLengthIntoPropertyUnit(iy, LengthUnit.cm).RoundStr(true);
         items[10].setUnitLbContent(UnitTools.SectionPropertyUnitStr);
         items[11].setUnitLbContent(UnitTools.SectionPropertyUnitStr);
 

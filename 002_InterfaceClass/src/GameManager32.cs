@@ -352,17 +352,17 @@ public class GameManager32 : MonoBehaviour, IReturnCtrl, IHelpCtrl, ISetCtrl, IS
 
         // Lengths such as y0, the i values and e0 use the property unit, not the size unit. Only h
         // and t follow the size unit setting.
-        items[9].value = MathTools.RoundStr(UnitTools.ConvertLength_2(double.Parse(attributrs["y0"].Value), LengthUnit.cm), true);//y0
+        items[9].value = MathTools.RoundStr(UnitTools.ConvertLengthIntoPropertyUnit(double.Parse(attributrs["y0"].Value), LengthUnit.cm), true);//y0
         items[10].value = MathTools.RoundStr(UnitTools.ConvertLength4(double.Parse(attributrs["Ix0"].Value), LengthUnit.cm), true);
-        items[11].value = MathTools.RoundStr(UnitTools.ConvertLength_2(ix0, LengthUnit.cm), true);
+        items[11].value = MathTools.RoundStr(UnitTools.ConvertLengthIntoPropertyUnit(ix0, LengthUnit.cm), true);
         items[12].value = MathTools.RoundStr(UnitTools.ConvertLength3(Wx0max, LengthUnit.cm), true);
         items[13].value = MathTools.RoundStr(UnitTools.ConvertLength3(Wx0min, LengthUnit.cm), true);
         items[14].value = MathTools.RoundStr(UnitTools.ConvertLength4(double.Parse(attributrs["Ix"].Value), LengthUnit.cm), true);
-        items[15].value = MathTools.RoundStr(UnitTools.ConvertLength_2(ix, LengthUnit.cm), true);
+        items[15].value = MathTools.RoundStr(UnitTools.ConvertLengthIntoPropertyUnit(ix, LengthUnit.cm), true);
         items[16].value = MathTools.RoundStr(UnitTools.ConvertLength4(double.Parse(attributrs["Iy"].Value), LengthUnit.cm), true);
-        items[17].value = MathTools.RoundStr(UnitTools.ConvertLength_2(iy, LengthUnit.cm), true);
+        items[17].value = MathTools.RoundStr(UnitTools.ConvertLengthIntoPropertyUnit(iy, LengthUnit.cm), true);
         items[18].value = MathTools.RoundStr(UnitTools.ConvertLength4(Ix1, LengthUnit.cm), true);//x1
-        items[19].value = MathTools.RoundStr(UnitTools.ConvertLength_2(double.Parse(attributrs["e0"].Value), LengthUnit.cm), true);
+        items[19].value = MathTools.RoundStr(UnitTools.ConvertLengthIntoPropertyUnit(double.Parse(attributrs["e0"].Value), LengthUnit.cm), true);
         items[20].value = MathTools.RoundStr(UnitTools.ConvertLength4(double.Parse(attributrs["It"].Value), LengthUnit.cm), true);
         items[9].setUnitLbContent(UnitTools.SectionPropertyUnitStr);
         items[10].setUnitLbContent(UnitTools.SectionPropertyUnitStr + "^4");

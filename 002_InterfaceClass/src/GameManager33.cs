@@ -476,7 +476,7 @@ public class GameManager33 : MonoBehaviour, IReturnCtrl, IHelpCtrl, ISetCtrl, IS
         items[5].value = MathTools.RoundStr(UnitTools.ConvertLength2(A, LengthUnit.cm), true);
         items[5].setUnitLbContent(UnitTools.SectionAreaUnitStr + "²");
 
-        items[10].value = MathTools.RoundStr(UnitTools.ConvertLength_2(double.Parse(attributrs["x0"].Value),
+        items[10].value = MathTools.RoundStr(UnitTools.ConvertLengthIntoPropertyUnit(double.Parse(attributrs["x0"].Value),
             LengthUnit.cm), true);
         items[10].setUnitLbContent(UnitTools.SectionPropertyUnitStr);
 
@@ -484,7 +484,7 @@ public class GameManager33 : MonoBehaviour, IReturnCtrl, IHelpCtrl, ISetCtrl, IS
             LengthUnit.cm), true);
         items[11].setUnitLbContent(UnitTools.SectionPropertyUnitStr + "^4");
 
-        items[12].value = MathTools.RoundStr(UnitTools.ConvertLength_2(ix,
+        items[12].value = MathTools.RoundStr(UnitTools.ConvertLengthIntoPropertyUnit(ix,
             LengthUnit.cm), true);
         items[12].setUnitLbContent(UnitTools.SectionPropertyUnitStr);
 
@@ -496,7 +496,7 @@ public class GameManager33 : MonoBehaviour, IReturnCtrl, IHelpCtrl, ISetCtrl, IS
             LengthUnit.cm), true);
         items[14].setUnitLbContent(UnitTools.SectionPropertyUnitStr + "^4");
 
-        items[15].value = MathTools.RoundStr(UnitTools.ConvertLength_2(iy,
+        items[15].value = MathTools.RoundStr(UnitTools.ConvertLengthIntoPropertyUnit(iy,
             LengthUnit.cm), true);
         items[15].setUnitLbContent(UnitTools.SectionPropertyUnitStr);
 
@@ -512,7 +512,7 @@ public class GameManager33 : MonoBehaviour, IReturnCtrl, IHelpCtrl, ISetCtrl, IS
             LengthUnit.cm), true);
         items[18].setUnitLbContent(UnitTools.SectionPropertyUnitStr + "^4");
 
-        items[19].value = MathTools.RoundStr(UnitTools.ConvertLength_2(double.Parse(attributrs["e0"].Value),
+        items[19].value = MathTools.RoundStr(UnitTools.ConvertLengthIntoPropertyUnit(double.Parse(attributrs["e0"].Value),
             LengthUnit.cm), true);
         items[19].setUnitLbContent(UnitTools.SectionPropertyUnitStr);
 

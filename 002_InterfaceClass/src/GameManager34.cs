@@ -312,17 +312,17 @@ public class GameManager34 : MonoBehaviour, IReturnCtrl, IHelpCtrl, ISetCtrl, IS
 		// A is held in cm², so it is converted from cm, not from mm like the dimensions.
 		items[6].value = Algorithm.MathTools.RoundStr(Algorithm.UnitTools.ConvertLength2(A, LengthUnit.cm), true);
 		items[6].setUnitLbContent(Algorithm.UnitTools.SectionAreaUnitStr + "²");	
-		items[11].value = Algorithm.MathTools.RoundStr(Algorithm.UnitTools.ConvertLength_2(double.Parse(attributrs["x0"].Value), LengthUnit.cm), true);
+		items[11].value = Algorithm.MathTools.RoundStr(Algorithm.UnitTools.ConvertLengthIntoPropertyUnit(double.Parse(attributrs["x0"].Value), LengthUnit.cm), true);
 		items[11].setUnitLbContent(Algorithm.UnitTools.SectionPropertyUnitStr);
 		items[12].value = Algorithm.MathTools.RoundStr(Algorithm.UnitTools.ConvertLength4(double.Parse(attributrs ["Ix"].Value), LengthUnit.cm), true);
 		items[12].setUnitLbContent(Algorithm.UnitTools.SectionPropertyUnitStr + "^4");
-		items[13].value = Algorithm.MathTools.RoundStr(Algorithm.UnitTools.ConvertLength_2(ix, LengthUnit.cm), true);
+		items[13].value = Algorithm.MathTools.RoundStr(Algorithm.UnitTools.ConvertLengthIntoPropertyUnit(ix, LengthUnit.cm), true);
 		items[13].setUnitLbContent(Algorithm.UnitTools.SectionPropertyUnitStr);
 		items[14].value =Algorithm.MathTools.RoundStr(Algorithm.UnitTools.ConvertLength3(Wx, LengthUnit.cm), true);
 		items[14].setUnitLbContent(Algorithm.UnitTools.SectionPropertyUnitStr + "³");
 		items[15].value = Algorithm.MathTools.RoundStr(Algorithm.UnitTools.ConvertLength4(double.Parse(attributrs ["Iy"].Value), LengthUnit.cm), true);
 		items[15].setUnitLbContent(Algorithm.UnitTools.SectionPropertyUnitStr + "^4");
-		items[16].value = Algorithm.MathTools.RoundStr(Algorithm.UnitTools.ConvertLength_2(iy, LengthUnit.cm), true);
+		items[16].value = Algorithm.MathTools.RoundStr(Algorithm.UnitTools.ConvertLengthIntoPropertyUnit(iy, LengthUnit.cm), true);
 		items[16].setUnitLbContent(Algorithm.UnitTools.SectionPropertyUnitStr);
 		items[17].value = Algorithm.MathTools.RoundStr(Algorithm.UnitTools.ConvertLength3(Wymax, LengthUnit.cm), true);
 		items[17].setUnitLbContent(Algorithm.UnitTools.SectionPropertyUnitStr + "³");
@@ -330,7 +330,7 @@ public class GameManager34 : MonoBehaviour, IReturnCtrl, IHelpCtrl, ISetCtrl, IS
 		items[18].setUnitLbContent(Algorithm.UnitTools.SectionPropertyUnitStr + "³");
 		items[19].value = Algorithm.MathTools.RoundStr(Algorithm.UnitTools.ConvertLength4(Iy1, LengthUnit.cm), true);
 		items[19].setUnitLbContent(Algorithm.UnitTools.SectionPropertyUnitStr + "^4");
-		items[20].value = Algorithm.MathTools.RoundStr(Algorithm.UnitTools.ConvertLength_2(double.Parse(attributrs ["e0"].Value), LengthUnit.cm), true);
+		items[20].value = Algorithm.MathTools.RoundStr(Algorithm.UnitTools.ConvertLengthIntoPropertyUnit(double.Parse(attributrs ["e0"].Value), LengthUnit.cm), true);
 		items[20].setUnitLbContent(Algorithm.UnitTools.SectionPropertyUnitStr);
 		items[21].value = Algorithm.MathTools.RoundStr(Algorithm.UnitTools.ConvertLength4(double.Parse(attributrs ["It"].Value), LengthUnit.cm), true);
 		items[21].setUnitLbContent(Algorithm.UnitTools.SectionPropertyUnitStr + "^4");

@@ -411,7 +411,7 @@ public class GameManager35:MonoBehaviour, IReturnCtrl, IHelpCtrl, ISetCtrl, ISav
         items[12].value = MathTools.RoundStr(UnitTools.ConvertLength4(Double.Parse(attributrs["Ix1"].Value), LengthUnit.cm), true);
         items[12].setUnitLbContent(UnitTools.SectionPropertyUnitStr + "^4");
 
-        items[13].value = MathTools.RoundStr(UnitTools.ConvertLength_2(ix1, LengthUnit.cm), true);
+        items[13].value = MathTools.RoundStr(UnitTools.ConvertLengthIntoPropertyUnit(ix1, LengthUnit.cm), true);
         items[13].setUnitLbContent(UnitTools.SectionPropertyUnitStr);
 
         items[14].value = MathTools.RoundStr(UnitTools.ConvertLength3(Wx1, LengthUnit.cm), true);
@@ -420,7 +420,7 @@ public class GameManager35:MonoBehaviour, IReturnCtrl, IHelpCtrl, ISetCtrl, ISav
         items[15].value = MathTools.RoundStr(UnitTools.ConvertLength4(Double.Parse(attributrs["Iy1"].Value), LengthUnit.cm), true);
         items[15].setUnitLbContent(UnitTools.SectionPropertyUnitStr + "^4");
 
-        items[16].value = MathTools.RoundStr(UnitTools.ConvertLength_2(iy1, LengthUnit.cm), true);
+        items[16].value = MathTools.RoundStr(UnitTools.ConvertLengthIntoPropertyUnit(iy1, LengthUnit.cm), true);
         items[16].setUnitLbContent(UnitTools.SectionPropertyUnitStr);
 
 
@@ -430,7 +430,7 @@ public class GameManager35:MonoBehaviour, IReturnCtrl, IHelpCtrl, ISetCtrl, ISav
         items[18].value = MathTools.RoundStr(UnitTools.ConvertLength4(Double.Parse(attributrs["Ix"].Value), LengthUnit.cm), true);
         items[18].setUnitLbContent(UnitTools.SectionPropertyUnitStr + "^4");
 
-        items[19].value = MathTools.RoundStr(UnitTools.ConvertLength_2(ix, LengthUnit.cm), true);
+        items[19].value = MathTools.RoundStr(UnitTools.ConvertLengthIntoPropertyUnit(ix, LengthUnit.cm), true);
         items[19].setUnitLbContent(UnitTools.SectionPropertyUnitStr);
 
         items[20].value = MathTools.RoundStr(UnitTools.ConvertLength3(Double.Parse(attributrs["Wx11"].Value), LengthUnit.cm), true);
@@ -442,7 +442,7 @@ public class GameManager35:MonoBehaviour, IReturnCtrl, IHelpCtrl, ISetCtrl, ISav
         items[22].value = MathTools.RoundStr(UnitTools.ConvertLength4(Double.Parse(attributrs["Iy"].Value), LengthUnit.cm), true);
         items[22].setUnitLbContent(UnitTools.SectionPropertyUnitStr + "^4");
 
-        items[23].value = MathTools.RoundStr(UnitTools.ConvertLength_2(iy, LengthUnit.cm), true);
+        items[23].value = MathTools.RoundStr(UnitTools.ConvertLengthIntoPropertyUnit(iy, LengthUnit.cm), true);
         items[23].setUnitLbContent(UnitTools.SectionPropertyUnitStr);
 
         items[24].value = MathTools.RoundStr(UnitTools.ConvertLength3(Double.Parse(attributrs["Wy11"].Value), LengthUnit.cm), true);

@@ -281,25 +281,25 @@ public class GameManager36 : MonoBehaviour, IReturnCtrl, IHelpCtrl, ISetCtrl, IS
         items[3].value = MathTools.RoundStr(UnitTools.ConvertLength(double.Parse(attributrs["a"].Value), LengthUnit.mm), true);
         items[4].value = MathTools.RoundStr(UnitTools.ConvertLength(double.Parse(attributrs["t"].Value), LengthUnit.mm), true);
         for (int i = 1; i <= 4; i++) items[i].setUnitLbContent(UnitTools.SectionSizeUnitStr);
-        // A uses the area unit, ConvertLength2. The radii of gyration use ConvertLength_2, which
+        // A uses the area unit, ConvertLength2. The radii of gyration use ConvertLengthIntoPropertyUnit, which
         // differs only by an underscore. Keep them distinct.
         items[6].value = MathTools.RoundStr(UnitTools.ConvertLength2(A, LengthUnit.cm), true);
         items[6].setUnitLbContent(UnitTools.SectionAreaUnitStr + "²");
         items[12].value = MathTools.RoundStr(UnitTools.ConvertLength4(double.Parse(attributrs["Ix1"].Value), LengthUnit.cm), true);
         items[12].setUnitLbContent(UnitTools.SectionPropertyUnitStr + "^4");
-        items[13].value = MathTools.RoundStr(UnitTools.ConvertLength_2(ix1, LengthUnit.cm), true);
+        items[13].value = MathTools.RoundStr(UnitTools.ConvertLengthIntoPropertyUnit(ix1, LengthUnit.cm), true);
         items[13].setUnitLbContent(UnitTools.SectionPropertyUnitStr);
         items[14].value = MathTools.RoundStr(UnitTools.ConvertLength3(Wx1, LengthUnit.cm), true);
         items[14].setUnitLbContent(UnitTools.SectionPropertyUnitStr + "³");
         items[15].value = MathTools.RoundStr(UnitTools.ConvertLength4(double.Parse(attributrs["Iy1"].Value), LengthUnit.cm), true);
         items[15].setUnitLbContent(UnitTools.SectionPropertyUnitStr + "^4");
-        items[16].value = MathTools.RoundStr(UnitTools.ConvertLength_2(iy1, LengthUnit.cm), true);
+        items[16].value = MathTools.RoundStr(UnitTools.ConvertLengthIntoPropertyUnit(iy1, LengthUnit.cm), true);
         items[16].setUnitLbContent(UnitTools.SectionPropertyUnitStr);
         items[17].value = MathTools.RoundStr(UnitTools.ConvertLength3(double.Parse(attributrs["Wy1"].Value), LengthUnit.cm), true);
         items[17].setUnitLbContent(UnitTools.SectionPropertyUnitStr + "³");
         items[18].value = MathTools.RoundStr(UnitTools.ConvertLength4(double.Parse(attributrs["Ix"].Value), LengthUnit.cm), true);
         items[18].setUnitLbContent(UnitTools.SectionPropertyUnitStr + "^4");
-        items[19].value = MathTools.RoundStr(UnitTools.ConvertLength_2(ix, LengthUnit.cm), true);
+        items[19].value = MathTools.RoundStr(UnitTools.ConvertLengthIntoPropertyUnit(ix, LengthUnit.cm), true);
         items[19].setUnitLbContent(UnitTools.SectionPropertyUnitStr);
         items[20].value = MathTools.RoundStr(UnitTools.ConvertLength3(double.Parse(attributrs["Wx11"].Value), LengthUnit.cm), true);
         items[20].setUnitLbContent(UnitTools.SectionPropertyUnitStr + "³");
@@ -307,7 +307,7 @@ public class GameManager36 : MonoBehaviour, IReturnCtrl, IHelpCtrl, ISetCtrl, IS
         items[21].setUnitLbContent(UnitTools.SectionPropertyUnitStr + "³");
         items[22].value = MathTools.RoundStr(UnitTools.ConvertLength4(double.Parse(attributrs["Iy"].Value), LengthUnit.cm), true);
         items[22].setUnitLbContent(UnitTools.SectionPropertyUnitStr + "^4");
-        items[23].value = MathTools.RoundStr(UnitTools.ConvertLength_2(iy, LengthUnit.cm), true);
+        items[23].value = MathTools.RoundStr(UnitTools.ConvertLengthIntoPropertyUnit(iy, LengthUnit.cm), true);
         items[23].setUnitLbContent(UnitTools.SectionPropertyUnitStr);
         items[24].value = MathTools.RoundStr(UnitTools.ConvertLength3(double.Parse(attributrs["Wy11"].Value), LengthUnit.cm), true);
         items[24].setUnitLbContent(UnitTools.SectionPropertyUnitStr + "³");

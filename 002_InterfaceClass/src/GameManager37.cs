@@ -377,7 +377,7 @@ public class GameManager37
 
         //几何特征
         items[10].value =
-            MathTools.RoundStr(UnitTools.ConvertLength_2(double.Parse(attributrs["y0"].Value), LengthUnit.cm), true);
+            MathTools.RoundStr(UnitTools.ConvertLengthIntoPropertyUnit(double.Parse(attributrs["y0"].Value), LengthUnit.cm), true);
         items[10].setUnitLbContent(UnitTools.SectionPropertyUnitStr);
 
         items[11].value =
@@ -385,7 +385,7 @@ public class GameManager37
         items[11].setUnitLbContent(UnitTools.SectionPropertyUnitStr + "^4");
 
         items[12].value =
-            MathTools.RoundStr(UnitTools.ConvertLength_2(ix0, LengthUnit.cm), true);
+            MathTools.RoundStr(UnitTools.ConvertLengthIntoPropertyUnit(ix0, LengthUnit.cm), true);
         items[12].setUnitLbContent(UnitTools.SectionPropertyUnitStr);
 
         items[13].value =
@@ -401,7 +401,7 @@ public class GameManager37
         items[15].setUnitLbContent(UnitTools.SectionPropertyUnitStr + "^4");
 
         items[16].value =
-            MathTools.RoundStr(UnitTools.ConvertLength_2(ix, LengthUnit.cm), true);
+            MathTools.RoundStr(UnitTools.ConvertLengthIntoPropertyUnit(ix, LengthUnit.cm), true);
         items[16].setUnitLbContent(UnitTools.SectionPropertyUnitStr);
 
         items[17].value =
@@ -409,7 +409,7 @@ public class GameManager37
         items[17].setUnitLbContent(UnitTools.SectionPropertyUnitStr + "^4");
 
         items[18].value =
-            MathTools.RoundStr(UnitTools.ConvertLength_2(iy, LengthUnit.cm), true);
+            MathTools.RoundStr(UnitTools.ConvertLengthIntoPropertyUnit(iy, LengthUnit.cm), true);
         items[18].setUnitLbContent(UnitTools.SectionPropertyUnitStr);
 
         items[19].value =
@@ -417,7 +417,7 @@ public class GameManager37
         items[19].setUnitLbContent(UnitTools.SectionPropertyUnitStr + "^4");
 
         items[20].value =
-            MathTools.RoundStr(UnitTools.ConvertLength_2(double.Parse(attributrs["e0"].Value), LengthUnit.cm), true);
+            MathTools.RoundStr(UnitTools.ConvertLengthIntoPropertyUnit(double.Parse(attributrs["e0"].Value), LengthUnit.cm), true);
         items[20].setUnitLbContent(UnitTools.SectionPropertyUnitStr);
 
         //几何特征——薄壁特征

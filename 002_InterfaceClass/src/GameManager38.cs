@@ -300,7 +300,7 @@ public class GameManager38
         items[9].setUnitLbContent(UnitTools.SectionPropertyUnitStr + "^4");
 
         items[10].value =
-            MathTools.RoundStr(UnitTools.ConvertLength_2(i, LengthUnit.cm), true);
+            MathTools.RoundStr(UnitTools.ConvertLengthIntoPropertyUnit(i, LengthUnit.cm), true);
         items[10].setUnitLbContent(UnitTools.SectionPropertyUnitStr);
 
         items[11].value =

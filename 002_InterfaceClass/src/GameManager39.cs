@@ -415,15 +415,15 @@ public class GameManager39 :MonoBehaviour, IReturnCtrl, IHelpCtrl, ISetCtrl, ISa
         items[5].setUnitLbContent(UnitTools.SectionAreaUnitStr + "²");
 
         //重心距离
-        items[10].value = MathTools.RoundStr(UnitTools.ConvertLength_2(double.Parse(attributrs["y0"].Value), LengthUnit.cm), true);
+        items[10].value = MathTools.RoundStr(UnitTools.ConvertLengthIntoPropertyUnit(double.Parse(attributrs["y0"].Value), LengthUnit.cm), true);
         items[10].setUnitLbContent(UnitTools.SectionPropertyUnitStr);
-        items[11].value = MathTools.RoundStr(UnitTools.ConvertLength_2(double.Parse(attributrs["x0"].Value), LengthUnit.cm), true);
+        items[11].value = MathTools.RoundStr(UnitTools.ConvertLengthIntoPropertyUnit(double.Parse(attributrs["x0"].Value), LengthUnit.cm), true);
         items[11].setUnitLbContent(UnitTools.SectionPropertyUnitStr);
 
         //x1-x1轴
         items[12].value = MathTools.RoundStr(UnitTools.ConvertLength4(double.Parse(attributrs["Ix0"].Value), LengthUnit.cm), true);
         items[12].setUnitLbContent(UnitTools.SectionPropertyUnitStr + "^4");
-        items[13].value = MathTools.RoundStr(UnitTools.ConvertLength_2(ix0, LengthUnit.cm), true);
+        items[13].value = MathTools.RoundStr(UnitTools.ConvertLengthIntoPropertyUnit(ix0, LengthUnit.cm), true);
         items[13].setUnitLbContent(UnitTools.SectionPropertyUnitStr);
         items[14].value = MathTools.RoundStr(UnitTools.ConvertLength3(double.Parse(attributrs["Wx1"].Value), LengthUnit.cm), true);
         items[14].setUnitLbContent(UnitTools.SectionPropertyUnitStr + "³");
@@ -433,7 +433,7 @@ public class GameManager39 :MonoBehaviour, IReturnCtrl, IHelpCtrl, ISetCtrl, ISa
         //y1-y1轴
         items[16].value = MathTools.RoundStr(UnitTools.ConvertLength4(double.Parse(attributrs["Iy0"].Value), LengthUnit.cm), true);
         items[16].setUnitLbContent(UnitTools.SectionPropertyUnitStr + "^4");
-        items[17].value = MathTools.RoundStr(UnitTools.ConvertLength_2(iy0, LengthUnit.cm), true);
+        items[17].value = MathTools.RoundStr(UnitTools.ConvertLengthIntoPropertyUnit(iy0, LengthUnit.cm), true);
         items[17].setUnitLbContent(UnitTools.SectionPropertyUnitStr);
         items[18].value = MathTools.RoundStr(UnitTools.ConvertLength3(double.Parse(attributrs["Wy1"].Value), LengthUnit.cm), true);
         items[18].setUnitLbContent(UnitTools.SectionPropertyUnitStr + "³");
@@ -443,13 +443,13 @@ public class GameManager39 :MonoBehaviour, IReturnCtrl, IHelpCtrl, ISetCtrl, ISa
         //x-x轴
         items[20].value = MathTools.RoundStr(UnitTools.ConvertLength4(double.Parse(attributrs["Ix"].Value), LengthUnit.cm), true);
         items[20].setUnitLbContent(UnitTools.SectionPropertyUnitStr + "^4");
-        items[21].value = MathTools.RoundStr(UnitTools.ConvertLength_2(ix, LengthUnit.cm), true);
+        items[21].value = MathTools.RoundStr(UnitTools.ConvertLengthIntoPropertyUnit(ix, LengthUnit.cm), true);
         items[21].setUnitLbContent(UnitTools.SectionPropertyUnitStr);
 
         //y-y轴
         items[22].value = MathTools.RoundStr(UnitTools.ConvertLength4(double.Parse(attributrs["Iy"].Value), LengthUnit.cm), true);
         items[22].setUnitLbContent(UnitTools.SectionPropertyUnitStr + "^4");
-        items[23].value = MathTools.RoundStr(UnitTools.ConvertLength_2(iy, LengthUnit.cm), true);
+        items[23].value = MathTools.RoundStr(UnitTools.ConvertLengthIntoPropertyUnit(iy, LengthUnit.cm), true);
         items[23].setUnitLbContent(UnitTools.SectionPropertyUnitStr);
 
         //扭惯性矩

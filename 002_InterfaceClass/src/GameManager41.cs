@@ -410,8 +410,8 @@ public class GameManager41 :MonoBehaviour, IReturnCtrl, IHelpCtrl, ISetCtrl, ISa
         items[13].setUnitLbContent(UnitTools.SectionPropertyUnitStr + "^4");
         items[14].setUnitLbContent(UnitTools.SectionPropertyUnitStr + "^4");
 
-        items[15].value = MathTools.RoundStr(UnitTools.ConvertLength_2(ix, LengthUnit.cm), true);
-        items[16].value = MathTools.RoundStr(UnitTools.ConvertLength_2(iy, LengthUnit.cm), true);
+        items[15].value = MathTools.RoundStr(UnitTools.ConvertLengthIntoPropertyUnit(ix, LengthUnit.cm), true);
+        items[16].value = MathTools.RoundStr(UnitTools.ConvertLengthIntoPropertyUnit(iy, LengthUnit.cm), true);
         items[15].setUnitLbContent(UnitTools.SectionPropertyUnitStr);
         items[16].setUnitLbContent(UnitTools.SectionPropertyUnitStr);
 

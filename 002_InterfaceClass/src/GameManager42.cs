@@ -292,8 +292,8 @@ public class GameManager42 : MonoBehaviour, InterfaceClass.IReturnCtrl, Interfac
         items[15].setUnitLbContent(Algorithm.UnitTools.SectionPropertyUnitStr + "^4");
         items[16].setUnitLbContent(Algorithm.UnitTools.SectionPropertyUnitStr + "^4");
 
-        items[17].value = MathTools.RoundStr(Algorithm.UnitTools.ConvertLength_2(ix, LengthUnit.cm), true);
-        items[18].value = MathTools.RoundStr(Algorithm.UnitTools.ConvertLength_2(iy, LengthUnit.cm), true);
+        items[17].value = MathTools.RoundStr(Algorithm.UnitTools.ConvertLengthIntoPropertyUnit(ix, LengthUnit.cm), true);
+        items[18].value = MathTools.RoundStr(Algorithm.UnitTools.ConvertLengthIntoPropertyUnit(iy, LengthUnit.cm), true);
         items[17].setUnitLbContent(Algorithm.UnitTools.SectionPropertyUnitStr);
         items[18].setUnitLbContent(Algorithm.UnitTools.SectionPropertyUnitStr);
 

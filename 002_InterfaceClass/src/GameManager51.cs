@@ -233,8 +233,8 @@ public class GameManager51 : MonoBehaviour, InterfaceClass.IReturnCtrl, Interfac
         items[9].value = MathTools.RoundStr(UnitTools.ConvertLength4(Ix, LengthUnit.cm), true);
         items[10].value = MathTools.RoundStr(UnitTools.ConvertLength4(Iy, LengthUnit.cm), true);
 
-        items[11].value = MathTools.RoundStr(UnitTools.ConvertLength_2(ix, LengthUnit.cm), true);
-        items[12].value = MathTools.RoundStr(UnitTools.ConvertLength_2(iy, LengthUnit.cm), true);
+        items[11].value = MathTools.RoundStr(UnitTools.ConvertLengthIntoPropertyUnit(ix, LengthUnit.cm), true);
+        items[12].value = MathTools.RoundStr(UnitTools.ConvertLengthIntoPropertyUnit(iy, LengthUnit.cm), true);
 
         items[13].value = MathTools.RoundStr(UnitTools.ConvertLength3(Wx, LengthUnit.cm), true);
         // Wx is shown for both axes because a round section has the same modulus about every

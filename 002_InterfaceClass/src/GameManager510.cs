@@ -172,8 +172,8 @@ public class GameManager510 : MonoBehaviour,IReturnCtrl,IHelpCtrl,ISetCtrl,IClea
 
 		items[13].value = MathTools.RoundStr(UnitTools.ConvertLength4(I, LengthUnit.cm),true);
 		items[14].value = MathTools.RoundStr(UnitTools.ConvertLength4(I, LengthUnit.cm),true);
-		items[15].value = MathTools.RoundStr(UnitTools.ConvertLength_2(i, LengthUnit.cm),true);
-		items[16].value = MathTools.RoundStr(UnitTools.ConvertLength_2(i, LengthUnit.cm),true);
+		items[15].value = MathTools.RoundStr(UnitTools.ConvertLengthIntoPropertyUnit(i, LengthUnit.cm),true);
+		items[16].value = MathTools.RoundStr(UnitTools.ConvertLengthIntoPropertyUnit(i, LengthUnit.cm),true);
 		items[17].value = MathTools.RoundStr(UnitTools.ConvertLength3(W, LengthUnit.cm),true);
 		items[18].value = MathTools.RoundStr(UnitTools.ConvertLength3(W, LengthUnit.cm),true);
 

@@ -329,8 +329,8 @@ public class GameManager54 : MonoBehaviour,IReturnCtrl,IHelpCtrl,ISetCtrl,ISaveC
         items[9].setUnitLbContent(UnitTools.SectionPropertyUnitStr + "^4");
         items[10].setUnitLbContent(UnitTools.SectionPropertyUnitStr + "^4");
 
-        items[11].value = MathTools.RoundStr(UnitTools.ConvertLength_2(ix, LengthUnit.cm), true);
-        items[12].value = MathTools.RoundStr(UnitTools.ConvertLength_2(iy, LengthUnit.cm), true);
+        items[11].value = MathTools.RoundStr(UnitTools.ConvertLengthIntoPropertyUnit(ix, LengthUnit.cm), true);
+        items[12].value = MathTools.RoundStr(UnitTools.ConvertLengthIntoPropertyUnit(iy, LengthUnit.cm), true);
         items[11].setUnitLbContent(UnitTools.SectionPropertyUnitStr);
         items[12].setUnitLbContent(UnitTools.SectionPropertyUnitStr);
 

@@ -339,8 +339,8 @@ public class GameManager55 : MonoBehaviour, IReturnCtrl, IHelpCtrl, ISetCtrl, IS
         items[11].setUnitLbContent(UnitTools.SectionPropertyUnitStr + "^4");
 
         // These are the fields holding radii of gyration, not the locals used in loadGameItems.
-        items[12].value = MathTools.RoundStr(UnitTools.ConvertLength_2(ix, LengthUnit.cm), true);
-        items[13].value = MathTools.RoundStr(UnitTools.ConvertLength_2(iy, LengthUnit.cm), true);
+        items[12].value = MathTools.RoundStr(UnitTools.ConvertLengthIntoPropertyUnit(ix, LengthUnit.cm), true);
+        items[13].value = MathTools.RoundStr(UnitTools.ConvertLengthIntoPropertyUnit(iy, LengthUnit.cm), true);
         items[12].setUnitLbContent(UnitTools.SectionPropertyUnitStr);
         items[13].setUnitLbContent(UnitTools.SectionPropertyUnitStr);
 

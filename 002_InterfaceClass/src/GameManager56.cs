@@ -386,9 +386,9 @@ public class GameManager56 : MonoBehaviour,IReturnCtrl,IHelpCtrl,ISetCtrl,ISaveC
         items[11].setUnitLbContent(UnitTools.SectionPropertyUnitStr + "^4");
         //截面回转半径
         items[12].value =
-            MathTools.RoundStr(UnitTools.ConvertLength_2(ix, LengthUnit.cm), true);
+            MathTools.RoundStr(UnitTools.ConvertLengthIntoPropertyUnit(ix, LengthUnit.cm), true);
         items[13].value =
-            MathTools.RoundStr(UnitTools.ConvertLength_2(iy, LengthUnit.cm), true);
+            MathTools.RoundStr(UnitTools.ConvertLengthIntoPropertyUnit(iy, LengthUnit.cm), true);
         items[12].setUnitLbContent(UnitTools.SectionPropertyUnitStr);
         items[13].setUnitLbContent(UnitTools.SectionPropertyUnitStr);
         //截面抗弯载面模量

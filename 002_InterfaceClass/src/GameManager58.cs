@@ -368,7 +368,7 @@ public class GameManager58 : MonoBehaviour, IReturnCtrl, IHelpCtrl, ISetCtrl, IS
         items[9].setUnitLbContent(Algorithm.UnitTools.SectionPropertyUnitStr + "^4");
         // i is in cm and is reconverted on every call, so a unit change never alters the stored
         // field.
-        items[10].value = Algorithm.MathTools.RoundStr(Algorithm.UnitTools.ConvertLength_2(i, LengthUnit.cm), true);
+        items[10].value = Algorithm.MathTools.RoundStr(Algorithm.UnitTools.ConvertLengthIntoPropertyUnit(i, LengthUnit.cm), true);
         items[10].setUnitLbContent(Algorithm.UnitTools.SectionPropertyUnitStr); 
 
         // Section moduli Wx and Wy are stored in cm³.

@@ -348,7 +348,7 @@ public class GameManager59 : MonoBehaviour, IReturnCtrl, IHelpCtrl, ISetCtrl, IS
         items[11].value = Algorithm.MathTools.RoundStr(Algorithm.UnitTools.ConvertLength4(double.Parse(attributrs["Ix"].Value), LengthUnit.cm), true);
         items[11].setUnitLbContent(Algorithm.UnitTools.SectionPropertyUnitStr + "^4");
         // ix is stored in cm and only reformatted here.
-        items[12].value = Algorithm.MathTools.RoundStr(Algorithm.UnitTools.ConvertLength_2(ix, LengthUnit.cm), true);
+        items[12].value = Algorithm.MathTools.RoundStr(Algorithm.UnitTools.ConvertLengthIntoPropertyUnit(ix, LengthUnit.cm), true);
         items[12].setUnitLbContent(Algorithm.UnitTools.SectionPropertyUnitStr); 
 
         // Wx1 and Wx2 are the two moduli about x, stored in cm³.

@@ -332,8 +332,8 @@ public class GameManager71 : MonoBehaviour,IReturnCtrl,IHelpCtrl,ISetCtrl,ISaveC
         items[9].value =MathTools.RoundStr(UnitTools.ConvertLength4(Iy));
         items[8].setUnitLbContent(UnitTools.SectionPropertyUnitStr + "^4");
         items[9].setUnitLbContent(UnitTools.SectionPropertyUnitStr + "^4");
-        items[10].value =MathTools.RoundStr(UnitTools.ConvertLength_2(ix));
-        items[11].value =MathTools.RoundStr(UnitTools.ConvertLength_2(iy));
+        items[10].value =MathTools.RoundStr(UnitTools.ConvertLengthIntoPropertyUnit(ix));
+        items[11].value =MathTools.RoundStr(UnitTools.ConvertLengthIntoPropertyUnit(iy));
         items[10].setUnitLbContent(UnitTools.SectionPropertyUnitStr);
         items[11].setUnitLbContent(UnitTools.SectionPropertyUnitStr);
         items[12].value =MathTools.RoundStr(UnitTools.ConvertLength3(Wx));

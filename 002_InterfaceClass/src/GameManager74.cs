@@ -359,10 +359,10 @@ public class GameManager74 : MonoBehaviour, IReturnCtrl, IHelpCtrl, ISetCtrl, IS
         // The "²" is added here because SectionAreaUnitStr holds only the length unit.
         items[8].setUnitLbContent(UnitTools.SectionAreaUnitStr + "²");
 
-        items[13].value = MathTools.RoundStr(UnitTools.ConvertLength_2(double.Parse(attributrs["y1"].Value), LengthUnit.cm), true);
+        items[13].value = MathTools.RoundStr(UnitTools.ConvertLengthIntoPropertyUnit(double.Parse(attributrs["y1"].Value), LengthUnit.cm), true);
         items[13].setUnitLbContent(UnitTools.SectionPropertyUnitStr);
 
-        items[14].value = MathTools.RoundStr(UnitTools.ConvertLength_2(y2, LengthUnit.cm), true);
+        items[14].value = MathTools.RoundStr(UnitTools.ConvertLengthIntoPropertyUnit(y2, LengthUnit.cm), true);
         items[14].setUnitLbContent(UnitTools.SectionPropertyUnitStr);
 
         items[15].value = MathTools.RoundStr(UnitTools.ConvertLength4(double.Parse(attributrs["Ix"].Value), LengthUnit.cm), true);

@@ -318,10 +318,10 @@ public class GameManager75 : MonoBehaviour,IReturnCtrl,IHelpCtrl,ISetCtrl,ISaveC
 		items [11].value = MathTools.RoundStr(UnitTools.ConvertLength2(A,LengthUnit.cm),true);
 		items [11].setUnitLbContent (UnitTools.SectionAreaUnitStr + "²");
 
-		items [16].value = MathTools.RoundStr(UnitTools.ConvertLength_2 (double.Parse (attributrs ["c"].Value),LengthUnit.cm),true);
+		items [16].value = MathTools.RoundStr(UnitTools.ConvertLengthIntoPropertyUnit (double.Parse (attributrs ["c"].Value),LengthUnit.cm),true);
 		items [16].setUnitLbContent (UnitTools.SectionPropertyUnitStr);
 
-		items [17].value = MathTools.RoundStr(UnitTools.ConvertLength_2 (y2,LengthUnit.cm),true);
+		items [17].value = MathTools.RoundStr(UnitTools.ConvertLengthIntoPropertyUnit (y2,LengthUnit.cm),true);
 		items [17].setUnitLbContent (UnitTools.SectionPropertyUnitStr);
 
 		items [18].value = MathTools.RoundStr(UnitTools.ConvertLength4 (double.Parse (attributrs ["I"].Value),LengthUnit.cm),true);
@@ -330,7 +330,7 @@ public class GameManager75 : MonoBehaviour,IReturnCtrl,IHelpCtrl,ISetCtrl,ISaveC
 		items [19].value = MathTools.RoundStr(UnitTools.ConvertLength3 (double.Parse (attributrs ["W"].Value),LengthUnit.cm),true);
 		items [19].setUnitLbContent (UnitTools.SectionPropertyUnitStr + "³");
 
-		items [20].value = MathTools.RoundStr(UnitTools.ConvertLength_2 (i,LengthUnit.cm),true);
+		items [20].value = MathTools.RoundStr(UnitTools.ConvertLengthIntoPropertyUnit (i,LengthUnit.cm),true);
 		items [20].setUnitLbContent (UnitTools.SectionPropertyUnitStr);
 
 		items [13].value = MathTools.RoundStr(UnitTools.ConvertMass (double.Parse (attributrs ["m"].Value),MassUnit.kg),true);

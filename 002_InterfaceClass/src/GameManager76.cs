@@ -313,10 +313,10 @@ public class GameManager76 : MonoBehaviour,IReturnCtrl,IHelpCtrl,ISetCtrl,ISaveC
 
 		// y1 and y2 are in cm, moments of inertia are in cm⁴ and moduli are in cm³. Each must use
 		// the converter of matching power.
-		items [13].value = MathTools.RoundStr(UnitTools.ConvertLength_2 (double.Parse (attributrs ["y1"].Value),LengthUnit.cm),true);
+		items [13].value = MathTools.RoundStr(UnitTools.ConvertLengthIntoPropertyUnit (double.Parse (attributrs ["y1"].Value),LengthUnit.cm),true);
 		items [13].setUnitLbContent (UnitTools.SectionPropertyUnitStr);
 
-		items [14].value = MathTools.RoundStr(UnitTools.ConvertLength_2 (y2,LengthUnit.cm),true);
+		items [14].value = MathTools.RoundStr(UnitTools.ConvertLengthIntoPropertyUnit (y2,LengthUnit.cm),true);
 		items [14].setUnitLbContent (UnitTools.SectionPropertyUnitStr);
 
 		items [15].value = MathTools.RoundStr(UnitTools.ConvertLength4 (double.Parse (attributrs ["Ix"].Value),LengthUnit.cm),true);
