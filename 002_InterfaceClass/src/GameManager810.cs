@@ -7,7 +7,7 @@ using Algorithm;
 using DG.Tweening;
 
 /// <summary>
-/// Unsymmetric I-section calculator. Items 1 to 6 hold B1, B2, H1, H2, t1 and t2, in that order, as
+/// Unsymmetric I-section calculator. Items 1 to 6 hold B1, B2, H, b, t1 and t2, in that order, as
 /// passed to iSpecialSizePropertyCalculate.
 /// </summary>
 public class GameManager810 : MonoBehaviour,
@@ -95,16 +95,16 @@ public class GameManager810 : MonoBehaviour,
             B2 = 0;
             isOK = false;
         }
-        double H1;
-        if (!double.TryParse(items[3].value, out H1))
+        double H;
+        if (!double.TryParse(items[3].value, out H))
         {
-            H1 = 0;
+            H = 0;
             isOK = false;
         }
-        double H2;
-        if (!double.TryParse(items[4].value, out H2))
+        double b;
+        if (!double.TryParse(items[4].value, out b))
         {
-            H2 = 0;
+            b = 0;
             isOK = false;
         }
         double T1;
@@ -126,7 +126,7 @@ public class GameManager810 : MonoBehaviour,
         // Any unparsable dimension becomes 0, with one alert for all of them, so the result may
         // describe a degenerate section.
         string str = SectionCalculation.outputPropertyResults(
-SectionCalculation.iSpecialSizePropertyCalculate(B1, B2, H1, H2, T1, T2), SettingParas.isShowUnit);
+SectionCalculation.iSpecialSizePropertyCalculate(B1, B2, H, b, T1, T2), SettingParas.isShowUnit);
         resultLb.text = "";
         resultLb.DOText(str, 1, false);
     }

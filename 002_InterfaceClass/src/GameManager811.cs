@@ -108,27 +108,27 @@ public class GameManager811 : MonoBehaviour, IReturnCtrl, IHelpCtrl, ISetCtrl, I
     {
         // True means every field parsed. Any parse failure sets it to false and that value becomes
         // 0.
-        bool isFormatError = true;
+        bool isOK = true;
         double b, h, t, r;
         if (!double.TryParse(items[1].value, out b))//宽度
         {
             b = 0;
-            isFormatError = false;
+            isOK = false;
         }
         if (!double.TryParse(items[2].value, out h))//高度
         {
             h = 0;
-            isFormatError = false;
+            isOK = false;
         }
         if (!double.TryParse(items[3].value, out r))//竖版高度
         {
             r = 0;
-            isFormatError = false;
+            isOK = false;
         }
         if (!double.TryParse(items[4].value, out t))//横板厚度
         {
             t = 0;
-            isFormatError = false;
+            isOK = false;
         }
         // Thickness checks come before the format alert, so at most one alert appears per click.
         if (r >= b)
@@ -139,13 +139,13 @@ public class GameManager811 : MonoBehaviour, IReturnCtrl, IHelpCtrl, ISetCtrl, I
         {
             AlertContainer alert = new AlertContainer("数据有误\n横板厚度应小于高度", true);
         }
-        else if (!isFormatError)
+        else if (!isOK)
         {
             AlertContainer alert = new AlertContainer("有参数格式错误，\n自动处理为0");
         }
 
-        SectionPropertyElements elements = SectionCalculation.tenSizePropertyCalculate(b, h, r, t);
-        string resultStr = SectionCalculation.outputPropertyResults(elements,(bool)SettingParas.isShowUnit);
+        double[] elements = SectionCalculation.tenSizePropertyCalculate(b, h, r, t);
+        string resultStr = SectionCalculation.outputPropertyResults(elements,SettingParas.isShowUnit);
 
         // The text is cleared first so the one-second DOText tween types the result in from empty.
         resultLb.text = string.Empty;
@@ -256,10 +256,10 @@ public class GameManager811 : MonoBehaviour, IReturnCtrl, IHelpCtrl, ISetCtrl, I
         xmlDoc.AppendChild(ele);
 
         // Items are written in array order, and loadFile depends on that order.
-        foreach (GameItem tmp in items)
+        foreach (GameItem item in items)
         {
             XmlElement itemEle = xmlDoc.CreateElement("Item");
-            ele.AppendChild(tmp.saveXmlElement(itemEle));
+            ele.AppendChild(item.saveXmlElement(itemEle));
         }
 
         xmlDoc.Save(path);
@@ -276,8 +276,8 @@ public class GameManager811 : MonoBehaviour, IReturnCtrl, IHelpCtrl, ISetCtrl, I
         // Joined with no separator, so fileName must begin with one.
         string path = Application.persistentDataPath + fileName;
         xmlDoc.Load(path);
-        XmlNode gameItemNodes = xmlDoc.SelectSingleNode("SaveFile");
-        XmlNodeList gameItemNodeList = gameItemNodes.ChildNodes;
+        XmlNode root = xmlDoc.SelectSingleNode("SaveFile");
+        XmlNodeList gameItemNodeList = root.ChildNodes;
         int nodeCount = gameItemNodeList.Count;
         // The i-th child node fills items[i]. A file with more child nodes than items would index
         // past the array, and each node must carry a Value attribute.

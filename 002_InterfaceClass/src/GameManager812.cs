@@ -106,36 +106,36 @@ public class GameManager812 : MonoBehaviour, IReturnCtrl, IHelpCtrl, ISetCtrl, I
     public void calculateBtnClicked()
     {
         // True means every field parsed. Any failed field becomes 0 and sets this to false.
-        bool isFormatError = true;
+        bool isOK = true;
         double b, h, t, r;
         if (!double.TryParse(items[1].value, out b))//宽度
         {
             b = 0;
-            isFormatError = false;
+            isOK = false;
         }
         if (!double.TryParse(items[2].value, out h))//高度
         {
             h = 0;
-            isFormatError = false;
+            isOK = false;
         }
         if (!double.TryParse(items[3].value, out r))//过渡区域高度
         {
             r = 0;
-            isFormatError = false;
+            isOK = false;
         }
         if (!double.TryParse(items[4].value, out t))//过渡区域厚度
         {
             t = 0;
-            isFormatError = false;
+            isOK = false;
         }
         // There is no range check here. The calculation runs after the alert anyway.
-        if (!isFormatError)
+        if (!isOK)
         {
             AlertContainer alert = new AlertContainer("有参数格式错误，\n自动处理为0");
         }
 
-        SectionPropertyElements elements = SectionCalculation.snakeSizePropertyCalculate(b, h, r, t);
-        string resultStr = SectionCalculation.outputPropertyResults(elements,(bool)SettingParas.isShowUnit);
+        double[] elements = SectionCalculation.snakeSizePropertyCalculate(b, h, r, t);
+        string resultStr = SectionCalculation.outputPropertyResults(elements,SettingParas.isShowUnit);
 
         // Cleared first so the one-second tween types the result in from empty.
         resultLb.text = string.Empty;
@@ -241,10 +241,10 @@ public class GameManager812 : MonoBehaviour, IReturnCtrl, IHelpCtrl, ISetCtrl, I
         xmlDoc.AppendChild(ele);
 
         // Items are written in array order, and loadFile reads them back by position.
-        foreach (GameItem tmp in items)
+        foreach (GameItem item in items)
         {
             XmlElement itemEle = xmlDoc.CreateElement("Item");
-            ele.AppendChild(tmp.saveXmlElement(itemEle));
+            ele.AppendChild(item.saveXmlElement(itemEle));
         }
 
         xmlDoc.Save(path);
@@ -261,8 +261,8 @@ public class GameManager812 : MonoBehaviour, IReturnCtrl, IHelpCtrl, ISetCtrl, I
         // Joined with no separator, so fileName must begin with one.
         string path = Application.persistentDataPath + fileName;
         xmlDoc.Load(path);
-        XmlNode gameItemNodes = xmlDoc.SelectSingleNode("SaveFile");
-        XmlNodeList gameItemNodeList = gameItemNodes.ChildNodes;
+        XmlNode root = xmlDoc.SelectSingleNode("SaveFile");
+        XmlNodeList gameItemNodeList = root.ChildNodes;
         int nodeCount = gameItemNodeList.Count;
         // The i-th child node fills items[i]. Extra nodes would index past the array, and each
         // node needs a Value attribute.

@@ -87,38 +87,38 @@ public class GameManager89 : MonoBehaviour, IReturnCtrl, IHelpCtrl, ISetCtrl, IC
 
     public void calculateBtnClicked()
     {
-        bool isparameter = true;
-        double value1;
+        bool isOK = true;
+        double B;
         // Each unparsable field becomes 0 and only raises a warning.
-        if (!double.TryParse(items[1].value, out value1))
+        if (!double.TryParse(items[1].value, out B))
         {
-            value1 = 0;
-            isparameter = false;
+            B = 0;
+            isOK = false;
         }
-        double value2;
-        if (!double.TryParse(items[2].value, out value2))
+        double H;
+        if (!double.TryParse(items[2].value, out H))
         {
-            value2 = 0;
-            isparameter = false;
+            H = 0;
+            isOK = false;
         }
-        double value3;
-        if (!double.TryParse(items[3].value, out value3))
+        double b;
+        if (!double.TryParse(items[3].value, out b))
         {
-            value3 = 0;
-            isparameter = false;
+            b = 0;
+            isOK = false;
         }
-        double value4;
-        if (!double.TryParse(items[4].value, out value4))
+        double t;
+        if (!double.TryParse(items[4].value, out t))
         {
-            value4 = 0;
-            isparameter = false;
+            t = 0;
+            isOK = false;
         }
         // No size comparison here, so any combination reaches the calculation.
-        if (!isparameter)
+        if (!isOK)
         {
             new AlertContainer("有参数格式错误，\n自动处理为0", false);
         }
-        string result = SectionCalculation.outputPropertyResults(SectionCalculation.iSizePropertyCalculate(value1, value2, value3, value4),SettingParas.isShowUnit);
+        string result = SectionCalculation.outputPropertyResults(SectionCalculation.iSizePropertyCalculate(B, H, b, t),SettingParas.isShowUnit);
         // Cleared first so DOText types the result from empty over one second.
         resultLb.text = string.Empty;
         resultLb.DOText(result, 1f, false);
@@ -127,8 +127,8 @@ public class GameManager89 : MonoBehaviour, IReturnCtrl, IHelpCtrl, ISetCtrl, IC
     {
         foreach (GameItem item in items)
         {
-            LabelCtrl[] temp = item.objTransform.GetComponentsInChildren<LabelCtrl>();
-            foreach (LabelCtrl label in temp)
+            LabelCtrl[] labels = item.objTransform.GetComponentsInChildren<LabelCtrl>();
+            foreach (LabelCtrl label in labels)
             {
                 label.playFadeAnimation();
             }
