@@ -11,7 +11,7 @@ public class HelpImageCtrl : MonoBehaviour
     /// <summary>
     /// The static holder is declared but only helpImageCtrl is set.
     /// </summary>
-    private static UnityEngine.Events.UnityAction u;
+    private static UnityAction u;
     void Awake()
     {
         helpImageCtrl = this;

@@ -7,10 +7,6 @@ using UnityEngine.UI;
 /// </summary>
 public class LabelCtrl : MonoBehaviour
 {
-    public LabelCtrl()
-    {
-    }
-
     public void playFadeAnimation()
     {
         // Four linear 0.2 s fades to transparent, about 0.8 s in total; the text is cleared when

@@ -70,9 +70,9 @@ public class MainManager : MonoBehaviour {
 		Transform canvasTF = GameObject.Find ("Canvas").transform;
 		cover = canvasTF.Find ("Cover").gameObject;
 
-		itemParent = canvasTF.Find ("ItemParent/ScrollRect/Content").GetComponent<Transform> ();
+		itemParent = canvasTF.Find ("ItemParent/ScrollRect/Content");
 
-		resultItemsTitle = canvasTF.Find ("ItemParent/ScrollRect/ResultItemsTitle").GetComponent<Transform> ();
+		resultItemsTitle = canvasTF.Find ("ItemParent/ScrollRect/ResultItemsTitle");
 
 		logoLb = canvasTF.Find ("LogoContainer/Label").GetComponent<Text> ();
 		returnBtn =  canvasTF.Find ("LogoContainer/ReturnBtn").GetComponent<Button> ();
@@ -336,7 +336,7 @@ public class MainManager : MonoBehaviour {
 			XmlNode node = searchedItemsList.searchedItems [i].node;
 			if (node.Attributes["Xml"] == null)
 				continue;
-			TextAsset txtAsset = (TextAsset)Resources.Load ("Xmls/Data/" + node.Attributes ["Xml"].Value, (typeof(TextAsset)));
+			TextAsset txtAsset = (TextAsset)Resources.Load ("Xmls/Data/" + node.Attributes ["Xml"].Value, typeof(TextAsset));
 			XmlDocument xml = new XmlDocument();
 			xml.Load (new StringReader (txtAsset.text));
 			XmlNodeList contentChildNodes = xml.SelectSingleNode ("Contents").ChildNodes;
@@ -408,7 +408,7 @@ public class MainManager : MonoBehaviour {
 	private void createMainSceneItems()
 	{
 		SettingParas.duration = 0f;
-		TextAsset txtAsset = (TextAsset)Resources.Load ("Xmls/MainSceneConfig", (typeof(TextAsset)));
+		TextAsset txtAsset = (TextAsset)Resources.Load ("Xmls/MainSceneConfig", typeof(TextAsset));
 		XmlDocument xml = new XmlDocument();
 		xml.Load (new StringReader (txtAsset.text));
 		currentNode = xml.SelectSingleNode ("GameScene/MainItems");
@@ -470,7 +470,7 @@ public class MainManager : MonoBehaviour {
 			break;
 		}
 
-		GameObject item = Instantiate((GameObject)Resources.Load("Prefabs/MainSceneItems/" + s)) as GameObject;
+		GameObject item = Instantiate((GameObject)Resources.Load("Prefabs/MainSceneItems/" + s));
 		item.transform.SetParent (itemParent, false);
 		return item;
 	}
@@ -645,7 +645,7 @@ public class MainManager : MonoBehaviour {
 		isListMode = true;
 		searchBtn.gameObject.SetActive (false);
 		destroyAllItems ();
-		TextAsset txtAsset = (TextAsset)Resources.Load ("Xmls/Data/" + xmlName, (typeof(TextAsset)));
+		TextAsset txtAsset = (TextAsset)Resources.Load ("Xmls/Data/" + xmlName, typeof(TextAsset));
 		XmlDocument xml = new XmlDocument();
 		xml.Load (new StringReader (txtAsset.text));
 		XmlNode contentsNode = xml.SelectSingleNode ("Contents");
@@ -684,7 +684,7 @@ public class MainManager : MonoBehaviour {
 	}
 	private XmlNode getCurrentNode(string ID)
 	{
-		TextAsset txtAsset = (TextAsset)Resources.Load ("Xmls/MainSceneConfig", (typeof(TextAsset)));
+		TextAsset txtAsset = (TextAsset)Resources.Load ("Xmls/MainSceneConfig", typeof(TextAsset));
 		XmlDocument xml = new XmlDocument();
 		xml.Load (new StringReader (txtAsset.text));
 		XmlNode mainItemsNode = xml.SelectSingleNode ("GameScene/MainItems");
@@ -705,7 +705,7 @@ public class MainManager : MonoBehaviour {
 
 	private static GameObject addNewEmptyResultItemsTitle(Transform parent)
 	{
-		GameObject newEmptyResultItemsTitle = Instantiate((GameObject)Resources.Load("Prefabs/MainSceneItems/EmptyTitle")) as GameObject;
+		GameObject newEmptyResultItemsTitle = Instantiate((GameObject)Resources.Load("Prefabs/MainSceneItems/EmptyTitle"));
 		newEmptyResultItemsTitle.transform.SetParent (parent, false);
 		return newEmptyResultItemsTitle;
 	}
@@ -720,28 +720,28 @@ public class MainManager : MonoBehaviour {
 
 	private static GameObject addNewResultItem(Transform parent)
 	{
-		GameObject newResultItem = Instantiate((GameObject)Resources.Load("Prefabs/MainSceneItems/ResultItem")) as GameObject;
+		GameObject newResultItem = Instantiate((GameObject)Resources.Load("Prefabs/MainSceneItems/ResultItem"));
 		newResultItem.transform.SetParent (parent, false);
 		return newResultItem;
 	}
 
 	private static GameObject addNewSearchInput(Transform parent)
 	{
-		GameObject newSearchInput = Instantiate((GameObject)Resources.Load("Prefabs/MainSceneItems/SearchInput")) as GameObject;
+		GameObject newSearchInput = Instantiate((GameObject)Resources.Load("Prefabs/MainSceneItems/SearchInput"));
 		newSearchInput.transform.SetParent (parent, false);
 		return newSearchInput;
 	}
 
 	private static GameObject addNewSearchItem(Transform parent)
 	{
-		GameObject newSearchInput = Instantiate((GameObject)Resources.Load("Prefabs/MainSceneItems/SearchItem")) as GameObject;
+		GameObject newSearchInput = Instantiate((GameObject)Resources.Load("Prefabs/MainSceneItems/SearchItem"));
 		newSearchInput.transform.SetParent (parent, false);
 		return newSearchInput;
 	}
 
 	private static GameObject addSearchItemsTitle(Transform parent)
 	{
-		GameObject searchItemsTitle = Instantiate((GameObject)Resources.Load("Prefabs/MainSceneItems/SearchItemsTitle")) as GameObject;
+		GameObject searchItemsTitle = Instantiate((GameObject)Resources.Load("Prefabs/MainSceneItems/SearchItemsTitle"));
 		searchItemsTitle.transform.SetParent (parent, false);
 		return searchItemsTitle;
 	}

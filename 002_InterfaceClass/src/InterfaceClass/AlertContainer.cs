@@ -19,9 +19,9 @@ namespace InterfaceClass
             Transform canvasTran = GameObject.Find("Canvas").transform;
             gameObject = addNewContainer(canvasTran);
 
-            Transform tran2 = gameObject.transform;
-            label = tran2.Find("Label").transform.GetComponent<Text>();
-            animation = tran2.transform.GetComponent<DOTweenAnimation>();
+            Transform containerTransform = gameObject.transform;
+            label = containerTransform.Find("Label").GetComponent<Text>();
+            animation = containerTransform.GetComponent<DOTweenAnimation>();
             if (isAlert == true)
             {
                 alertText(contentStr);

@@ -69,8 +69,7 @@ namespace InterfaceClass
         {
             SettingParas.fileName = fileName;
             GameManagerHelper.ScriptName = "GameManager" + typeValue;
-			// Prepending "" turns the type value into a new string for ResultItem's script name.
-			ResultItem.ScriptName = "" + typeValue;
+			ResultItem.ScriptName = typeValue;
             
             // The linked node is fetched before the scene loads so GameManagerHelper.node is
             // ready; an index past the end of the list yields null.

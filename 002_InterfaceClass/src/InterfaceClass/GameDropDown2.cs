@@ -21,15 +21,15 @@ namespace InterfaceClass
         /// </summary>
         public Text label1
         {
-            get { return this.objTransform.Find("Label").GetComponent<UnityEngine.UI.Text>(); }
+            get { return this.objTransform.Find("Label").GetComponent<Text>(); }
         }
-        public UnityEngine.UI.Image image
+        public Image image
         {
-            get { return this.objTransform.Find("Image").GetComponent<UnityEngine.UI.Image>(); }
+            get { return this.objTransform.Find("Image").GetComponent<Image>(); }
         }
-        public UnityEngine.UI.Text titleLb
+        public Text titleLb
         {
-            get { return this.objTransform.Find("TitleLb").GetComponent<UnityEngine.UI.Text>(); }
+            get { return this.objTransform.Find("TitleLb").GetComponent<Text>(); }
         }
 
         // 全选下拉框中的帮助提示内容
@@ -56,7 +56,7 @@ namespace InterfaceClass
         public override void setElements(XmlNode node)
         {
             // Assign this first, because value and selectedIndex read this field.
-            this.dropdown = objTransform.Find("Dropdown").GetComponent<UnityEngine.UI.Dropdown>();
+            this.dropdown = objTransform.Find("Dropdown").GetComponent<Dropdown>();
             this.label1.text = node.Attributes["Label"].Value;
             if (node.Attributes["TitleLabel"] != null)     //xml节点中同时存在Label和TilteLable属性时，显示TitleLabel的值
             {
@@ -76,7 +76,7 @@ namespace InterfaceClass
 
             foreach (string item in options)                                                    // 初始化下拉菜单的选项
             {
-                this.dropdown.options.Add(new UnityEngine.UI.Dropdown.OptionData(item));
+                this.dropdown.options.Add(new Dropdown.OptionData(item));
             }
 
             if (node.Attributes["OptionsHelps"] != null)                                        // 数组中有注释对应时

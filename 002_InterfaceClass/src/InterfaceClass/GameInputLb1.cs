@@ -10,29 +10,29 @@ namespace InterfaceClass
     /// </summary>
     public class GameInputLb1 : GameItem
     {
-        public GameInputLb1(UnityEngine.GameObject gameObject) : base(gameObject)
+        public GameInputLb1(GameObject gameObject) : base(gameObject)
         {
         }
 
         public Text titleLb
         {
-            get { return this.objTransform.Find("TitleLb").GetComponent<UnityEngine.UI.Text>(); }
+            get { return this.objTransform.Find("TitleLb").GetComponent<Text>(); }
         }
         public Text label1
         {
-            get { return this.objTransform.Find("Label1").GetComponent<UnityEngine.UI.Text>(); }
+            get { return this.objTransform.Find("Label1").GetComponent<Text>(); }
         }
         public Text label2
         {
-            get { return this.objTransform.Find("Label2").GetComponent<UnityEngine.UI.Text>(); }
+            get { return this.objTransform.Find("Label2").GetComponent<Text>(); }
         }
         public Text label
         {
-            get { return this.objTransform.Find("Label").GetComponent<UnityEngine.UI.Text>(); }
+            get { return this.objTransform.Find("Label").GetComponent<Text>(); }
         }
-        public UnityEngine.UI.Image image
+        public Image image
         {
-            get { return this.objTransform.Find("Image").GetComponent<UnityEngine.UI.Image>(); }
+            get { return this.objTransform.Find("Image").GetComponent<Image>(); }
         }
 
         public override string value

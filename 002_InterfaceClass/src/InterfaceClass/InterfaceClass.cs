@@ -226,10 +226,10 @@ namespace InterfaceClass
             }
 
             //自动保存读取
-            IAutoSaveCtrl autoSaveCrtrl = GameObject.Find("GameManager").GetComponent<IAutoSaveCtrl>();
+            IAutoSaveCtrl autoSaveCtrl = GameObject.Find("GameManager").GetComponent<IAutoSaveCtrl>();
             // The restore prompt appears only with auto-save on, a controller present, no file
             // currently named, and an auto-save file on disk.
-            if (SettingParas.isAutoSave && autoSaveCrtrl!=null&& SettingParas.fileName == string.Empty && autoSaveCrtrl.isAutoFileExist)
+            if (SettingParas.isAutoSave && autoSaveCtrl!=null&& SettingParas.fileName == string.Empty && autoSaveCtrl.isAutoFileExist)
             {
                 AlertWindow alertWindow = new AlertWindow(true);
                 alertWindow.setElement("是否载入上一次编辑的数据?");
@@ -237,12 +237,12 @@ namespace InterfaceClass
                 // The second listener reloads the last auto-saved entry.
                 alertWindow.addListener2(() =>
                 {
-                    autoSaveCrtrl.autoLoadFile();
+                    autoSaveCtrl.autoLoadFile();
                 });
                 // The first listener discards it and starts a new file.
                 alertWindow.addListener1(() =>
                 {
-                    autoSaveCrtrl.createNewFile();
+                    autoSaveCtrl.createNewFile();
                 });
             }
 
@@ -268,7 +268,7 @@ namespace InterfaceClass
                 clearBtn.onClick.AddListener(clearCtrl.clearBtnClicked);
             }
 
-            Transform contentTransform = GameObject.Find("Canvas").transform.Find("MainContainer/ScrollRect/Content").transform;
+            Transform contentTransform = GameObject.Find("Canvas").transform.Find("MainContainer/ScrollRect/Content");
             XmlNode gameItemsNode = gameSceneNode.SelectSingleNode("GameItems");
 
             //读取元素间距设置

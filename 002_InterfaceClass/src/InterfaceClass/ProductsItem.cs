@@ -147,8 +147,8 @@ namespace InterfaceClass
             string[] newFiles = new string[len];
             for (int i = 0; i < len; ++i)
             {
-                string[] tempStrs1 = files[i].Split('.');
-                numbers[i] = long.Parse(tempStrs1[tempStrs1.Length - 2]);
+                string[] nameParts = files[i].Split('.');
+                numbers[i] = long.Parse(nameParts[nameParts.Length - 2]);
             }
                 
             long[] newNumbers = numbers.OrderByDescending(x => x).ToArray();

@@ -11,8 +11,8 @@ namespace InterfaceClass
     /// </summary>
     public class ResultItem
     {
-        public UnityEngine.UI.Button btn;
-        public UnityEngine.UI.Text[] labels;
+        public Button btn;
+        public Text[] labels;
 
         /// <summary>
         /// A static shared by every row; it is read at click time, not when the row is built.
@@ -20,15 +20,15 @@ namespace InterfaceClass
         public static string ScriptName;    // 控制生成此内容的子页面的加载脚本名
 
 
-        public ResultItem(GameObject obj, XmlNode node,int index ,string[] contentsID)
+        public ResultItem(GameObject gameObject, XmlNode node,int index ,string[] contentsID)
         {
-            this.btn = obj.GetComponent<UnityEngine.UI.Button>();
+            this.btn = gameObject.GetComponent<Button>();
             // The prefab must have children Label1 to Label6, and contentsID needs at least six
             // entries.
-            this.labels = new UnityEngine.UI.Text[6];
+            this.labels = new Text[6];
             for(int i=1;i<=6;i++)
             {
-                this.labels[i - 1] = obj.transform.Find("Label" +i).GetComponent<UnityEngine.UI.Text>();
+                this.labels[i - 1] = gameObject.transform.Find("Label" +i).GetComponent<Text>();
                 // An empty id leaves that label's prefab text.
                 if(contentsID[i-1].Length>0)
                 {

@@ -12,19 +12,19 @@ namespace InterfaceClass
     /// </summary>
     public class SearchedResultItem
     {
-        public UnityEngine.UI.Button btn;
-        public UnityEngine.UI.Text[] labels;
+        public Button btn;
+        public Text[] labels;
 
         public static string ScriptName;    // 控制生成此内容的子页面的加载脚本名
 
 
-        public SearchedResultItem(GameObject obj, XmlNode node)
+        public SearchedResultItem(GameObject gameObject, XmlNode node)
         {
-            this.btn = obj.GetComponent<UnityEngine.UI.Button>();
-            this.labels = new UnityEngine.UI.Text[3];
+            this.btn = gameObject.GetComponent<Button>();
+            this.labels = new Text[3];
             for (int i = 1; i <= 3; i++)
             {
-                this.labels[i - 1] = obj.transform.Find("Label" + i).GetComponent<UnityEngine.UI.Text>();
+                this.labels[i - 1] = gameObject.transform.Find("Label" + i).GetComponent<Text>();
             }
 
             labels[0].text = node.ParentNode.Attributes["Label"].Value;                 // 节点的值

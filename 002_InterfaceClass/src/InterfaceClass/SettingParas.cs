@@ -91,15 +91,15 @@ namespace InterfaceClass
         /// <summary>
         /// 尺寸的长短单位
         /// </summary>
-        public static Algorithm.LengthUnit sizeUnit                                       //长短单位
+        public static LengthUnit sizeUnit                                       //长短单位
         {
             get
             {
-                return Algorithm.UnitTools.SectionSizeUnit;
+                return UnitTools.SectionSizeUnit;
             }
             set
             {
-                Algorithm.UnitTools.SectionSizeUnit = value;
+                UnitTools.SectionSizeUnit = value;
                 // Enums are stored as ints, so reordering LengthUnit changes what saved values
                 // load as.
                 PlayerPrefs.SetInt("SectionSizeUnit", (int)value);
@@ -108,45 +108,45 @@ namespace InterfaceClass
         /// <summary>
         /// 表示面积的长短单位
         /// </summary>
-        public static Algorithm.LengthUnit areaUnit
+        public static LengthUnit areaUnit
         {
             get
             {
-                return Algorithm.UnitTools.SectionAreaUnit;
+                return UnitTools.SectionAreaUnit;
             }
             set
             {
-                Algorithm.UnitTools.SectionAreaUnit = value;
+                UnitTools.SectionAreaUnit = value;
                 PlayerPrefs.SetInt("SectionAreaUnit", (int)value);
             }
         }
         /// <summary>
         /// 惯性矩长短单位
         /// </summary>
-        public static Algorithm.LengthUnit propertyUnit                                   //惯性矩的单位                                                            
+        public static LengthUnit propertyUnit                                   //惯性矩的单位                                                            
         {
             get
             {
-                return Algorithm.UnitTools.SectionPropertyUnit;
+                return UnitTools.SectionPropertyUnit;
             }
             set
             {
-                Algorithm.UnitTools.SectionPropertyUnit = value;
+                UnitTools.SectionPropertyUnit = value;
                 PlayerPrefs.SetInt("SectionPropertyUnit", (int)value);
             }
         }
         /// <summary>
         /// 质量的长短单位
         /// </summary>
-        public static Algorithm.MassUnit massUnit                                         //质量单位
+        public static MassUnit massUnit                                         //质量单位
         {
             get
             {
-                return Algorithm.UnitTools.MassUnit;
+                return UnitTools.MassUnit;
             }
             set
             {
-                Algorithm.UnitTools.MassUnit = value;
+                UnitTools.MassUnit = value;
                 PlayerPrefs.SetInt("MassUnit", (int)value);
             }
         }
@@ -214,7 +214,7 @@ namespace InterfaceClass
             }
             if(PlayerPrefs.HasKey("MassUnit"))
             {
-                UnitTools.MassUnit = (Algorithm.MassUnit)PlayerPrefs.GetInt("MassUnit");
+                UnitTools.MassUnit = (MassUnit)PlayerPrefs.GetInt("MassUnit");
             }
         }
         /// <summary>
@@ -226,7 +226,7 @@ namespace InterfaceClass
             {
                 // Returns empty when units are hidden, so callers can append it unconditionally.
                 if (isShowUnit)
-                    return Algorithm.UnitTools.SectionSizeUnit.ToString();
+                    return UnitTools.SectionSizeUnit.ToString();
                 else return string.Empty;
             }
         }
@@ -238,7 +238,7 @@ namespace InterfaceClass
             get
             {
                 if (isShowUnit)
-                    return Algorithm.UnitTools.SectionPropertyUnit.ToString();
+                    return UnitTools.SectionPropertyUnit.ToString();
                 else return string.Empty;
             }
         }

@@ -23,10 +23,10 @@ namespace InterfaceClass
         /// url is relative to Resources with no extension; the sprite uses the whole texture with a
         /// centre pivot.
         /// </summary>
-        public static UnityEngine.Sprite getSpriteInResources(string url)
+        public static Sprite getSpriteInResources(string url)
         {
             Texture2D texture2d = (Texture2D)Resources.Load(url);
-            UnityEngine.Sprite spriteImage = UnityEngine.Sprite.Create(texture2d, new Rect(0, 0, texture2d.width, texture2d.height), new Vector2(0.5f, 0.5f));
+            Sprite spriteImage = Sprite.Create(texture2d, new Rect(0, 0, texture2d.width, texture2d.height), new Vector2(0.5f, 0.5f));
             return spriteImage;
 
         }
@@ -102,7 +102,7 @@ namespace InterfaceClass
             }
             return results;
         }
-        public static UnityEngine.Sprite convertBytesToSprite(string url, InterfaceClass.ImageStyle imageStyle)
+        public static Sprite convertBytesToSprite(string url, ImageStyle imageStyle)
         {
             //读取图片
             TextAsset binAsset = Resources.Load(url) as TextAsset;
@@ -134,7 +134,7 @@ namespace InterfaceClass
             }
             // binAsset must be a TextAsset holding PNG or JPG bytes.
             ImageConversion.LoadImage(tex, binAsset.bytes);
-            UnityEngine.Sprite spriteImage = UnityEngine.Sprite.Create(tex, new Rect(0, 0, tex.width, tex.height), new Vector2(0.5f, 0.5f));
+            Sprite spriteImage = Sprite.Create(tex, new Rect(0, 0, tex.width, tex.height), new Vector2(0.5f, 0.5f));
             return spriteImage;
         }
     }

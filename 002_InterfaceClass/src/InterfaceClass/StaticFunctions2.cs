@@ -12,7 +12,7 @@ namespace InterfaceClass
         /// </summary>
         /// <param name="item"></param>
         /// <param name="orgSizeUnit"></param>
-        public static void setItemsValueWithUnit(this InterfaceClass.GameItem item, Algorithm.LengthUnit orgSizeUnit)
+        public static void setItemsValueWithUnit(this GameItem item, Algorithm.LengthUnit orgSizeUnit)
         {
             double value = 0d;
             // A non-numeric value is left as it is.
