@@ -101,7 +101,7 @@ public class GameManager11 : MonoBehaviour, IReturnCtrl, IHelpCtrl, ISetCtrl, IS
     /// <param name="index"></param>
     private void dropdowns1Changed(int index)
     {
-        GameInput2 item = items[24] as GameInput2;
+        GameInput2 input = items[24] as GameInput2;
 
         // Index 0 is the weight calculation, which needs no axis choice, so the axis dropdown is
         // hidden. The other modes need an axis. The shifted moment of inertia takes a distance in
@@ -110,25 +110,25 @@ public class GameManager11 : MonoBehaviour, IReturnCtrl, IHelpCtrl, ISetCtrl, IS
         {
             items[23].setAvtive(false);
 
-            item.label1.text = "长度";
-            item.titleLb.text = "L";
-            item.label2.text = "m";
+            input.label1.text = "长度";
+            input.titleLb.text = "L";
+            input.label2.text = "m";
         }
         else if (index == 1)
         {
             items[23].setAvtive(true);
 
-            item.label1.text = "计算长度";
-            item.titleLb.text = "Lo";
-            item.label2.text = "m";
+            input.label1.text = "计算长度";
+            input.titleLb.text = "Lo";
+            input.label2.text = "m";
         }
         else
         {
             items[23].setAvtive(true);
 
-            item.label1.text = "平移距离";
-            item.titleLb.text = "c";
-            item.label2.text = "cm";
+            input.label1.text = "平移距离";
+            input.titleLb.text = "c";
+            input.label2.text = "cm";
         }
     }
 
@@ -154,39 +154,39 @@ public class GameManager11 : MonoBehaviour, IReturnCtrl, IHelpCtrl, ISetCtrl, IS
         }
 
         string resultStr = string.Empty;
-        double value = 0;
-        // Input that cannot be parsed leaves value at 0, so the calculation still runs with zero
+        double inputValue = 0;
+        // Input that cannot be parsed leaves inputValue at 0, so the calculation still runs with zero
         // length or distance.
-        double.TryParse(items[24].value, out value);
+        double.TryParse(items[24].value, out inputValue);
 
         switch (items[22].selectedIndex)
         {
             case 0:
-                resultStr = WeightCalculation.weightCalculateStr(value, double.Parse(attributrs["m"].Value));
+                resultStr = WeightCalculation.weightCalculateStr(inputValue, double.Parse(attributrs["m"].Value));
                 break;
             case 1:
                 // The second dropdown is zero-based while the calculators take 1 for the x axis
                 // and 2 for the y axis. Index 0 picks ix (or Ix) and any other index picks iy (or
                 // Iy).
-                int index1 = items[23].selectedIndex + 1;
-                if (index1 == 1)
+                int slendernessAxis = items[23].selectedIndex + 1;
+                if (slendernessAxis == 1)
                 {
-                    resultStr = SectionCalculation.slendernessRatioCalculateStr(index1, value, ix);
+                    resultStr = SectionCalculation.slendernessRatioCalculateStr(slendernessAxis, inputValue, ix);
                 }
                 else
                 {
-                    resultStr = SectionCalculation.slendernessRatioCalculateStr(index1, value, iy);
+                    resultStr = SectionCalculation.slendernessRatioCalculateStr(slendernessAxis, inputValue, iy);
                 }
                 break;
             case 2:
-                int index2 = items[23].selectedIndex + 1;
-                if (index2 == 1)
+                int shiftAxis = items[23].selectedIndex + 1;
+                if (shiftAxis == 1)
                 {
-                    resultStr = SectionCalculation.momentOfInertiaMoveCalculateStr(index2, double.Parse(attributrs["Ix"].Value), A, value);
+                    resultStr = SectionCalculation.momentOfInertiaMoveCalculateStr(shiftAxis, double.Parse(attributrs["Ix"].Value), A, inputValue);
                 }
                 else
                 {
-                    resultStr = SectionCalculation.momentOfInertiaMoveCalculateStr(index2, double.Parse(attributrs["Iy"].Value), A, value);
+                    resultStr = SectionCalculation.momentOfInertiaMoveCalculateStr(shiftAxis, double.Parse(attributrs["Iy"].Value), A, inputValue);
                 }
                 break;
         }
@@ -194,7 +194,7 @@ public class GameManager11 : MonoBehaviour, IReturnCtrl, IHelpCtrl, ISetCtrl, IS
         // The label is cleared first so that DOText types the new result in over one second rather
         // than morphing it from the old text.
         resultLb.text = string.Empty;
-        resultLb.DOText(resultStr + string.Empty, 1);
+        resultLb.DOText(resultStr, 1);
     }
 
     /// <summary>
@@ -224,14 +224,14 @@ public class GameManager11 : MonoBehaviour, IReturnCtrl, IHelpCtrl, ISetCtrl, IS
 
     private void settingsInputEnded(string valueStr)
     {
-        int intValue = 0;
-        if (int.TryParse(valueStr, out intValue))
+        int decimalCount = 0;
+        if (int.TryParse(valueStr, out decimalCount))
         {
             // Only 0 to 10 decimals are accepted. An out-of-range number shows an error and resets
             // the field to the current value. Non-numeric text is ignored without any message.
-            if (intValue >= 0 && intValue <= 10)
+            if (decimalCount >= 0 && decimalCount <= 10)
             {
-                SettingParas.Decimal = intValue;
+                SettingParas.Decimal = decimalCount;
                 propertyCalculate();
                 AlertContainer ac = new AlertContainer("参数设置成功\n显示结果为" + SettingParas.Decimal + "位小数", false);
             }
@@ -287,17 +287,17 @@ public class GameManager11 : MonoBehaviour, IReturnCtrl, IHelpCtrl, ISetCtrl, IS
         string date = DateTime.Now.ToFileTime().ToString();
         string path = Application.persistentDataPath + "//" + currentName + "." + date + ".xml";
 
-        XmlElement element = xmlDoc.CreateElement("SaveFile");
-        element.SetAttribute("FileName", items[0].value);
-        element.SetAttribute("Type", currentName);
-        element.SetAttribute("TypeStr", this.typeStr);
-        element.SetAttribute("SpriteStr", this.spriteStr);
-        element.SetAttribute("Date", date);
+        XmlElement root = xmlDoc.CreateElement("SaveFile");
+        root.SetAttribute("FileName", items[0].value);
+        root.SetAttribute("Type", currentName);
+        root.SetAttribute("TypeStr", this.typeStr);
+        root.SetAttribute("SpriteStr", this.spriteStr);
+        root.SetAttribute("Date", date);
         // NodeIndex records which XML node was on screen, so a favourite can reopen the same
         // section.
-        element.SetAttribute("NodeIndex", GameManagerHelper.NodeIndex + string.Empty);
+        root.SetAttribute("NodeIndex", GameManagerHelper.NodeIndex + string.Empty);
 
-        xmlDoc.AppendChild(element);
+        xmlDoc.AppendChild(root);
         xmlDoc.Save(path);
 
         AlertContainer ac = new AlertContainer("该截面已收藏成功\n可在收藏栏中快速进入该截面", false);
@@ -338,26 +338,26 @@ public class GameManager11 : MonoBehaviour, IReturnCtrl, IHelpCtrl, ISetCtrl, IS
 
         items[12].value = col["m"].Value;
         items[12].setElementSpecialSize();
-        double re = double.Parse(col["m"].Value);
+        double m = double.Parse(col["m"].Value);
         // A is derived from the mass per metre rather than read from the XML: steel of about 7.85
         // g/cm³ gives m (kg/m) = 0.785 × A (cm²). For example, m = 33.07 gives A ≈ 42.13.
-        A = MathTools.Round(re / 0.785, 3);
+        A = MathTools.Round(m / 0.785, 3);
 
-        double ixm = double.Parse(col["Ix"].Value);
+        double Ix = double.Parse(col["Ix"].Value);
         items[15].setElementSpecialSize();
-        double iym = double.Parse(col["Iy"].Value);
+        double Iy = double.Parse(col["Iy"].Value);
         items[16].setElementSpecialSize();
         // The radii of inertia depend on A from the step above, so A must be set first. Both radii
         // and both moduli are cached in fields so that propertyCalculate can re-convert them on
         // every unit change.
-        ix = SectionCalculation.getRadiusOfInertia(ixm, A);
-        iy = SectionCalculation.getRadiusOfInertia(iym, A);
+        ix = SectionCalculation.getRadiusOfInertia(Ix, A);
+        iy = SectionCalculation.getRadiusOfInertia(Iy, A);
 
         // This converts the moment of inertia to a section modulus, W = I / (h/2), with 20 folding
         // in the factor 2 and a mm-to-cm change of h. For example, Ix = 7114, h = 250 gives Wx ≈
         // 569.1.
-        Wx = 20 * ixm / double.Parse(col["h"].Value);
-        Wy = 20 * iym / double.Parse(col["b"].Value);
+        Wx = 20 * Ix / double.Parse(col["h"].Value);
+        Wy = 20 * Iy / double.Parse(col["b"].Value);
 
         propertyCalculate();
     }

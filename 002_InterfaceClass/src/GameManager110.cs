@@ -98,16 +98,16 @@ public class GameManager110 : MonoBehaviour, IReturnCtrl, IHelpCtrl, ISetCtrl, I
         }
 
         string resultStr = string.Empty;
-        double value = 0;
+        double inputValue = 0;
         // This section only offers the weight calculation, so there is no mode dropdown. Input
         // that cannot be parsed counts as a length of 0.
-        double.TryParse(items[15].value, out value);
+        double.TryParse(items[15].value, out inputValue);
 
-        resultStr = WeightCalculation.weightCalculateStr(value, double.Parse(attributrs["m"].Value));
+        resultStr = WeightCalculation.weightCalculateStr(inputValue, double.Parse(attributrs["m"].Value));
 
         // The label is cleared so that DOText types the result in over one second.
         resultLb.text = string.Empty;
-        resultLb.DOText(resultStr + string.Empty, 1);
+        resultLb.DOText(resultStr, 1);
     }
 
     /// <summary>
@@ -137,14 +137,14 @@ public class GameManager110 : MonoBehaviour, IReturnCtrl, IHelpCtrl, ISetCtrl, I
 
     private void settingsInputEnded(string valueStr)
     {
-        int intValue = 0;
-        if (int.TryParse(valueStr, out intValue))
+        int decimalCount = 0;
+        if (int.TryParse(valueStr, out decimalCount))
         {
             // Only 0 to 10 decimals are accepted. Out-of-range input resets the field, and
             // non-numeric text is ignored without any message.
-            if (intValue >= 0 && intValue <= 10)
+            if (decimalCount >= 0 && decimalCount <= 10)
             {
-                SettingParas.Decimal = intValue;
+                SettingParas.Decimal = decimalCount;
                 propertyCalculate();
                 AlertContainer ac = new AlertContainer("参数设置成功\n显示结果为" + SettingParas.Decimal + "位小数", false);
             }
@@ -191,15 +191,15 @@ public class GameManager110 : MonoBehaviour, IReturnCtrl, IHelpCtrl, ISetCtrl, I
         string date = DateTime.Now.ToFileTime().ToString();
         string path = Application.persistentDataPath + "//" + currentName + "." + date + ".xml";
 
-        XmlElement element = xmlDoc.CreateElement("SaveFile");
-        element.SetAttribute("FileName", items[0].value);
-        element.SetAttribute("Type", currentName);
-        element.SetAttribute("TypeStr", this.typeStr);
-        element.SetAttribute("SpriteStr", this.spriteStr);
-        element.SetAttribute("Date", date);
-        element.SetAttribute("NodeIndex", GameManagerHelper.NodeIndex + string.Empty);
+        XmlElement root = xmlDoc.CreateElement("SaveFile");
+        root.SetAttribute("FileName", items[0].value);
+        root.SetAttribute("Type", currentName);
+        root.SetAttribute("TypeStr", this.typeStr);
+        root.SetAttribute("SpriteStr", this.spriteStr);
+        root.SetAttribute("Date", date);
+        root.SetAttribute("NodeIndex", GameManagerHelper.NodeIndex + string.Empty);
 
-        xmlDoc.AppendChild(element);
+        xmlDoc.AppendChild(root);
         xmlDoc.Save(path);
 
         AlertContainer ac = new AlertContainer("该截面已收藏成功\n可在收藏栏中快速进入该截面", false);

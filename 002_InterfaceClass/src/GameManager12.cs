@@ -117,7 +117,7 @@ public class GameManager12 : MonoBehaviour, IReturnCtrl, IHelpCtrl ,ISetCtrl ,IS
         popItems = PopContainerFactory.createPopItems("Xmls/" + currentName);
         popItems[0].setElement(SettingParas.isShowUnit);
         popItems[0].addListiner(settingsToggles1Changed);
-        popItems[1].setElement((SettingParas.Decimal + string.Empty));
+        popItems[1].setElement(SettingParas.Decimal + string.Empty);
         popItems[1].addListiner(settingsInputEnded);
         popItems[2].setElement((int)SettingParas.sizeUnit);
         popItems[2].addListiner(settingsDropdowns1Changed);
@@ -148,28 +148,28 @@ public class GameManager12 : MonoBehaviour, IReturnCtrl, IHelpCtrl ,ISetCtrl ,IS
     /// </summary>
     private void dropdowns1Changed(int index)
     {
-        GameInput2 tempInput = items[26] as GameInput2;
+        GameInput2 input = items[26] as GameInput2;
 
         if (index == 0)
         {
             items[25].setAvtive(false);
-            tempInput.label1.text = "长度";
-            tempInput.titleLb.text = "L";
-            tempInput.label2.text = "m";
+            input.label1.text = "长度";
+            input.titleLb.text = "L";
+            input.label2.text = "m";
         }
         else if (index == 1)
         {
             items[25].setAvtive(true);
-            tempInput.label1.text = "计算长度";
-            tempInput.titleLb.text = "Lo";
-            tempInput.label2.text = "m";
+            input.label1.text = "计算长度";
+            input.titleLb.text = "Lo";
+            input.label2.text = "m";
         }
         else
         {
             items[25].setAvtive(true);
-            tempInput.label1.text = "平移距离";
-            tempInput.titleLb.text = "c";
-            tempInput.label2.text = "cm";
+            input.label1.text = "平移距离";
+            input.titleLb.text = "c";
+            input.label2.text = "cm";
         }
     }
 
@@ -189,39 +189,39 @@ public class GameManager12 : MonoBehaviour, IReturnCtrl, IHelpCtrl ,ISetCtrl ,IS
             return;
         }
         string resultStr = string.Empty;
-        double value = 0;
-        // If the input cannot be parsed, value stays 0 and the calculation runs with 0.
-        double.TryParse(items[26].value, out value);
+        double inputValue = 0;
+        // If the input cannot be parsed, inputValue stays 0 and the calculation runs with 0.
+        double.TryParse(items[26].value, out inputValue);
 
         switch (items[24].selectedIndex)
         {
             case 0:
-                resultStr = WeightCalculation.weightCalculateStr(value, double.Parse(attributrs["m"].Value));
+                resultStr = WeightCalculation.weightCalculateStr(inputValue, double.Parse(attributrs["m"].Value));
                 break;
             case 1:
                 // The axis dropdown is 0-based while the calculation routines take 1 for the x
                 // axis and 2 for the y axis.
-                int index = (items[25].selectedIndex + 1);
-                if (index == 1)
+                int slendernessAxis = items[25].selectedIndex + 1;
+                if (slendernessAxis == 1)
                 {
-                    resultStr = SectionCalculation.slendernessRatioCalculateStr(index, value, ix);
+                    resultStr = SectionCalculation.slendernessRatioCalculateStr(slendernessAxis, inputValue, ix);
                 }
                 else
                 {
-                    resultStr = SectionCalculation.slendernessRatioCalculateStr(index, value, iy);
+                    resultStr = SectionCalculation.slendernessRatioCalculateStr(slendernessAxis, inputValue, iy);
                 }
                 break;
             case 2:
-                int index2 = (items[25].selectedIndex + 1);
-                if (index2 == 1)
+                int shiftAxis = items[25].selectedIndex + 1;
+                if (shiftAxis == 1)
                 {
                     // The shift uses the tabulated Ix or Iy with the area A, both in cm units, so
                     // c is entered in cm.
-                    resultStr = SectionCalculation.momentOfInertiaMoveCalculateStr(index2, double.Parse(attributrs["Ix"].Value), A, value);
+                    resultStr = SectionCalculation.momentOfInertiaMoveCalculateStr(shiftAxis, double.Parse(attributrs["Ix"].Value), A, inputValue);
                 }
                 else
                 {
-                    resultStr = SectionCalculation.momentOfInertiaMoveCalculateStr(index2, double.Parse(attributrs["Iy"].Value), A, value);
+                    resultStr = SectionCalculation.momentOfInertiaMoveCalculateStr(shiftAxis, double.Parse(attributrs["Iy"].Value), A, inputValue);
                 }
                 break;
         }
@@ -255,15 +255,15 @@ public class GameManager12 : MonoBehaviour, IReturnCtrl, IHelpCtrl ,ISetCtrl ,IS
 
     private void settingsInputEnded(string valueStr)
     {
-        int value = 0;
+        int decimalCount = 0;
         // Text that is not a number is ignored, and the setting stays as it was.
-        if (int.TryParse(valueStr, out value))
+        if (int.TryParse(valueStr, out decimalCount))
         {
             // Decimal places are limited to 0 to 10. A value outside that range is refused and the
             // field is reset to the current setting.
-            if (value >= 0 && value <= 10)
+            if (decimalCount >= 0 && decimalCount <= 10)
             {
-                SettingParas.Decimal = value;
+                SettingParas.Decimal = decimalCount;
                 // The display is recalculated right away so the new precision applies to every
                 // shown value.
                 propertyCalculate();

@@ -111,7 +111,7 @@ public class GameManager13 : MonoBehaviour, IReturnCtrl, IHelpCtrl ,ISetCtrl ,IS
         popItems = PopContainerFactory.createPopItems("Xmls/" + currentName);
         popItems[0].setElement(SettingParas.isShowUnit);
         popItems[0].addListiner(settingsToggles1Changed);
-        popItems[1].setElement((SettingParas.Decimal + string.Empty));
+        popItems[1].setElement(SettingParas.Decimal + string.Empty);
         popItems[1].addListiner(settingsInputEnded);
         popItems[2].setElement((int)SettingParas.sizeUnit);
         popItems[2].addListiner(settingsDropdowns1Changed);
@@ -142,28 +142,28 @@ public class GameManager13 : MonoBehaviour, IReturnCtrl, IHelpCtrl ,ISetCtrl ,IS
     /// </summary>
     private void dropdowns1Changed(int index)
     {
-        GameInput2 tempInput = items[27] as GameInput2;
+        GameInput2 input = items[27] as GameInput2;
 
         if (index == 0)
         {
             items[26].setAvtive(false);
-            tempInput.label1.text = "长度";
-            tempInput.titleLb.text = "L";
-            tempInput.label2.text = "m";
+            input.label1.text = "长度";
+            input.titleLb.text = "L";
+            input.label2.text = "m";
         }
         else if (index == 1)
         {
             items[26].setAvtive(true);
-            tempInput.label1.text = "计算长度";
-            tempInput.titleLb.text = "Lo";
-            tempInput.label2.text = "m";
+            input.label1.text = "计算长度";
+            input.titleLb.text = "Lo";
+            input.label2.text = "m";
         }
         else
         {
             items[26].setAvtive(true);
-            tempInput.label1.text = "平移距离";
-            tempInput.titleLb.text = "c";
-            tempInput.label2.text = "cm";
+            input.label1.text = "平移距离";
+            input.titleLb.text = "c";
+            input.label2.text = "cm";
         }
     }
 
@@ -183,38 +183,38 @@ public class GameManager13 : MonoBehaviour, IReturnCtrl, IHelpCtrl ,ISetCtrl ,IS
             return;
         }
         string resultStr = string.Empty;
-        double value = 0;
-        // If the input cannot be parsed, value stays 0 and the calculation runs with 0.
-        double.TryParse(items[27].value, out value);
+        double inputValue = 0;
+        // If the input cannot be parsed, inputValue stays 0 and the calculation runs with 0.
+        double.TryParse(items[27].value, out inputValue);
 
         switch (items[25].selectedIndex)
         {
             case 0:
-                resultStr = WeightCalculation.weightCalculateStr(value, double.Parse(attributrs["m"].Value));
+                resultStr = WeightCalculation.weightCalculateStr(inputValue, double.Parse(attributrs["m"].Value));
                 break;
             case 1:
                 // Axis choice 1 uses the x axis. Any other choice uses the minor y0 axis, not y.
-                int index = (items[26].selectedIndex + 1);
-                if (index == 1)
+                int slendernessAxis = items[26].selectedIndex + 1;
+                if (slendernessAxis == 1)
                 {
-                    resultStr = SectionCalculation.slendernessRatioCalculateStr(index, value, ix);
+                    resultStr = SectionCalculation.slendernessRatioCalculateStr(slendernessAxis, inputValue, ix);
                 }
                 else
                 {
-                    resultStr = SectionCalculation.slendernessRatioCalculateStr(index, value, iy0);
+                    resultStr = SectionCalculation.slendernessRatioCalculateStr(slendernessAxis, inputValue, iy0);
                 }
                 break;
             case 2:
-                int index2 = (items[26].selectedIndex + 1);
-                if (index2 == 1)
+                int shiftAxis = items[26].selectedIndex + 1;
+                if (shiftAxis == 1)
                 {
-                    resultStr = SectionCalculation.momentOfInertiaMoveCalculateStr(index2, double.Parse(attributrs["Ix"].Value), A, value);
+                    resultStr = SectionCalculation.momentOfInertiaMoveCalculateStr(shiftAxis, double.Parse(attributrs["Ix"].Value), A, inputValue);
                 }
                 else
                 {
                     // The second axis shifts Iy0 rather than Iy, matching the radius iy0 used for
                     // slenderness.
-                    resultStr = SectionCalculation.momentOfInertiaMoveCalculateStr(index2, double.Parse(attributrs["Iy0"].Value), A, value);
+                    resultStr = SectionCalculation.momentOfInertiaMoveCalculateStr(shiftAxis, double.Parse(attributrs["Iy0"].Value), A, inputValue);
                 }
                 break;
         }
@@ -248,15 +248,15 @@ public class GameManager13 : MonoBehaviour, IReturnCtrl, IHelpCtrl ,ISetCtrl ,IS
 
     private void settingsInputEnded(string valueStr)
     {
-        int value = 0;
+        int decimalCount = 0;
         // Text that is not a number is ignored, and the setting stays as it was.
-        if (int.TryParse(valueStr, out value))
+        if (int.TryParse(valueStr, out decimalCount))
         {
             // Decimal places are limited to 0 to 10. A value outside that range is refused and the
             // field is reset to the current setting.
-            if (value >= 0 && value <= 10)
+            if (decimalCount >= 0 && decimalCount <= 10)
             {
-                SettingParas.Decimal = value;
+                SettingParas.Decimal = decimalCount;
                 propertyCalculate();
                 AlertContainer alert = new AlertContainer("参数设置成功" + "\n" + "显示结果为" + SettingParas.Decimal + "位小数", false);
             }
@@ -366,29 +366,29 @@ public class GameManager13 : MonoBehaviour, IReturnCtrl, IHelpCtrl ,ISetCtrl ,IS
         items[10].setElementSpecialSize();
 
         double z0Raw = double.Parse(attributrs["Z0"].Value);
-        double ixRaw = double.Parse(attributrs["Ix"].Value);
+        double Ix = double.Parse(attributrs["Ix"].Value);
         // Parallel-axis shift with Z0 in cm and A in cm²: Ix1 = Ix + A·Z0². For example, Ix =
         // 5.17, A = 3.791 and Z0 = 1.22 give about 10.81 cm⁴.
-        Ix1 = ixRaw + A * z0Raw * z0Raw;
+        Ix1 = Ix + A * z0Raw * z0Raw;
 
-        double ix0Raw = double.Parse(attributrs["Ix0"].Value);
-        double iy0Raw = double.Parse(attributrs["Iy0"].Value);
+        double Ix0 = double.Parse(attributrs["Ix0"].Value);
+        double Iy0 = double.Parse(attributrs["Iy0"].Value);
         items[13].setElementSpecialSize();
         items[14].setElementSpecialSize();
         items[15].setElementSpecialSize();
         items[16].setElementSpecialSize();
 
-        ix = SectionCalculation.getRadiusOfInertia(ixRaw, A);
-        ix0 = SectionCalculation.getRadiusOfInertia(ix0Raw, A);
-        iy0 = SectionCalculation.getRadiusOfInertia(iy0Raw, A);
-        double b1Raw = double.Parse(attributrs["b"].Value);
+        ix = SectionCalculation.getRadiusOfInertia(Ix, A);
+        ix0 = SectionCalculation.getRadiusOfInertia(Ix0, A);
+        iy0 = SectionCalculation.getRadiusOfInertia(Iy0, A);
+        double b = double.Parse(attributrs["b"].Value);
         // Here b is in mm and Z0 in cm, so the extreme fibre from the x axis is b/10 − Z0 cm. For
         // example, b = 40 and Z0 = 1.09 give a distance of 2.91 cm.
-        Wx = ixRaw / (b1Raw / 10 - z0Raw);
+        Wx = Ix / (b / 10 - z0Raw);
         // About the x0 axis the farthest point is at b·cos45°, so 0.707·b/10 cm.
-        Wx0 = ix0Raw / (0.707 * b1Raw / 10);
+        Wx0 = Ix0 / (0.707 * b / 10);
         // About the y0 axis the extreme point is the heel, at √2·Z0 cm from the centroid.
-        Wy0 = iy0Raw / (1.4142 * z0Raw);
+        Wy0 = Iy0 / (1.4142 * z0Raw);
 
         propertyCalculate();
     }

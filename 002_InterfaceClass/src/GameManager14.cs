@@ -116,31 +116,31 @@ public class GameManager14 : MonoBehaviour, IReturnCtrl, IHelpCtrl, ISetCtrl, IS
     /// </summary>
     private void dropdowns1Changed(int index)
     {
-        var input2 = items[31] as GameInput2;
+        var input = items[31] as GameInput2;
 
         if (index == 0)
         {
             items[30].setAvtive(false);
 
-            input2.label1.text = "长度";
-            input2.titleLb.text = "L";
-            input2.label2.text = "m";
+            input.label1.text = "长度";
+            input.titleLb.text = "L";
+            input.label2.text = "m";
         }
         else if (index == 1)
         {
             items[30].setAvtive(true);
 
-            input2.label1.text = "计算长度";
-            input2.titleLb.text = "Lo";
-            input2.label2.text = "m";
+            input.label1.text = "计算长度";
+            input.titleLb.text = "Lo";
+            input.label2.text = "m";
         }
         else
         {
             items[30].setAvtive(true);
 
-            input2.label1.text = "平移距离";
-            input2.titleLb.text = "c";
-            input2.label2.text = "cm";
+            input.label1.text = "平移距离";
+            input.titleLb.text = "c";
+            input.label2.text = "cm";
         }
     }
 
@@ -158,48 +158,48 @@ public class GameManager14 : MonoBehaviour, IReturnCtrl, IHelpCtrl, ISetCtrl, IS
         }
 
         string resultStr = string.Empty;
-        double value = 0;
+        double inputValue = 0;
         // If parsing fails, the input counts as 0 rather than raising an error.
-        double.TryParse(items[31].value, out value);
+        double.TryParse(items[31].value, out inputValue);
 
         switch (items[29].selectedIndex)
         {
             case 0:
-                resultStr = WeightCalculation.weightCalculateStr(value, double.Parse(attributrs["m"].Value));
+                resultStr = WeightCalculation.weightCalculateStr(inputValue, double.Parse(attributrs["m"].Value));
                 break;
             case 1:
                 // The dropdown is 0-based and the calculators expect axis codes 1, 2 and 3, so 1
                 // is added. Codes 1, 2 and 3 select the x, y and u radii or inertias respectively.
-                int index1 = items[30].selectedIndex + 1;
+                int slendernessAxis = items[30].selectedIndex + 1;
 
-                if (index1 == 1)
+                if (slendernessAxis == 1)
                 {
-                    resultStr = SectionCalculation.slendernessRatioCalculateStr(index1, value, ix);
+                    resultStr = SectionCalculation.slendernessRatioCalculateStr(slendernessAxis, inputValue, ix);
                 }
-                else if (index1 == 2)
+                else if (slendernessAxis == 2)
                 {
-                    resultStr = SectionCalculation.slendernessRatioCalculateStr(index1, value, iy);
+                    resultStr = SectionCalculation.slendernessRatioCalculateStr(slendernessAxis, inputValue, iy);
                 }
                 else
                 {
-                    resultStr = SectionCalculation.slendernessRatioCalculateStr(index1, value, iu);
+                    resultStr = SectionCalculation.slendernessRatioCalculateStr(slendernessAxis, inputValue, iu);
                 }
                 break;
             case 2:
 
-                int index2 = items[30].selectedIndex + 1;
+                int shiftAxis = items[30].selectedIndex + 1;
 
-                if (index2 == 1)
+                if (shiftAxis == 1)
                 {
-                    resultStr = SectionCalculation.momentOfInertiaMoveCalculateStr(index2, double.Parse(attributrs["Ix"].Value), A, value);
+                    resultStr = SectionCalculation.momentOfInertiaMoveCalculateStr(shiftAxis, double.Parse(attributrs["Ix"].Value), A, inputValue);
                 }
-                else if (index2 == 2)
+                else if (shiftAxis == 2)
                 {
-                    resultStr = SectionCalculation.momentOfInertiaMoveCalculateStr(index2, double.Parse(attributrs["Iy"].Value), A, value);
+                    resultStr = SectionCalculation.momentOfInertiaMoveCalculateStr(shiftAxis, double.Parse(attributrs["Iy"].Value), A, inputValue);
                 }
                 else
                 {
-                    resultStr = SectionCalculation.momentOfInertiaMoveCalculateStr(index2, double.Parse(attributrs["Iu"].Value), A, value);
+                    resultStr = SectionCalculation.momentOfInertiaMoveCalculateStr(shiftAxis, double.Parse(attributrs["Iu"].Value), A, inputValue);
                 }
 
                 break;
@@ -207,7 +207,7 @@ public class GameManager14 : MonoBehaviour, IReturnCtrl, IHelpCtrl, ISetCtrl, IS
         // Clearing the label first makes DOText type the new result from empty over one second,
         // instead of morphing from the previous text.
         resultLb.text = string.Empty;
-        resultLb.DOText(resultStr + "", 1);
+        resultLb.DOText(resultStr, 1);
     }
 
     public void clearBtnClicked()
@@ -230,14 +230,14 @@ public class GameManager14 : MonoBehaviour, IReturnCtrl, IHelpCtrl, ISetCtrl, IS
 
     private void settingsInputEnded(string valueStr)
     {
-        int value = 0;
-        if (int.TryParse(valueStr, out value))
+        int decimalCount = 0;
+        if (int.TryParse(valueStr, out decimalCount))
         {
             // The accepted range is 0 to 10 decimals. Input that is not an integer is ignored with
             // no alert. Input out of range puts the stored value back in the field.
-            if (value >= 0 && value <= 10)
+            if (decimalCount >= 0 && decimalCount <= 10)
             {
-                SettingParas.Decimal = value;
+                SettingParas.Decimal = decimalCount;
 
                 // The display is refreshed so the current numbers pick up the new precision
                 // immediately.
@@ -295,22 +295,22 @@ public class GameManager14 : MonoBehaviour, IReturnCtrl, IHelpCtrl, ISetCtrl, IS
 
         // The file time becomes both the unique part of the file name and the saved date. Saves
         // from the same section therefore do not replace one another.
-        string key = System.DateTime.Now.ToFileTime().ToString();
+        string key = DateTime.Now.ToFileTime().ToString();
         string path = Application.persistentDataPath + "//" + currentName + "." + key + ".xml";
 
-        XmlElement saveFile = doc.CreateElement("SaveFile");
+        XmlElement root = doc.CreateElement("SaveFile");
 
         // items[0] holds the section label built at load, such as "∠" followed by the Type
         // attribute.
-        saveFile.SetAttribute("FileName", items[0].value);
-        saveFile.SetAttribute("Type", currentName);
-        saveFile.SetAttribute("TypeStr", m_typeStr);
-        saveFile.SetAttribute("SpriteStr", m_spriteStr);
-        saveFile.SetAttribute("Date", key);
+        root.SetAttribute("FileName", items[0].value);
+        root.SetAttribute("Type", currentName);
+        root.SetAttribute("TypeStr", m_typeStr);
+        root.SetAttribute("SpriteStr", m_spriteStr);
+        root.SetAttribute("Date", key);
         // Together with Type, NodeIndex lets a favourite reopen this exact section row.
-        saveFile.SetAttribute("NodeIndex", GameManagerHelper.NodeIndex.ToString());
+        root.SetAttribute("NodeIndex", GameManagerHelper.NodeIndex.ToString());
 
-        doc.AppendChild(saveFile);
+        doc.AppendChild(root);
         doc.Save(path);
 
         new AlertContainer("该截面已收藏成功\n可在收藏栏中快速进入该截面", false);
@@ -356,18 +356,18 @@ public class GameManager14 : MonoBehaviour, IReturnCtrl, IHelpCtrl, ISetCtrl, IS
         items[18].setElementSpecialSize();
 
         //计算
-        var ix1 = double.Parse(attributrs["Ix"].Value);
-        var iy1 = double.Parse(attributrs["Iy"].Value);
-        var x = double.Parse(attributrs["X0"].Value);
+        var Ix = double.Parse(attributrs["Ix"].Value);
+        var Iy = double.Parse(attributrs["Iy"].Value);
+        var X0 = double.Parse(attributrs["X0"].Value);
         // Parallel-axis rule: Iy1 = Iy + A·x0². For example, Iy = 10 cm⁴, A = 4 cm² and x0 = 1.5
         // cm give 10 + 4·2.25 = 19 cm⁴.
-        Iy1 = iy1 + A * x * x;
+        Iy1 = Iy + A * X0 * X0;
 
-        var iu1 = double.Parse(attributrs["Iu"].Value);
+        var Iu = double.Parse(attributrs["Iu"].Value);
 
-        ix = SectionCalculation.getRadiusOfInertia(ix1, A);
-        iy = SectionCalculation.getRadiusOfInertia(iy1, A);
-        iu = SectionCalculation.getRadiusOfInertia(iu1, A);
+        ix = SectionCalculation.getRadiusOfInertia(Ix, A);
+        iy = SectionCalculation.getRadiusOfInertia(Iy, A);
+        iu = SectionCalculation.getRadiusOfInertia(Iu, A);
 
         items[25].value = attributrs["tga"].Value;
 

@@ -94,31 +94,31 @@ public class GameManager15 : MonoBehaviour, IReturnCtrl, IHelpCtrl, ISetCtrl, IS
     /// </summary>
     private void dropdowns1Changed(int index)
     {
-        var input2 = items[20] as GameInput2;
+        var input = items[20] as GameInput2;
 
         if (index == 0)
         {
             items[19].setAvtive(false);
 
-            input2.label1.text = "长度";
-            input2.titleLb.text = "L";
-            input2.label2.text = "m";
+            input.label1.text = "长度";
+            input.titleLb.text = "L";
+            input.label2.text = "m";
         }
         else if (index == 1)
         {
             items[19].setAvtive(true);
 
-            input2.label1.text = "计算长度";
-            input2.titleLb.text = "Lo";
-            input2.label2.text = "m";
+            input.label1.text = "计算长度";
+            input.titleLb.text = "Lo";
+            input.label2.text = "m";
         }
         else
         {
             items[19].setAvtive(true);
 
-            input2.label1.text = "平移距离";
-            input2.titleLb.text = "c";
-            input2.label2.text = "cm";
+            input.label1.text = "平移距离";
+            input.titleLb.text = "c";
+            input.label2.text = "cm";
         }
     }
 
@@ -136,42 +136,42 @@ public class GameManager15 : MonoBehaviour, IReturnCtrl, IHelpCtrl, ISetCtrl, IS
         }
 
         string resultStr = string.Empty;
-        double value = 0;
-        // If the text cannot be parsed, value stays 0.
-        double.TryParse(items[20].value, out value);
+        double inputValue = 0;
+        // If the text cannot be parsed, inputValue stays 0.
+        double.TryParse(items[20].value, out inputValue);
 
         switch (items[18].selectedIndex)
         {
             case 0:
-                resultStr = WeightCalculation.weightCalculateStr(value, double.Parse(attributrs["m"].Value));
+                resultStr = WeightCalculation.weightCalculateStr(inputValue, double.Parse(attributrs["m"].Value));
                 break;
             case 1:
-                double ix = double.Parse(node.Attributes["Ix"].Value);
+                double Ix = double.Parse(node.Attributes["Ix"].Value);
                 // Radius of gyration is i = √(Ix/A). For example, Ix = 16 cm⁴ and A = 4 cm² give i
                 // = 2 cm.
-                var ix1 = Math.Sqrt(ix / A);
+                var ix = Math.Sqrt(Ix / A);
 
                 // The 0-based dropdown becomes the 1-based axis code the calculator expects.
-                int index1 = items[19].selectedIndex + 1;
+                int slendernessAxis = items[19].selectedIndex + 1;
 
-                if (index1 == 1)
+                if (slendernessAxis == 1)
                 {
-                    resultStr = SectionCalculation.slendernessRatioCalculateStr(index1, value, ix1);
+                    resultStr = SectionCalculation.slendernessRatioCalculateStr(slendernessAxis, inputValue, ix);
                 }
                 break;
             case 2:
-                int index2 = items[19].selectedIndex + 1;
+                int shiftAxis = items[19].selectedIndex + 1;
 
-                if (index2 == 1)
+                if (shiftAxis == 1)
                 {
-                    resultStr = SectionCalculation.momentOfInertiaMoveCalculateStr(index2, double.Parse(attributrs["Ix"].Value), A, value);
+                    resultStr = SectionCalculation.momentOfInertiaMoveCalculateStr(shiftAxis, double.Parse(attributrs["Ix"].Value), A, inputValue);
                 }
 
                 break;
         }
         // Emptying the label lets DOText type the result out from blank over one second.
         resultLb.text = string.Empty;
-        resultLb.DOText(resultStr + "", 1);
+        resultLb.DOText(resultStr, 1);
     }
 
     public void clearBtnClicked()
@@ -194,14 +194,14 @@ public class GameManager15 : MonoBehaviour, IReturnCtrl, IHelpCtrl, ISetCtrl, IS
 
     private void settingsInputEnded(string valueStr)
     {
-        int value = 0;
-        if (int.TryParse(valueStr, out value))
+        int decimalCount = 0;
+        if (int.TryParse(valueStr, out decimalCount))
         {
             // Only whole numbers from 0 to 10 are stored. Text that is not a number is dropped
             // without an alert.
-            if (value >= 0 && value <= 10)
+            if (decimalCount >= 0 && decimalCount <= 10)
             {
-                SettingParas.Decimal = value;
+                SettingParas.Decimal = decimalCount;
 
                 propertyCalculate();
 
@@ -255,20 +255,20 @@ public class GameManager15 : MonoBehaviour, IReturnCtrl, IHelpCtrl, ISetCtrl, IS
         XmlDocument doc = new XmlDocument();
 
         // The file time gives each saved favourite its own file name and also serves as its date.
-        string key = System.DateTime.Now.ToFileTime().ToString();
+        string key = DateTime.Now.ToFileTime().ToString();
         string path = Application.persistentDataPath + "//" + currentName + "." + key + ".xml";
 
-        XmlElement saveFile = doc.CreateElement("SaveFile");
+        XmlElement root = doc.CreateElement("SaveFile");
 
-        saveFile.SetAttribute("FileName", items[0].value);
-        saveFile.SetAttribute("Type", currentName);
-        saveFile.SetAttribute("TypeStr", m_typeStr);
-        saveFile.SetAttribute("SpriteStr", m_spriteStr);
-        saveFile.SetAttribute("Date", key);
+        root.SetAttribute("FileName", items[0].value);
+        root.SetAttribute("Type", currentName);
+        root.SetAttribute("TypeStr", m_typeStr);
+        root.SetAttribute("SpriteStr", m_spriteStr);
+        root.SetAttribute("Date", key);
         // Type plus NodeIndex identify the section row to reopen from favourites.
-        saveFile.SetAttribute("NodeIndex", GameManagerHelper.NodeIndex.ToString());
+        root.SetAttribute("NodeIndex", GameManagerHelper.NodeIndex.ToString());
 
-        doc.AppendChild(saveFile);
+        doc.AppendChild(root);
         doc.Save(path);
 
         new AlertContainer("该截面已收藏成功\n可在收藏栏中快速进入该截面", false);

@@ -110,15 +110,15 @@ public class GameManager16 : MonoBehaviour, IReturnCtrl, IHelpCtrl, ISetCtrl, IS
     //dropdown ValueChanged
     private void dropdowns1Changed(int index)
     {
-        GameInput2 tmpItem = (items[23] as GameInput2);
+        GameInput2 input = items[23] as GameInput2;
 
         if (index == 0)
         {
             items[22].setAvtive(false);
 
-            tmpItem.label1.text = "长度";
-            tmpItem.titleLb.text = "L";
-            tmpItem.label2.text = "m";
+            input.label1.text = "长度";
+            input.titleLb.text = "L";
+            input.label2.text = "m";
         }
         else
         {
@@ -126,15 +126,15 @@ public class GameManager16 : MonoBehaviour, IReturnCtrl, IHelpCtrl, ISetCtrl, IS
 
             if (index == 1)
             {
-                tmpItem.label1.text = "计算长度";
-                tmpItem.titleLb.text = "Lo";
-                tmpItem.label2.text = "m";
+                input.label1.text = "计算长度";
+                input.titleLb.text = "Lo";
+                input.label2.text = "m";
             }
             else
             {
-                tmpItem.label1.text = "平移距离";
-                tmpItem.titleLb.text = "c";
-                tmpItem.label2.text = "cm";
+                input.label1.text = "平移距离";
+                input.titleLb.text = "c";
+                input.label2.text = "cm";
             }
         }
     }
@@ -157,52 +157,52 @@ public class GameManager16 : MonoBehaviour, IReturnCtrl, IHelpCtrl, ISetCtrl, IS
         }
 
         string resultStr = string.Empty;//the final result
-        double input = 0;
-        // If the text does not parse, input stays 0 and the calculation runs with zero.
-        double.TryParse(items[23].value, out input);
+        double inputValue = 0;
+        // If the text does not parse, inputValue stays 0 and the calculation runs with zero.
+        double.TryParse(items[23].value, out inputValue);
 
         switch (items[21].selectedIndex)
         {
             case 0:
-                resultStr = WeightCalculation.weightCalculateStr(input, double.Parse(attributrs["m"].Value));
+                resultStr = WeightCalculation.weightCalculateStr(inputValue, double.Parse(attributrs["m"].Value));
                 break;
             case 1:
                 // A selected index of 0 maps to type 1, the x axis, which uses ix or Ix. Any other
                 // index uses the y values.
-                int type1 = items[22].selectedIndex + 1;
-                if (type1 == 1)
+                int slendernessAxis = items[22].selectedIndex + 1;
+                if (slendernessAxis == 1)
                 {
-                    resultStr = SectionCalculation.slendernessRatioCalculateStr(type1, input, ix);
+                    resultStr = SectionCalculation.slendernessRatioCalculateStr(slendernessAxis, inputValue, ix);
                 }
                 else
                 {
-                    resultStr = SectionCalculation.slendernessRatioCalculateStr(type1, input, iy);
+                    resultStr = SectionCalculation.slendernessRatioCalculateStr(slendernessAxis, inputValue, iy);
                 }
                 break;
             case 2:
-                int type2 = items[22].selectedIndex + 1;
-                if (type2 == 1)
+                int shiftAxis = items[22].selectedIndex + 1;
+                if (shiftAxis == 1)
                 {
                     // Ix is read raw in cm⁴ and paired with A in cm², so the shift distance c is
                     // in cm, matching the label.
-                    resultStr = SectionCalculation.momentOfInertiaMoveCalculateStr(type2, double.Parse(attributrs["Ix"].Value), A, input);
+                    resultStr = SectionCalculation.momentOfInertiaMoveCalculateStr(shiftAxis, double.Parse(attributrs["Ix"].Value), A, inputValue);
                 }
                 else
                 {
-                    resultStr = SectionCalculation.momentOfInertiaMoveCalculateStr(type2, double.Parse(attributrs["Iy"].Value), A, input);
+                    resultStr = SectionCalculation.momentOfInertiaMoveCalculateStr(shiftAxis, double.Parse(attributrs["Iy"].Value), A, inputValue);
                 }
                 break;
         }
 
         //calculate                 
         resultLb.text = string.Empty;
-        resultLb.DOText(resultStr + string.Empty, 1);
+        resultLb.DOText(resultStr, 1);
     }
     //清空输入区
     public void clearBtnClicked()
     {
-        (items[23].objTransform).GetComponentInChildren<LabelCtrl>().playFadeAnimation();
-        (resultLb).GetComponent<LabelCtrl>().playFadeAnimation2();
+        items[23].objTransform.GetComponentInChildren<LabelCtrl>().playFadeAnimation();
+        resultLb.GetComponent<LabelCtrl>().playFadeAnimation2();
     }
     //*******************设置********************
     private void settingsToggles1Changed(bool value)
@@ -219,15 +219,15 @@ public class GameManager16 : MonoBehaviour, IReturnCtrl, IHelpCtrl, ISetCtrl, IS
     }
     private void settingsInputEnded(string valueStr)
     {
-        int value = 0;
+        int decimalCount = 0;
         // Text that is not an integer is ignored without any alert, and the old setting remains.
-        if (int.TryParse(valueStr, out value))
+        if (int.TryParse(valueStr, out decimalCount))
         {
             // Only 0 to 10 decimals are accepted. Anything outside that range is rejected and the
             // field is reset to the stored value.
-            if (value >= 0 && value <= 10)
+            if (decimalCount >= 0 && decimalCount <= 10)
             {
-                SettingParas.Decimal = value;
+                SettingParas.Decimal = decimalCount;
                 // Redraws every displayed value with the new rounding.
                 propertyCalculate();
                 new AlertContainer("参数设置成功\n显示结果为" + SettingParas.Decimal + "位小数", false);
@@ -273,17 +273,17 @@ public class GameManager16 : MonoBehaviour, IReturnCtrl, IHelpCtrl, ISetCtrl, IS
         XmlDocument xmlDoc = new XmlDocument();
         // The file time is in 100-ns ticks, which makes each favourite's file name unique, for
         // example "16.<ticks>.xml".
-        string dateStr = System.DateTime.Now.ToFileTime().ToString();
+        string dateStr = DateTime.Now.ToFileTime().ToString();
         string dataPath = Application.persistentDataPath + "//" + currentName + "." + dateStr + ".xml";
-        XmlElement saveFileRoot = xmlDoc.CreateElement("SaveFile");//根节点
-        saveFileRoot.SetAttribute("FileName", items[0].value);
-        saveFileRoot.SetAttribute("Type", currentName);
-        saveFileRoot.SetAttribute("TypeStr", m_typeStr);
-        saveFileRoot.SetAttribute("SpriteStr", m_spriteStr);
-        saveFileRoot.SetAttribute("Date", dateStr);
+        XmlElement root = xmlDoc.CreateElement("SaveFile");//根节点
+        root.SetAttribute("FileName", items[0].value);
+        root.SetAttribute("Type", currentName);
+        root.SetAttribute("TypeStr", m_typeStr);
+        root.SetAttribute("SpriteStr", m_spriteStr);
+        root.SetAttribute("Date", dateStr);
         // NodeIndex, together with Type, is what lets a favourite reopen this exact section.
-        saveFileRoot.SetAttribute("NodeIndex", GameManagerHelper.NodeIndex + string.Empty);
-        xmlDoc.AppendChild(saveFileRoot);
+        root.SetAttribute("NodeIndex", GameManagerHelper.NodeIndex + string.Empty);
+        xmlDoc.AppendChild(root);
         //保存
         xmlDoc.Save(dataPath);
         //info
@@ -331,18 +331,18 @@ public class GameManager16 : MonoBehaviour, IReturnCtrl, IHelpCtrl, ISetCtrl, IS
         items[14].setElementSpecialSize();
         items[15].setElementSpecialSize();
 
-        double Ix_Value = double.Parse(attributrs["Ix"].Value);
-        ix = SectionCalculation.getRadiusOfInertia(Ix_Value, A);
-        double Iy_Value = double.Parse(attributrs["Iy"].Value);
-        iy = SectionCalculation.getRadiusOfInertia(Iy_Value, A);
+        double Ix = double.Parse(attributrs["Ix"].Value);
+        ix = SectionCalculation.getRadiusOfInertia(Ix, A);
+        double Iy = double.Parse(attributrs["Iy"].Value);
+        iy = SectionCalculation.getRadiusOfInertia(Iy, A);
 
-        double h = double.Parse(attributrs["H"].Value);
+        double H = double.Parse(attributrs["H"].Value);
         // H is in mm, so the half-depth in cm is H/20. For example, Ix = 1660 cm⁴ and H = 200 mm
         // give Wx = 166 cm³.
-        Wx = 20 * Ix_Value / h;
-        double b = double.Parse(attributrs["B"].Value);
+        Wx = 20 * Ix / H;
+        double B = double.Parse(attributrs["B"].Value);
         // The same rule on the flange width B gives the half-width in cm for Wy.
-        Wy = 20 * Iy_Value / b;
+        Wy = 20 * Iy / B;
 
         // Fills in the display in the current units.
         propertyCalculate();

@@ -103,15 +103,15 @@ public class GameManager17 : MonoBehaviour, IReturnCtrl, IHelpCtrl, ISetCtrl, IS
     //dropdown ValueChanged
     private void dropdowns1Changed(int index)
     {
-        GameInput2 tmpItem = (items[26] as GameInput2);
+        GameInput2 input = items[26] as GameInput2;
 
         if (index == 0)
         {
             items[25].setAvtive(false);
 
-            tmpItem.label1.text = "长度";
-            tmpItem.titleLb.text = "L";
-            tmpItem.label2.text = "m";
+            input.label1.text = "长度";
+            input.titleLb.text = "L";
+            input.label2.text = "m";
         }
         else
         {
@@ -119,15 +119,15 @@ public class GameManager17 : MonoBehaviour, IReturnCtrl, IHelpCtrl, ISetCtrl, IS
 
             if (index == 1)
             {
-                tmpItem.label1.text = "计算长度";
-                tmpItem.titleLb.text = "Lo";
-                tmpItem.label2.text = "m";
+                input.label1.text = "计算长度";
+                input.titleLb.text = "Lo";
+                input.label2.text = "m";
             }
             else
             {
-                tmpItem.label1.text = "平移距离";
-                tmpItem.titleLb.text = "c";
-                tmpItem.label2.text = "cm";
+                input.label1.text = "平移距离";
+                input.titleLb.text = "c";
+                input.label2.text = "cm";
             }
         }
     }
@@ -149,51 +149,51 @@ public class GameManager17 : MonoBehaviour, IReturnCtrl, IHelpCtrl, ISetCtrl, IS
         }
 
         string resultStr = string.Empty;//the final result
-        double input = 0;
-        // If the text does not parse, input stays 0.
-        double.TryParse(items[26].value, out input);
+        double inputValue = 0;
+        // If the text does not parse, inputValue stays 0.
+        double.TryParse(items[26].value, out inputValue);
 
         switch (items[24].selectedIndex)
         {
             case 0:
-                resultStr = WeightCalculation.weightCalculateStr(input, double.Parse(attributrs["m"].Value));
+                resultStr = WeightCalculation.weightCalculateStr(inputValue, double.Parse(attributrs["m"].Value));
                 break;
             case 1:
                 // A selected index of 0 maps to type 1, the x axis (ix or Ix). Any other index
                 // uses the y values.
-                int type1 = items[25].selectedIndex + 1;
-                if (type1 == 1)
+                int slendernessAxis = items[25].selectedIndex + 1;
+                if (slendernessAxis == 1)
                 {
-                    resultStr = SectionCalculation.slendernessRatioCalculateStr(type1, input, ix);
+                    resultStr = SectionCalculation.slendernessRatioCalculateStr(slendernessAxis, inputValue, ix);
                 }
                 else
                 {
-                    resultStr = SectionCalculation.slendernessRatioCalculateStr(type1, input, iy);
+                    resultStr = SectionCalculation.slendernessRatioCalculateStr(slendernessAxis, inputValue, iy);
                 }
                 break;
             case 2:
-                int type2 = items[25].selectedIndex + 1;
-                if (type2 == 1)
+                int shiftAxis = items[25].selectedIndex + 1;
+                if (shiftAxis == 1)
                 {
                     // Ix is in cm⁴ and A is in cm², so the shift distance c is in cm.
-                    resultStr = SectionCalculation.momentOfInertiaMoveCalculateStr(type2, double.Parse(attributrs["Ix"].Value), A, input);
+                    resultStr = SectionCalculation.momentOfInertiaMoveCalculateStr(shiftAxis, double.Parse(attributrs["Ix"].Value), A, inputValue);
                 }
                 else
                 {
-                    resultStr = SectionCalculation.momentOfInertiaMoveCalculateStr(type2, double.Parse(attributrs["Iy"].Value), A, input);
+                    resultStr = SectionCalculation.momentOfInertiaMoveCalculateStr(shiftAxis, double.Parse(attributrs["Iy"].Value), A, inputValue);
                 }
                 break;
         }
 
         //calculate                 
         resultLb.text = string.Empty;
-        resultLb.DOText(resultStr + string.Empty, 1);
+        resultLb.DOText(resultStr, 1);
     }
     //清空输入区
     public void clearBtnClicked()
     {
-        (items[26].objTransform).GetComponentInChildren<LabelCtrl>().playFadeAnimation();
-        (resultLb).GetComponent<LabelCtrl>().playFadeAnimation2();
+        items[26].objTransform.GetComponentInChildren<LabelCtrl>().playFadeAnimation();
+        resultLb.GetComponent<LabelCtrl>().playFadeAnimation2();
     }
     //*******************设置********************
     private void settingsToggles1Changed(bool value)
@@ -209,15 +209,15 @@ public class GameManager17 : MonoBehaviour, IReturnCtrl, IHelpCtrl, ISetCtrl, IS
     }
     private void settingsInputEnded(string valueStr)
     {
-        int value = 0;
+        int decimalCount = 0;
         // Non-integer text is ignored silently, and the previous setting stays.
-        if (int.TryParse(valueStr, out value))
+        if (int.TryParse(valueStr, out decimalCount))
         {
             // Only 0 to 10 decimals are accepted. Anything else is rejected and the field is
             // restored.
-            if (value >= 0 && value <= 10)
+            if (decimalCount >= 0 && decimalCount <= 10)
             {
-                SettingParas.Decimal = value;
+                SettingParas.Decimal = decimalCount;
                 propertyCalculate();
                 new AlertContainer("参数设置成功\n显示结果为" + SettingParas.Decimal + "位小数", false);
             }
@@ -261,17 +261,17 @@ public class GameManager17 : MonoBehaviour, IReturnCtrl, IHelpCtrl, ISetCtrl, IS
     {
         XmlDocument xmlDoc = new XmlDocument();
         // File-time ticks keep each favourite's file name unique.
-        string dateStr = System.DateTime.Now.ToFileTime().ToString();
+        string dateStr = DateTime.Now.ToFileTime().ToString();
         string dataPath = Application.persistentDataPath + "//" + currentName + "." + dateStr + ".xml";
-        XmlElement saveFileRoot = xmlDoc.CreateElement("SaveFile");//根节点
-        saveFileRoot.SetAttribute("FileName", items[0].value);
-        saveFileRoot.SetAttribute("Type", currentName);
-        saveFileRoot.SetAttribute("TypeStr", m_typeStr);
-        saveFileRoot.SetAttribute("SpriteStr", m_spriteStr);
-        saveFileRoot.SetAttribute("Date", dateStr);
+        XmlElement root = xmlDoc.CreateElement("SaveFile");//根节点
+        root.SetAttribute("FileName", items[0].value);
+        root.SetAttribute("Type", currentName);
+        root.SetAttribute("TypeStr", m_typeStr);
+        root.SetAttribute("SpriteStr", m_spriteStr);
+        root.SetAttribute("Date", dateStr);
         // NodeIndex, together with Type, reopens this exact section from the favourites list.
-        saveFileRoot.SetAttribute("NodeIndex", GameManagerHelper.NodeIndex + string.Empty);
-        xmlDoc.AppendChild(saveFileRoot);
+        root.SetAttribute("NodeIndex", GameManagerHelper.NodeIndex + string.Empty);
+        xmlDoc.AppendChild(root);
         //保存
         xmlDoc.Save(dataPath);
         //info
@@ -314,19 +314,19 @@ public class GameManager17 : MonoBehaviour, IReturnCtrl, IHelpCtrl, ISetCtrl, IS
         items[11].setElementSpecialSize();
         //r1不需
 
-        double cx_Value = double.Parse(attributrs["Cx"].Value);
-        double Ix_Value = double.Parse(attributrs["Ix"].Value);
-        double Iy_Value = double.Parse(attributrs["Iy"].Value);
+        double Cx = double.Parse(attributrs["Cx"].Value);
+        double Ix = double.Parse(attributrs["Ix"].Value);
+        double Iy = double.Parse(attributrs["Iy"].Value);
         double H = double.Parse(attributrs["H"].Value);
         double B = double.Parse(attributrs["B"].Value);
-        ix = SectionCalculation.getRadiusOfInertia(Ix_Value, A);
-        iy = SectionCalculation.getRadiusOfInertia(Iy_Value, A);
+        ix = SectionCalculation.getRadiusOfInertia(Ix, A);
+        iy = SectionCalculation.getRadiusOfInertia(Iy, A);
         // The T-section is not symmetric about x, so Wx uses the distance from the centroid to the
         // far edge, H/10 − Cx in cm, with H in mm and Cx in cm. For example, H = 100 and Cx = 2.0
         // give a divisor of 8 cm.
-        Wx = Ix_Value / (H / 10 - cx_Value);
+        Wx = Ix / (H / 10 - Cx);
         // The section is symmetric about y, so Wy uses the half-width B/20 in cm.
-        Wy = 20 * Iy_Value / B;
+        Wy = 20 * Iy / B;
         items[14].setElementSpecialSize();
         items[15].setElementSpecialSize();
 

@@ -161,31 +161,31 @@ public class GameManager18 : MonoBehaviour ,IReturnCtrl,IHelpCtrl,ISetCtrl,ISave
 			return;
 		}
 		string result=string.Empty;
-		double x;
-		// A failed parse leaves x at 0, so empty or non-numeric input is calculated as zero.
-		double.TryParse(items [23].value, out x);
+		double inputValue;
+		// A failed parse leaves inputValue at 0, so empty or non-numeric input is calculated as zero.
+		double.TryParse(items [23].value, out inputValue);
 		switch (items [21].selectedIndex) {
 		case 0:
-			result = WeightCalculation.weightCalculateStr (x, double.Parse (attributrs ["m"].Value));
+			result = WeightCalculation.weightCalculateStr (inputValue, double.Parse (attributrs ["m"].Value));
 			break;
 		case 1:
 			// Item 22's index is shifted by one so 1 selects the x axis (ix or Ix) and 2 selects
 			// the y axis (iy or Iy).
-			int xx = items [22].selectedIndex + 1;
-			if (xx == 1) {
-				result = SectionCalculation.slendernessRatioCalculateStr (xx, x, ix);
+			int slendernessAxis = items [22].selectedIndex + 1;
+			if (slendernessAxis == 1) {
+				result = SectionCalculation.slendernessRatioCalculateStr (slendernessAxis, inputValue, ix);
 			} else {
-				result = SectionCalculation.slendernessRatioCalculateStr (xx, x, iy);
+				result = SectionCalculation.slendernessRatioCalculateStr (slendernessAxis, inputValue, iy);
 			}
 			break;
 		case 2:
-			int yy = items [22].selectedIndex + 1;
-			if (yy == 1) {
+			int shiftAxis = items [22].selectedIndex + 1;
+			if (shiftAxis == 1) {
 				// The shift uses the raw stored Ix/Iy, with A derived from m, not the converted
 				// display values.
-				result = SectionCalculation.momentOfInertiaMoveCalculateStr (yy, double.Parse (attributrs ["Ix"].Value), A, x);
+				result = SectionCalculation.momentOfInertiaMoveCalculateStr (shiftAxis, double.Parse (attributrs ["Ix"].Value), A, inputValue);
 			} else {
-				result = SectionCalculation.momentOfInertiaMoveCalculateStr (yy, double.Parse (attributrs ["Iy"].Value), A, x);
+				result = SectionCalculation.momentOfInertiaMoveCalculateStr (shiftAxis, double.Parse (attributrs ["Iy"].Value), A, inputValue);
 			}
 			
 			break;
@@ -195,7 +195,7 @@ public class GameManager18 : MonoBehaviour ,IReturnCtrl,IHelpCtrl,ISetCtrl,ISave
 		// The label is cleared first so DOText types the new result in over 1 second rather than
 		// tweening from the old text.
 		resultLb.text=string.Empty;
-		resultLb.DOText (result.ToString(),1f);
+		resultLb.DOText (result,1f);
 	}
 	
 	public void clearBtnClicked (){
@@ -219,10 +219,10 @@ public class GameManager18 : MonoBehaviour ,IReturnCtrl,IHelpCtrl,ISetCtrl,ISave
 	/// reset to the current setting.
 	/// </summary>
 	private void settingsInputEnded(string valueStr){
-		int value = 0;
-		if (int.TryParse (valueStr, out value)) {
-			if (value >= 0 && value <=10) {
-				SettingParas.Decimal = value;
+		int decimalCount = 0;
+		if (int.TryParse (valueStr, out decimalCount)) {
+			if (decimalCount >= 0 && decimalCount <=10) {
+				SettingParas.Decimal = decimalCount;
 				// Redisplay so every value uses the new number of decimals.
 				propertyCalculate ();
 				new AlertContainer("参数设置成功\n显示结果为" + SettingParas.Decimal+"位小数",false);
@@ -282,15 +282,15 @@ public class GameManager18 : MonoBehaviour ,IReturnCtrl,IHelpCtrl,ISetCtrl,ISave
 		// The file-time stamp keeps each bookmark file name unique, for example "18.<time>.xml".
 		string path = Application.persistentDataPath + "//" + currentName + "." + time + ".xml";
 		
-		XmlElement node=doc.CreateElement("SaveFile");
-		node.SetAttribute("FileName",items[0].value);
-		node.SetAttribute("Type",currentName);
-		node.SetAttribute("TypeStr",m_typeStr);
-		node.SetAttribute("SpriteStr",m_spriteStr);
-		node.SetAttribute("Date",time);
-		node.SetAttribute("NodeIndex",GameManagerHelper.NodeIndex+"");
+		XmlElement root=doc.CreateElement("SaveFile");
+		root.SetAttribute("FileName",items[0].value);
+		root.SetAttribute("Type",currentName);
+		root.SetAttribute("TypeStr",m_typeStr);
+		root.SetAttribute("SpriteStr",m_spriteStr);
+		root.SetAttribute("Date",time);
+		root.SetAttribute("NodeIndex",GameManagerHelper.NodeIndex+"");
 		
-		doc.AppendChild(node);
+		doc.AppendChild(root);
 		doc.Save(path);
 		new AlertContainer("该截面已收藏成功\n可在收藏栏中快速进入该截面",false);
 	}

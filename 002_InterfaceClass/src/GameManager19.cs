@@ -108,16 +108,16 @@ public class GameManager19 : MonoBehaviour ,IReturnCtrl,IHelpCtrl,ISetCtrl,ISave
 		}
 		
 		string result=string.Empty;
-		double x;
-		// A failed parse leaves x at 0, so empty or non-numeric input gives the weight for zero
+		double inputValue;
+		// A failed parse leaves inputValue at 0, so empty or non-numeric input gives the weight for zero
 		// length.
-		double.TryParse(items [13].value, out x);
+		double.TryParse(items [13].value, out inputValue);
 		
-		result = WeightCalculation.weightCalculateStr (x, double.Parse (attributrs ["m"].Value));
+		result = WeightCalculation.weightCalculateStr (inputValue, double.Parse (attributrs ["m"].Value));
 		
 		// The label is cleared first so DOText types the new result in over 1 second.
 		resultLb.text=string.Empty;
-		resultLb.DOText (result.ToString(),1f);
+		resultLb.DOText (result,1f);
 	}
 	
 	public void clearBtnClicked (){
@@ -142,10 +142,10 @@ public class GameManager19 : MonoBehaviour ,IReturnCtrl,IHelpCtrl,ISetCtrl,ISave
 	/// </summary>
 	private void settingsInputEnded(string valueStr){
 		
-		int value = 0;
-		if (int.TryParse (valueStr, out value)) {
-			if (value >= 0 && value <=10) {
-				SettingParas.Decimal = value;
+		int decimalCount = 0;
+		if (int.TryParse (valueStr, out decimalCount)) {
+			if (decimalCount >= 0 && decimalCount <=10) {
+				SettingParas.Decimal = decimalCount;
 				
 				propertyCalculate ();
 				
@@ -199,15 +199,15 @@ public class GameManager19 : MonoBehaviour ,IReturnCtrl,IHelpCtrl,ISetCtrl,ISave
 		// The file-time stamp keeps each bookmark file name unique, for example "19.<time>.xml".
 		string path = Application.persistentDataPath + "//" + currentName + "." + time + ".xml";
 		
-		XmlElement node=doc.CreateElement("SaveFile");
-		node.SetAttribute("FileName",items[0].value);
-		node.SetAttribute("Type",currentName);
-		node.SetAttribute("TypeStr",m_typeStr);
-		node.SetAttribute("SpriteStr",m_spriteStr);
-		node.SetAttribute("Date",time);
-		node.SetAttribute("NodeIndex",GameManagerHelper.NodeIndex+"");
+		XmlElement root=doc.CreateElement("SaveFile");
+		root.SetAttribute("FileName",items[0].value);
+		root.SetAttribute("Type",currentName);
+		root.SetAttribute("TypeStr",m_typeStr);
+		root.SetAttribute("SpriteStr",m_spriteStr);
+		root.SetAttribute("Date",time);
+		root.SetAttribute("NodeIndex",GameManagerHelper.NodeIndex+"");
 		
-		doc.AppendChild(node);
+		doc.AppendChild(root);
 		doc.Save(path);
 		new AlertContainer("该截面已收藏成功\n可在收藏栏中快速进入该截面",false);
 	}

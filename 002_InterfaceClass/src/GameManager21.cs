@@ -91,13 +91,13 @@ public class GameManager21 : MonoBehaviour, IReturnCtrl, IHelpCtrl, ISetCtrl, IS
         popItems[0].addListiner(settingsToggles1Changed);
         popItems[1].setElement(SettingParas.Decimal + "");
         popItems[1].addListiner(settingsInputEnded);
-        popItems[2].setElement(((int)SettingParas.sizeUnit));
+        popItems[2].setElement((int)SettingParas.sizeUnit);
         popItems[2].addListiner(settingsDropdowns1Changed);
-        popItems[3].setElement(((int)SettingParas.areaUnit));
+        popItems[3].setElement((int)SettingParas.areaUnit);
         popItems[3].addListiner(settingsDropdowns2Changed);
-        popItems[4].setElement(((int)SettingParas.propertyUnit));
+        popItems[4].setElement((int)SettingParas.propertyUnit);
         popItems[4].addListiner(settingsDropdowns3Changed);
-        popItems[5].setElement(((int)SettingParas.massUnit));
+        popItems[5].setElement((int)SettingParas.massUnit);
         popItems[5].addListiner(settingsDropdowns4Changed);
     }
     #endregion
@@ -117,27 +117,27 @@ public class GameManager21 : MonoBehaviour, IReturnCtrl, IHelpCtrl, ISetCtrl, IS
     /// </summary>
     private void dropdowns1Changed(int index)
     {
-        GameInput2 mItem2 = items[17] as GameInput2;
+        GameInput2 input = items[17] as GameInput2;
         if (index == 0)
         {
             items[16].setAvtive(false);
-            mItem2.label1.text = "长度";
-            mItem2.titleLb.text = "L";
-            mItem2.label2.text = "m";
+            input.label1.text = "长度";
+            input.titleLb.text = "L";
+            input.label2.text = "m";
         }
         else if (index == 1)
         {
             items[16].setAvtive(true);
-            mItem2.label1.text = "计算长度";
-            mItem2.titleLb.text = "Lo";
-            mItem2.label2.text = "m";
+            input.label1.text = "计算长度";
+            input.titleLb.text = "Lo";
+            input.label2.text = "m";
         }
         else
         {
             items[16].setAvtive(true);
-            mItem2.label1.text = "平移距离";
-            mItem2.titleLb.text = "c";
-            mItem2.label2.text = "cm";
+            input.label1.text = "平移距离";
+            input.titleLb.text = "c";
+            input.label2.text = "cm";
         }
     }
     private double A, Ix, Iy, ix, iy, Wx, Wy;
@@ -155,43 +155,43 @@ public class GameManager21 : MonoBehaviour, IReturnCtrl, IHelpCtrl, ISetCtrl, IS
             return;
         }
         string caculateResult = string.Empty;
-        double v = 0;
-        // A failed parse leaves v at 0, so empty input is calculated as zero rather than rejected.
-        double.TryParse(items[17].value, out v);
+        double inputValue = 0;
+        // A failed parse leaves inputValue at 0, so empty input is calculated as zero rather than rejected.
+        double.TryParse(items[17].value, out inputValue);
         switch (items[15].selectedIndex)
         {
             case 0: //重量计算
-                caculateResult = WeightCalculation.weightCalculateStr(v, double.Parse(attributrs["m"].Value));
+                caculateResult = WeightCalculation.weightCalculateStr(inputValue, double.Parse(attributrs["m"].Value));
                 break;
             case 1: //长细比计算
                 // The axis dropdown is zero-based while the calculation type is one-based: type 1
                 // uses the x axis, any other the y axis.
-                int lossOfStabilityCalculateType = items[16].selectedIndex + 1;
-                if (lossOfStabilityCalculateType == 1)
+                int slendernessAxis = items[16].selectedIndex + 1;
+                if (slendernessAxis == 1)
                 {
-                    caculateResult = SectionCalculation.slendernessRatioCalculateStr(lossOfStabilityCalculateType, v, ix);
+                    caculateResult = SectionCalculation.slendernessRatioCalculateStr(slendernessAxis, inputValue, ix);
                 }
                 else
                 {
-                    caculateResult = SectionCalculation.slendernessRatioCalculateStr(lossOfStabilityCalculateType, v, iy);
+                    caculateResult = SectionCalculation.slendernessRatioCalculateStr(slendernessAxis, inputValue, iy);
                 }
                 break;
             case 2: //惯性矩计算
-                int momentOfInertiaType = items[16].selectedIndex + 1;
-                if (momentOfInertiaType == 1)
+                int shiftAxis = items[16].selectedIndex + 1;
+                if (shiftAxis == 1)
                 {
-                    caculateResult = SectionCalculation.momentOfInertiaMoveCalculateStr(momentOfInertiaType, Ix, A, v);
+                    caculateResult = SectionCalculation.momentOfInertiaMoveCalculateStr(shiftAxis, Ix, A, inputValue);
                 }
                 else
                 {
-                    caculateResult = SectionCalculation.momentOfInertiaMoveCalculateStr(momentOfInertiaType, Iy, A, v);
+                    caculateResult = SectionCalculation.momentOfInertiaMoveCalculateStr(shiftAxis, Iy, A, inputValue);
                 }
                 break;
         }
         //显示
         resultLb.text = string.Empty;
         // The label is emptied first so the one-second typing tween starts from blank text.
-        resultLb.DOText(caculateResult + "", 1);
+        resultLb.DOText(caculateResult, 1);
     }
     #endregion
 
@@ -215,19 +215,19 @@ public class GameManager21 : MonoBehaviour, IReturnCtrl, IHelpCtrl, ISetCtrl, IS
     }
     private void settingsInputEnded(string valueStr)
     {
-        int vint = 0;
-        if (int.TryParse(valueStr, out vint))
+        int decimalCount = 0;
+        if (int.TryParse(valueStr, out decimalCount))
         {
             // Decimal places are kept within 0 to 10; an out-of-range entry restores the previous
             // value in the input; non-numeric input is ignored without a message.
-            if (vint < 0 || vint > 10)
+            if (decimalCount < 0 || decimalCount > 10)
             {
                 new AlertContainer("小数位限制在0~10", true);
                 popItems[1].setElement(string.Empty + SettingParas.Decimal);
             }
             else
             {
-                SettingParas.Decimal = vint;
+                SettingParas.Decimal = decimalCount;
                 // Values are recomputed so the new rounding shows at once; the unit dropdown
                 // handlers below do the same after changing their unit.
                 propertyCalculate();
@@ -302,13 +302,13 @@ public class GameManager21 : MonoBehaviour, IReturnCtrl, IHelpCtrl, ISetCtrl, IS
         double m = double.Parse(attrs["m"].Value);
         // Area is derived from unit mass: mass per metre in kg/m divided by 0.785 gives cm², so m
         // = 7.85 kg/m yields A = 10 cm².
-        A = MathTools.Round((m / 0.785), 3);
+        A = MathTools.Round(m / 0.785, 3);
         items[5].setElementSpecialSize();
         // The diameter attribute is stored in mm; dividing by 10 gives cm, matching the cm units
         // of A and Ix.
         double d = double.Parse(attrs["d"].Value) / 10;
         // A round bar is symmetric, so both axes share one moment of inertia, radius and modulus.
-        Ix = Iy = SectionCalculation.roundSteelICalculate(d); ;
+        Ix = Iy = SectionCalculation.roundSteelICalculate(d);
         ix = iy = SectionCalculation.getRadiusOfInertia(Ix, A);
         Wx = Wy = Ix * 2 / d;
         items[8].setElementSpecialSize();

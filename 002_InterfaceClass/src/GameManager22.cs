@@ -89,13 +89,13 @@ public class GameManager22 : MonoBehaviour, IReturnCtrl, IHelpCtrl, ISetCtrl, IS
         popItems[0].addListiner(settingsToggles1Changed);
         popItems[1].setElement(SettingParas.Decimal + "");
         popItems[1].addListiner(settingsInputEnded);
-        popItems[2].setElement(((int)SettingParas.sizeUnit));
+        popItems[2].setElement((int)SettingParas.sizeUnit);
         popItems[2].addListiner(settingsDropdowns1Changed);
-        popItems[3].setElement(((int)SettingParas.areaUnit));
+        popItems[3].setElement((int)SettingParas.areaUnit);
         popItems[3].addListiner(settingsDropdowns2Changed);
-        popItems[4].setElement(((int)SettingParas.propertyUnit));
+        popItems[4].setElement((int)SettingParas.propertyUnit);
         popItems[4].addListiner(settingsDropdowns3Changed);
-        popItems[5].setElement(((int)SettingParas.massUnit));
+        popItems[5].setElement((int)SettingParas.massUnit);
         popItems[5].addListiner(settingsDropdowns4Changed);
     }
     #endregion
@@ -111,27 +111,27 @@ public class GameManager22 : MonoBehaviour, IReturnCtrl, IHelpCtrl, ISetCtrl, IS
     #region ICalculateCtrl 计算界面逻辑
     private void dropdowns1Changed(int index)
     {
-        GameInput2 mItem2 = items[17] as GameInput2;
+        GameInput2 input = items[17] as GameInput2;
         if (index == 0)
         {
             items[16].setAvtive(false);
-            mItem2.label1.text = "长度";
-            mItem2.titleLb.text = "L";
-            mItem2.label2.text = "m";
+            input.label1.text = "长度";
+            input.titleLb.text = "L";
+            input.label2.text = "m";
         }
         else if (index == 1)
         {
             items[16].setAvtive(true);
-            mItem2.label1.text = "计算长度";
-            mItem2.titleLb.text = "Lo";
-            mItem2.label2.text = "m";
+            input.label1.text = "计算长度";
+            input.titleLb.text = "Lo";
+            input.label2.text = "m";
         }
         else
         {
             items[16].setAvtive(true);
-            mItem2.label1.text = "平移距离";
-            mItem2.titleLb.text = "c";
-            mItem2.label2.text = "cm";
+            input.label1.text = "平移距离";
+            input.titleLb.text = "c";
+            input.label2.text = "cm";
         }
     }
     private double A, Ix, Iy, ix, iy, Wx, Wy;
@@ -148,42 +148,42 @@ public class GameManager22 : MonoBehaviour, IReturnCtrl, IHelpCtrl, ISetCtrl, IS
             return;
         }
         string caculateResult = string.Empty;
-        double v = 0;
-        // A failed parse leaves v at 0, so blank input is calculated as zero.
-        double.TryParse(items[17].value, out v);
+        double inputValue = 0;
+        // A failed parse leaves inputValue at 0, so blank input is calculated as zero.
+        double.TryParse(items[17].value, out inputValue);
         switch (items[15].selectedIndex)
         {
             case 0: //重量计算
-                caculateResult = WeightCalculation.weightCalculateStr(v, double.Parse(attributrs["m"].Value));
+                caculateResult = WeightCalculation.weightCalculateStr(inputValue, double.Parse(attributrs["m"].Value));
                 break;
             case 1: //长细比计算
                 // The dropdown index is zero-based while the calculation type is one-based: type 1
                 // takes the x axis, otherwise y.
-                int lossOfStabilityCalculateType = items[16].selectedIndex + 1;
-                if (lossOfStabilityCalculateType == 1)
+                int slendernessAxis = items[16].selectedIndex + 1;
+                if (slendernessAxis == 1)
                 {
-                    caculateResult = SectionCalculation.slendernessRatioCalculateStr(lossOfStabilityCalculateType, v, ix);
+                    caculateResult = SectionCalculation.slendernessRatioCalculateStr(slendernessAxis, inputValue, ix);
                 }
                 else
                 {
-                    caculateResult = SectionCalculation.slendernessRatioCalculateStr(lossOfStabilityCalculateType, v, iy);
+                    caculateResult = SectionCalculation.slendernessRatioCalculateStr(slendernessAxis, inputValue, iy);
                 }
                 break;
             case 2: //惯性矩计算
-                int momentOfInertiaType = items[16].selectedIndex + 1;
-                if (momentOfInertiaType == 1)
+                int shiftAxis = items[16].selectedIndex + 1;
+                if (shiftAxis == 1)
                 {
-                    caculateResult = SectionCalculation.momentOfInertiaMoveCalculateStr(momentOfInertiaType, Ix, A, v);
+                    caculateResult = SectionCalculation.momentOfInertiaMoveCalculateStr(shiftAxis, Ix, A, inputValue);
                 }
                 else
                 {
-                    caculateResult = SectionCalculation.momentOfInertiaMoveCalculateStr(momentOfInertiaType, Iy, A, v);
+                    caculateResult = SectionCalculation.momentOfInertiaMoveCalculateStr(shiftAxis, Iy, A, inputValue);
                 }
                 break;
         }
         //显示
         resultLb.text = string.Empty;
-        resultLb.DOText(caculateResult + "", 1);
+        resultLb.DOText(caculateResult, 1);
     }
     #endregion
 
@@ -207,18 +207,18 @@ public class GameManager22 : MonoBehaviour, IReturnCtrl, IHelpCtrl, ISetCtrl, IS
     }
     private void settingsInputEnded(string valueStr)
     {
-        int vint = 0;
-        if (int.TryParse(valueStr, out vint))
+        int decimalCount = 0;
+        if (int.TryParse(valueStr, out decimalCount))
         {
             // Decimal places are kept within 0 to 10, restoring the old value when out of range.
-            if (vint < 0 || vint > 10)
+            if (decimalCount < 0 || decimalCount > 10)
             {
                 new AlertContainer("小数位限制在0~10", true);
                 popItems[1].setElement(string.Empty + SettingParas.Decimal);
             }
             else
             {
-                SettingParas.Decimal = vint;
+                SettingParas.Decimal = decimalCount;
                 propertyCalculate();
                 new AlertContainer("参数设置成功\n显示结果为" + SettingParas.Decimal + "位小数");
             }
@@ -289,12 +289,12 @@ public class GameManager22 : MonoBehaviour, IReturnCtrl, IHelpCtrl, ISetCtrl, IS
         double m = double.Parse(attrs["m"].Value);
         // Area is mass per metre divided by 0.785, giving cm²; for example 7.85 kg/m yields 10
         // cm².
-        A = MathTools.Round((m / 0.785), 3);
+        A = MathTools.Round(m / 0.785, 3);
         items[5].setElementSpecialSize();
         // The side length is stored in mm and divided by 10 to work in cm like A and Ix.
         double a = double.Parse(attrs["a"].Value) / 10;
         // A square bar is symmetric about both axes, so x and y share each property.
-        Ix = Iy = SectionCalculation.squareSteelICalculate(a); ;
+        Ix = Iy = SectionCalculation.squareSteelICalculate(a);
         ix = iy = SectionCalculation.getRadiusOfInertia(Ix, A);
         Wx = Wy = Ix * 2 / a;
         items[8].setElementSpecialSize();

@@ -91,23 +91,23 @@ public class GameManager23 : MonoBehaviour, IReturnCtrl, IHelpCtrl, ISetCtrl, IC
     }
     public void calculateBtnClicked()
     {
-        bool inputRight = true;
+        bool isOK = true;
         double L;
         // Unparseable length or unit mass is calculated as 0 and flagged with an alert instead of
         // stopping.
         if (!double.TryParse(items[10].value, out L))
         {
             L = 0;
-            inputRight = false;
+            isOK = false;
         }
         double m;
         if (!double.TryParse(items[7].value, out m))
         {
             m = 0;
-            inputRight = false;
+            isOK = false;
         }
 
-        if (!inputRight)
+        if (!isOK)
         {
             new AlertContainer("有参数格式错误，\n自动处理为0");
         }
@@ -129,32 +129,32 @@ public class GameManager23 : MonoBehaviour, IReturnCtrl, IHelpCtrl, ISetCtrl, IC
     #region 扁钢密度计算
     private void unitMassCalculate()
     {
-        double L = 0;
-        double S = 0;
+        double b = 0;
+        double t = 0;
         // 7.85 is the default steel density, used unless the dropdown selects a custom value.
-        double p = 7.85;
-        bool inputRight = true;
-        if (!double.TryParse(items[1].value, out L))
+        double density = 7.85;
+        bool isOK = true;
+        if (!double.TryParse(items[1].value, out b))
         {
-            inputRight = false;
+            isOK = false;
         }
-        if (!double.TryParse(items[2].value, out S))
+        if (!double.TryParse(items[2].value, out t))
         {
-            inputRight = false;
+            isOK = false;
         }
-        // Any index other than 0 reads the custom density; a parse failure there sets p to 0.
+        // Any index other than 0 reads the custom density; a parse failure there sets density to 0.
         if (items[3].selectedIndex != 0)
         {
-            if (!double.TryParse(items[4].value, out p))
+            if (!double.TryParse(items[4].value, out density))
             {
-                inputRight = false;
+                isOK = false;
             }
         }
-        if (!inputRight)
+        if (!isOK)
         {
             new AlertContainer("有参数格式错误，\n自动处理为0");
         }
-        double m = WeightCalculation.flatSteelWeightCalculate(L, S, p);
+        double m = WeightCalculation.flatSteelWeightCalculate(b, t, density);
         // Unit mass is shown with false passed to RoundStr, unlike the section properties, which
         // pass true.
         items[7].value = MathTools.RoundStr(m, false);

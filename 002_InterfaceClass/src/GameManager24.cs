@@ -71,28 +71,28 @@ public class GameManager24 : MonoBehaviour, IReturnCtrl, IHelpCtrl, ISetCtrl, IC
 
     public void calculateBtnClicked()
     {
-        bool canCalculate = true;
-        double r1;
+        bool isOK = true;
+        double length;
         // A value that fails to parse is replaced by 0 and the user is told, so a weight is still
         // shown rather than nothing.
-        if (!double.TryParse(items[10].value, out r1))
+        if (!double.TryParse(items[10].value, out length))
         {
-            r1 = 0;
-            canCalculate = false;
+            length = 0;
+            isOK = false;
         }
-        double h1;
-        if (!double.TryParse(items[7].value, out h1))
+        double unitWeight;
+        if (!double.TryParse(items[7].value, out unitWeight))
         {
-            h1 = 0;
-            canCalculate = false;
+            unitWeight = 0;
+            isOK = false;
         }
 
-        if (!canCalculate)
+        if (!isOK)
         {
             new AlertContainer("有参数格式错误，\n自动处理为0", false);
         }
 
-        string str = WeightCalculation.weightCalculateStr(r1, h1);
+        string str = WeightCalculation.weightCalculateStr(length, unitWeight);
         resultLb.text = string.Empty;
         // The label is cleared first so the one-second DOTween typing animation starts from empty
         // instead of from the previous result.
@@ -101,41 +101,41 @@ public class GameManager24 : MonoBehaviour, IReturnCtrl, IHelpCtrl, ISetCtrl, IC
 
     public void clearBtnClicked()
     {
-        (items[10].objTransform.GetComponentInChildren<LabelCtrl>()).playFadeAnimation();
+        items[10].objTransform.GetComponentInChildren<LabelCtrl>().playFadeAnimation();
         resultLb.GetComponent<LabelCtrl>().playFadeAnimation2();
     }
 
     void unitMassCalculate()
     {
-        double d1 = 0;
-        double d2 = 0;
+        double b = 0;
+        double t = 0;
         // 7.85 is the default density, kept unless dropdown item 3 selects the custom option, in
         // which case item 4 supplies it.
-        double d3 = 7.85;
-        bool canCalculate = true;
+        double density = 7.85;
+        bool isOK = true;
         // On a parse failure TryParse sets the value to 0, so the calculation below still runs
         // with 0 for that input.
-        if (!double.TryParse(items[1].value, out d1))
+        if (!double.TryParse(items[1].value, out b))
         {
-            canCalculate = false;
+            isOK = false;
         }
-        if (!double.TryParse(items[2].value, out d2))
+        if (!double.TryParse(items[2].value, out t))
         {
-            canCalculate = false;
+            isOK = false;
         }
         if (items[3].selectedIndex != 0)
         {
-            if (!double.TryParse(items[4].value, out d3))
+            if (!double.TryParse(items[4].value, out density))
             {
-                canCalculate = false;
+                isOK = false;
             }
         }
 
-        if (!canCalculate)
+        if (!isOK)
         {
             new AlertContainer("有参数格式错误，\n自动处理为0", false);
         }
-        double m = WeightCalculation.flatSteelWeightCalculate(d1, d2, d3);
+        double m = WeightCalculation.flatSteelWeightCalculate(b, t, density);
         // The unit mass is written back to item 7, which the weight calculation later reads, so
         // this must run before calculating.
         items[7].value = m.RoundStr(false);
@@ -175,14 +175,14 @@ public class GameManager24 : MonoBehaviour, IReturnCtrl, IHelpCtrl, ISetCtrl, IC
 
     void settingsInputEnded(string valueStr)
     {
-        int i = 0;
-        if (int.TryParse(valueStr, out i))
+        int decimalCount = 0;
+        if (int.TryParse(valueStr, out decimalCount))
         {
             // Precision is accepted only within 0 to 10; otherwise the field is reset to the
             // current setting. Text that is not an integer is ignored silently.
-            if (i >= 0 && i <= 10)
+            if (decimalCount >= 0 && decimalCount <= 10)
             {
-                SettingParas.Decimal = i;
+                SettingParas.Decimal = decimalCount;
                 new AlertContainer("参数设置成功", false);
             }
             else
@@ -205,19 +205,19 @@ public class GameManager24 : MonoBehaviour, IReturnCtrl, IHelpCtrl, ISetCtrl, IC
         // The file time in the name makes each bookmark a new file, so saving the same section
         // twice creates two entries.
         string filePath = Application.persistentDataPath + "//" + currentName + "." + date + ".xml";
-        XmlElement eSaveFile = xmlDoc.CreateElement("SaveFile");//创建根节点
-        eSaveFile.SetAttribute("FileName", "热轧工具扁钢" + items[1].value + "×" + items[2].value);//根节点的属性
-        eSaveFile.SetAttribute("Type", currentName);
-        eSaveFile.SetAttribute("TypeStr", m_typeStr);
-        eSaveFile.SetAttribute("SpriteStr", m_spriteStr);
-        eSaveFile.SetAttribute("Date", date);
-        xmlDoc.AppendChild(eSaveFile);
+        XmlElement root = xmlDoc.CreateElement("SaveFile");//创建根节点
+        root.SetAttribute("FileName", "热轧工具扁钢" + items[1].value + "×" + items[2].value);//根节点的属性
+        root.SetAttribute("Type", currentName);
+        root.SetAttribute("TypeStr", m_typeStr);
+        root.SetAttribute("SpriteStr", m_spriteStr);
+        root.SetAttribute("Date", date);
+        xmlDoc.AppendChild(root);
         // One Item element is written per item in array order; loading assigns them back by
         // position, so the order must match.
         foreach (var item in items)
         {
             XmlElement eItem = xmlDoc.CreateElement("Item");
-            eSaveFile.AppendChild(item.saveXmlElement(eItem));
+            root.AppendChild(item.saveXmlElement(eItem));
         }
         //保存XML文档
         xmlDoc.Save(filePath);

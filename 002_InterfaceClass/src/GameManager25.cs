@@ -83,27 +83,27 @@ public class GameManager25 : MonoBehaviour, IReturnCtrl, IHelpCtrl, ISetCtrl, IS
     {
         // Item 17 is the length input; its labels change to match the chosen calculation. Item 16
         // (axis choice) is hidden for weight, which has no axis.
-        GameInput2 item0 = items[17] as GameInput2;
+        GameInput2 input = items[17] as GameInput2;
         if (index == 0)
         {
             items[16].setAvtive(false);
-            item0.label1.text = "长度";
-            item0.titleLb.text = "L";
-            item0.label2.text = "m";
+            input.label1.text = "长度";
+            input.titleLb.text = "L";
+            input.label2.text = "m";
         }
         else if (index == 1)
         {
             items[16].setAvtive(true);
-            item0.label1.text = "计算长度";
-            item0.titleLb.text = "Lo";
-            item0.label2.text = "m";
+            input.label1.text = "计算长度";
+            input.titleLb.text = "Lo";
+            input.label2.text = "m";
         }
         else
         {
             items[16].setAvtive(true);
-            item0.label1.text = "平移距离";
-            item0.titleLb.text = "c";
-            item0.label2.text = "cm";
+            input.label1.text = "平移距离";
+            input.titleLb.text = "c";
+            input.label2.text = "cm";
         }
     }
 
@@ -122,50 +122,50 @@ public class GameManager25 : MonoBehaviour, IReturnCtrl, IHelpCtrl, ISetCtrl, IS
         }
         string result = string.Empty;
         //检查输入值是否合法
-        double r1 = 0;
+        double inputValue = 0;
         // A value that fails to parse becomes 0, with no message here.
-        double.TryParse(items[17].value, out r1);
+        double.TryParse(items[17].value, out inputValue);
 
         switch (items[15].selectedIndex)
         {
             //计算重量
             case 0:
-                result = WeightCalculation.weightCalculateStr(r1, double.Parse(attributrs["m"].Value));
+                result = WeightCalculation.weightCalculateStr(inputValue, double.Parse(attributrs["m"].Value));
                 break;
             //计算长细比
             case 1:
                 // The axis dropdown is zero-based, so adding 1 gives 1 for the x axis and 2 for
                 // the y axis, as the calculation methods expect.
-                int index1 = items[16].selectedIndex + 1;
-                if (index1 == 1)
+                int slendernessAxis = items[16].selectedIndex + 1;
+                if (slendernessAxis == 1)
                 {
-                    result = SectionCalculation.slendernessRatioCalculateStr(index1, r1, ix);
+                    result = SectionCalculation.slendernessRatioCalculateStr(slendernessAxis, inputValue, ix);
                 }
                 else
                 {
-                    result = SectionCalculation.slendernessRatioCalculateStr(index1, r1, iy);
+                    result = SectionCalculation.slendernessRatioCalculateStr(slendernessAxis, inputValue, iy);
                 }
                 break;
             //计算平移后惯性矩
             case 2:
-                int index2 = items[16].selectedIndex + 1;
-                if (index2 == 1)
+                int shiftAxis = items[16].selectedIndex + 1;
+                if (shiftAxis == 1)
                 {
-                    result = SectionCalculation.momentOfInertiaMoveCalculateStr(index2, Ix, A, r1);
+                    result = SectionCalculation.momentOfInertiaMoveCalculateStr(shiftAxis, Ix, A, inputValue);
                 }
                 else
                 {
-                    result = SectionCalculation.momentOfInertiaMoveCalculateStr(index2, Iy, A, r1);
+                    result = SectionCalculation.momentOfInertiaMoveCalculateStr(shiftAxis, Iy, A, inputValue);
                 }
                 break;
         }
         resultLb.text = string.Empty;
-        resultLb.DOText(result.ToString(), 1, richTextEnabled: true);
+        resultLb.DOText(result, 1, richTextEnabled: true);
     }
 
     public void clearBtnClicked()
     {
-        (items[17].objTransform.GetComponentInChildren<LabelCtrl>()).playFadeAnimation();
+        items[17].objTransform.GetComponentInChildren<LabelCtrl>().playFadeAnimation();
         resultLb.GetComponent<LabelCtrl>().playFadeAnimation2();
     }
 
@@ -186,12 +186,12 @@ public class GameManager25 : MonoBehaviour, IReturnCtrl, IHelpCtrl, ISetCtrl, IS
     //精度设置
     void settingsInputEnded(string valueStr)
     {
-        int i = 0;
-        if (int.TryParse(valueStr, out i))
+        int decimalCount = 0;
+        if (int.TryParse(valueStr, out decimalCount))
         {
-            if (i >= 0 && i <= 10)
+            if (decimalCount >= 0 && decimalCount <= 10)
             {
-                SettingParas.Decimal = i;
+                SettingParas.Decimal = decimalCount;
                 propertyCalculate();
                 new AlertContainer("参数设置成功\n显示结果为" + SettingParas.Decimal + "位小数", false);
             }
@@ -240,16 +240,16 @@ public class GameManager25 : MonoBehaviour, IReturnCtrl, IHelpCtrl, ISetCtrl, IS
 
         string date = System.DateTime.Now.ToFileTime().ToString();
         string filePath = Application.persistentDataPath + "//" + currentName + "." + date + ".xml";
-        XmlElement eSaveFile = xmlDoc.CreateElement("SaveFile");//创建根节点
-        eSaveFile.SetAttribute("FileName", "热轧六角钢s=" + attributrs["s"].Value);//根节点的属性
-        eSaveFile.SetAttribute("Type", currentName);
-        eSaveFile.SetAttribute("TypeStr", m_typeStr);
-        eSaveFile.SetAttribute("SpriteStr", m_spriteStr);
-        eSaveFile.SetAttribute("Date", date);//根节点的属性
+        XmlElement root = xmlDoc.CreateElement("SaveFile");//创建根节点
+        root.SetAttribute("FileName", "热轧六角钢s=" + attributrs["s"].Value);//根节点的属性
+        root.SetAttribute("Type", currentName);
+        root.SetAttribute("TypeStr", m_typeStr);
+        root.SetAttribute("SpriteStr", m_spriteStr);
+        root.SetAttribute("Date", date);//根节点的属性
         // Only the row index is stored, not the values, since the properties are recomputed from
         // the table on reopening.
-        eSaveFile.SetAttribute("NodeIndex", GameManagerHelper.NodeIndex.ToString());
-        xmlDoc.AppendChild(eSaveFile);
+        root.SetAttribute("NodeIndex", GameManagerHelper.NodeIndex.ToString());
+        xmlDoc.AppendChild(root);
         //保存XML文档
         xmlDoc.Save(filePath);
         new AlertContainer("该截面已收藏成功\n可在收藏栏中快速进入该截面", false);
@@ -269,27 +269,27 @@ public class GameManager25 : MonoBehaviour, IReturnCtrl, IHelpCtrl, ISetCtrl, IS
 
     void loadGameItems(XmlNode node)
     {
-        XmlAttributeCollection nodes = node.Attributes;
+        XmlAttributeCollection attrs = node.Attributes;
 
-        double m1 = double.Parse(nodes["m"].Value);
+        double m = double.Parse(attrs["m"].Value);
         // Area in cm² follows from unit mass with a density of 7.85: m kg/m ÷ 0.785 = cm². For
         // example, 7.85 kg/m gives 10 cm².
-        A = MathTools.Round(m1 / 0.785, 3);
+        A = MathTools.Round(m / 0.785, 3);
 
         items[5].setElementSpecialSize();
 
         // Size s in the table is in mm; dividing by 10 gives cm, so I, i and W below are in cm
         // units.
-        double r1 = double.Parse(nodes["s"].Value) / 10;
+        double s = double.Parse(attrs["s"].Value) / 10;
 
-        Ix = SectionCalculation.hexagonSteelIxCalculate(r1);
-        Iy = SectionCalculation.hexagonSteelIyCalculate(r1);
+        Ix = SectionCalculation.hexagonSteelIxCalculate(s);
+        Iy = SectionCalculation.hexagonSteelIyCalculate(s);
         ix = SectionCalculation.getRadiusOfInertia(Ix, A);
         iy = SectionCalculation.getRadiusOfInertia(Iy, A);
         // Wx divides by half the distance across corners, which is 1.1547·s/2, whereas Wy uses
         // half the distance across flats, s/2.
-        Wx = Ix * 2 / (1.1547 * r1);
-        Wy = Iy * 2 / r1;
+        Wx = Ix * 2 / (1.1547 * s);
+        Wy = Iy * 2 / s;
 
         items[8].setElementSpecialSize();
         items[9].setElementSpecialSize();

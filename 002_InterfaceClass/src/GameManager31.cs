@@ -115,29 +115,29 @@ public class GameManager31 : MonoBehaviour, IReturnCtrl, IHelpCtrl, ISetCtrl, IS
 
     private void dropdowns1Changed(int index)
     {
-        var item = items[14] as GameInput2;
+        var input = items[14] as GameInput2;
         // Index 0 is weight over a length in m. Index 1 is slenderness over an effective length in
         // m. Any other index is the moment-of-inertia shift over a distance given in cm.
         if (index == 0)
         {
             items[13].setAvtive(false);
-            item.label1.text = "长度";
-            item.titleLb.text = "L";
-            item.label2.text = "m";
+            input.label1.text = "长度";
+            input.titleLb.text = "L";
+            input.label2.text = "m";
         }
         else if (index == 1)
         {
             items[13].setAvtive(true);
-            item.label1.text = "计算长度";
-            item.titleLb.text = "Lo";
-            item.label2.text = "m";
+            input.label1.text = "计算长度";
+            input.titleLb.text = "Lo";
+            input.label2.text = "m";
         }
         else
         {
             items[13].setAvtive(true);
-            item.label1.text = "平移距离";
-            item.titleLb.text = "c";
-            item.label2.text = "cm";
+            input.label1.text = "平移距离";
+            input.titleLb.text = "c";
+            input.label2.text = "cm";
         }
     }
 
@@ -159,26 +159,26 @@ public class GameManager31 : MonoBehaviour, IReturnCtrl, IHelpCtrl, ISetCtrl, IS
         }
 
         string resultStr = string.Empty;
-        double value = 0;
-        // If the text does not parse, value stays 0 and the calculation still runs with 0.
-        double.TryParse(this.items[14].value, out value);
+        double inputValue = 0;
+        // If the text does not parse, inputValue stays 0 and the calculation still runs with 0.
+        double.TryParse(this.items[14].value, out inputValue);
         switch (this.items[12].selectedIndex)
         {
             case 0:
-                resultStr = WeightCalculation.weightCalculateStr(value, double.Parse(attributrs["m"].Value));
+                resultStr = WeightCalculation.weightCalculateStr(inputValue, double.Parse(attributrs["m"].Value));
                 break;
             case 1:
                 // Axis 1 is always passed because this section uses a single radius, ix.
-                resultStr = SectionCalculation.slendernessRatioCalculateStr(1, value, ix);//回转半径验算
+                resultStr = SectionCalculation.slendernessRatioCalculateStr(1, inputValue, ix);//回转半径验算
                 break;
             case 2:
-                resultStr = SectionCalculation.momentOfInertiaMoveCalculateStr(1, double.Parse(attributrs["Ix"].Value), A, value);//惯性矩平移
+                resultStr = SectionCalculation.momentOfInertiaMoveCalculateStr(1, double.Parse(attributrs["Ix"].Value), A, inputValue);//惯性矩平移
                 break;
         }
 
         //显示
         resultLb.text = string.Empty;
-        resultLb.DOText(resultStr.ToString(), 1);
+        resultLb.DOText(resultStr, 1);
     }
 
     /// <summary>
@@ -206,12 +206,12 @@ public class GameManager31 : MonoBehaviour, IReturnCtrl, IHelpCtrl, ISetCtrl, IS
     /// </summary>
     private void settingsInputEnded(string valueStr)
     {
-        int value = 0;
-        if (int.TryParse(valueStr, out value))
+        int decimalCount = 0;
+        if (int.TryParse(valueStr, out decimalCount))
         {
-            if (value >= 0 && value <= 10)
+            if (decimalCount >= 0 && decimalCount <= 10)
             {
-                SettingParas.Decimal = value;
+                SettingParas.Decimal = decimalCount;
                 // The property rows are recomputed so they are shown at the new number of
                 // decimals.
                 propertyCalculate();
@@ -264,17 +264,17 @@ public class GameManager31 : MonoBehaviour, IReturnCtrl, IHelpCtrl, ISetCtrl, IS
         string timeStr = System.DateTime.Now.ToFileTime().ToString();
         //保存文件路径
         string savePath = Application.persistentDataPath + "//" + currentName + "." + timeStr + ".xml";
-        XmlElement node = doc.CreateElement("SaveFile");
+        XmlElement root = doc.CreateElement("SaveFile");
         // The display name joins the section's raw h and t attribute strings, for example h "100"
         // and t "4" give …100×4.
-        node.SetAttribute("FileName", "冷弯方钢管" + attributrs["h"].Value + "×" + attributrs["t"].Value);
-        node.SetAttribute("Type", currentName);
-        node.SetAttribute("TypeStr", m_typeStr);
-        node.SetAttribute("SpriteStr", m_spriteStr);
-        node.SetAttribute("Date", timeStr);
+        root.SetAttribute("FileName", "冷弯方钢管" + attributrs["h"].Value + "×" + attributrs["t"].Value);
+        root.SetAttribute("Type", currentName);
+        root.SetAttribute("TypeStr", m_typeStr);
+        root.SetAttribute("SpriteStr", m_spriteStr);
+        root.SetAttribute("Date", timeStr);
         // NodeIndex is stored so the favourite can reopen the same section node.
-        node.SetAttribute("NodeIndex", GameManagerHelper.NodeIndex.ToString());
-        doc.AppendChild(node);
+        root.SetAttribute("NodeIndex", GameManagerHelper.NodeIndex.ToString());
+        doc.AppendChild(root);
         doc.Save(savePath);
         new AlertContainer("该截面已收藏成功\n可在收藏栏中快速进入该截面", false);
     }
@@ -301,17 +301,17 @@ public class GameManager31 : MonoBehaviour, IReturnCtrl, IHelpCtrl, ISetCtrl, IS
     /// </summary>
     private void loadGameItems(XmlNode node)
     {
-        var attributrs = node.Attributes;
-        items[1].value = attributrs["h"].Value;//边长
-        items[2].value = attributrs["t"].Value;//管壁厚度
+        var attrs = node.Attributes;
+        items[1].value = attrs["h"].Value;//边长
+        items[2].value = attrs["t"].Value;//管壁厚度
         //计算截面积
-        double m = double.Parse(attributrs["m"].Value);
+        double m = double.Parse(attrs["m"].Value);
         // This assumes a steel density of 7.85 g/cm³. With m in kg/m, m / 0.785 gives A in cm².
         // For example, m = 7.85 gives A = 10 cm². The result is rounded to 3 places.
-        A = MathTools.Round((m / 0.785), 3);
+        A = MathTools.Round(m / 0.785, 3);
         //计算回转半径
-        double h = double.Parse(attributrs["h"].Value);
-        double Ix = double.Parse(attributrs["Ix"].Value);
+        double h = double.Parse(attrs["h"].Value);
+        double Ix = double.Parse(attrs["Ix"].Value);
         ix = SectionCalculation.getRadiusOfInertia(Ix, A);
         //计算截面模量
         Wx = 20 * Ix / h;

@@ -102,27 +102,27 @@ public class GameManager32 : MonoBehaviour, IReturnCtrl, IHelpCtrl, ISetCtrl, IS
 
     private void dropdowns1Changed(int index)
     {
-        var item = items[24] as GameInput2;
+        var input = items[24] as GameInput2;
         if (index == 0)
         {
             items[23].setAvtive(false);
-            item.label1.text = "长度";
-            item.titleLb.text = "L";
-            item.label2.text = "m";
+            input.label1.text = "长度";
+            input.titleLb.text = "L";
+            input.label2.text = "m";
         }
         else if (index == 1)
         {
             items[23].setAvtive(true);
-            item.label1.text = "计算长度";
-            item.titleLb.text = "Lo";
-            item.label2.text = "m";
+            input.label1.text = "计算长度";
+            input.titleLb.text = "Lo";
+            input.label2.text = "m";
         }
         else
         {
             items[23].setAvtive(true);
-            item.label1.text = "平移距离";
-            item.titleLb.text = "c";
-            item.label2.text = "cm";
+            input.label1.text = "平移距离";
+            input.titleLb.text = "c";
+            input.label2.text = "cm";
         }
     }
 
@@ -142,46 +142,46 @@ public class GameManager32 : MonoBehaviour, IReturnCtrl, IHelpCtrl, ISetCtrl, IS
         }
 
         string resultStr = string.Empty;
-        double value = 0;
-        double.TryParse(this.items[24].value, out value);
+        double inputValue = 0;
+        double.TryParse(this.items[24].value, out inputValue);
         switch (this.items[22].selectedIndex)
         {
             case 0:
-                resultStr = WeightCalculation.weightCalculateStr(value, double.Parse(attributrs["m"].Value));
+                resultStr = WeightCalculation.weightCalculateStr(inputValue, double.Parse(attributrs["m"].Value));
                 break;
             case 1:
                 // The dropdown index is shifted by one to give an axis number: 1 means the x axis
                 // and anything else the y axis. The same number is passed on to the calculation.
-                int index = this.items[23].selectedIndex + 1;
-                if (index == 1)
+                int slendernessAxis = this.items[23].selectedIndex + 1;
+                if (slendernessAxis == 1)
                 {
                     // This is a slenderness check for the x axis.
-                    resultStr = SectionCalculation.slendernessRatioCalculateStr(index, value, ix);//回转半径验算
+                    resultStr = SectionCalculation.slendernessRatioCalculateStr(slendernessAxis, inputValue, ix);//回转半径验算
                 }
                 else
                 {
                     //y轴
-                    resultStr = SectionCalculation.slendernessRatioCalculateStr(index, value, iy);//回转半径验算
+                    resultStr = SectionCalculation.slendernessRatioCalculateStr(slendernessAxis, inputValue, iy);//回转半径验算
                 }
                 break;
             case 2:
-                int index2 = this.items[23].selectedIndex + 1;
-                if (index2 == 1)
+                int shiftAxis = this.items[23].selectedIndex + 1;
+                if (shiftAxis == 1)
                 {
                     // This shifts the x axis moment of inertia using Ix and A.
-                    resultStr = SectionCalculation.momentOfInertiaMoveCalculateStr(index2, double.Parse(attributrs["Ix"].Value), A, value);//惯性矩平移
+                    resultStr = SectionCalculation.momentOfInertiaMoveCalculateStr(shiftAxis, double.Parse(attributrs["Ix"].Value), A, inputValue);//惯性矩平移
                 }
                 else
                 {
                     //y轴
-                    resultStr = SectionCalculation.momentOfInertiaMoveCalculateStr(index2, double.Parse(attributrs["Iy"].Value), A, value);//惯性矩平移
+                    resultStr = SectionCalculation.momentOfInertiaMoveCalculateStr(shiftAxis, double.Parse(attributrs["Iy"].Value), A, inputValue);//惯性矩平移
                 }
                 break;
         }
 
         //显示
         resultLb.text = string.Empty;
-        resultLb.DOText(resultStr.ToString(), 1);
+        resultLb.DOText(resultStr, 1);
     }
 
     /// <summary>
@@ -205,12 +205,12 @@ public class GameManager32 : MonoBehaviour, IReturnCtrl, IHelpCtrl, ISetCtrl, IS
 
     private void settingsInputEnded(string valueStr)
     {
-        int value = 0;
-        if (int.TryParse(valueStr, out value))
+        int decimalCount = 0;
+        if (int.TryParse(valueStr, out decimalCount))
         {
-            if (value >= 0 && value <= 10)
+            if (decimalCount >= 0 && decimalCount <= 10)
             {
-                SettingParas.Decimal = value;
+                SettingParas.Decimal = decimalCount;
                 propertyCalculate();
                 new AlertContainer("参数设置成功\n显示结果为" + SettingParas.Decimal + "位小数", false);
             }
@@ -261,16 +261,16 @@ public class GameManager32 : MonoBehaviour, IReturnCtrl, IHelpCtrl, ISetCtrl, IS
         string timeStr = System.DateTime.Now.ToFileTime().ToString();
         //保存文件路径
         string savePath = Application.persistentDataPath + "//" + currentName + "." + timeStr + ".xml";
-        XmlElement node = doc.CreateElement("SaveFile");
+        XmlElement root = doc.CreateElement("SaveFile");
         // The display name joins the section's raw h and t attribute strings in the same way as
         // the square tube screen.
-        node.SetAttribute("FileName", "冷弯等角" + attributrs["h"].Value + "×" + attributrs["t"].Value);
-        node.SetAttribute("Type", currentName);
-        node.SetAttribute("TypeStr", m_typeStr);
-        node.SetAttribute("SpriteStr", m_spriteStr);
-        node.SetAttribute("Date", timeStr);
-        node.SetAttribute("NodeIndex", GameManagerHelper.NodeIndex.ToString());
-        doc.AppendChild(node);
+        root.SetAttribute("FileName", "冷弯等角" + attributrs["h"].Value + "×" + attributrs["t"].Value);
+        root.SetAttribute("Type", currentName);
+        root.SetAttribute("TypeStr", m_typeStr);
+        root.SetAttribute("SpriteStr", m_spriteStr);
+        root.SetAttribute("Date", timeStr);
+        root.SetAttribute("NodeIndex", GameManagerHelper.NodeIndex.ToString());
+        doc.AppendChild(root);
         doc.Save(savePath);
         new AlertContainer("该截面已收藏成功\n可在收藏栏中快速进入该截面", false);
     }
@@ -295,26 +295,26 @@ public class GameManager32 : MonoBehaviour, IReturnCtrl, IHelpCtrl, ISetCtrl, IS
     /// </summary>
     private void loadGameItems(XmlNode node)
     {
-        var attributrs = node.Attributes;
+        var attrs = node.Attributes;
         //计算截面积
-        double m = double.Parse(attributrs["m"].Value);
+        double m = double.Parse(attrs["m"].Value);
         // This assumes a steel density of 7.85 g/cm³, so m in kg/m divided by 0.785 gives A in
         // cm².
-        A = MathTools.Round((m / 0.785), 3);
+        A = MathTools.Round(m / 0.785, 3);
         //计算x0轴截面模量
-        double height = double.Parse(attributrs["h"].Value);
-        double y0 = double.Parse(attributrs["y0"].Value);
-        double Ix0 = double.Parse(attributrs["Ix0"].Value);
+        double h = double.Parse(attrs["h"].Value);
+        double y0 = double.Parse(attrs["y0"].Value);
+        double Ix0 = double.Parse(attrs["Ix0"].Value);
         // y0 is in cm, measured from the centroid to the reference edge. This gives the section
         // modulus at that edge.
         Wx0max = Ix0 / y0;
         // h is in mm, so h/10 converts it to cm, and h/10 - y0 is the distance to the far edge.
         // For example, h = 50 and y0 = 1.4 give a distance of 3.6 cm. If y0 equals h/10, the
         // result is a division by zero.
-        Wx0min = Ix0 / (height / 10 - y0);
+        Wx0min = Ix0 / (h / 10 - y0);
         //计算x轴y轴回转半径
-        double Ix = double.Parse(attributrs["Ix"].Value);
-        double Iy = double.Parse(attributrs["Iy"].Value);
+        double Ix = double.Parse(attrs["Ix"].Value);
+        double Iy = double.Parse(attrs["Iy"].Value);
         ix = SectionCalculation.getRadiusOfInertia(Ix, A);
         iy = SectionCalculation.getRadiusOfInertia(Iy, A);
         //计算x1轴惯性矩

@@ -223,24 +223,24 @@ public class GameManager33 : MonoBehaviour, IReturnCtrl, IHelpCtrl, ISetCtrl, IS
             case 1:
                 // selectedIndex is zero-based, while the calculation expects axis 1 for x and 2
                 // for y. The x axis pairs with ix and Ix, and any other axis pairs with iy and Iy.
-                int tempIndex1 = items[27].selectedIndex + 1;
-                if (tempIndex1 == 1)
+                int slendernessAxis = items[27].selectedIndex + 1;
+                if (slendernessAxis == 1)
                 {
-                    result = SectionCalculation.slendernessRatioCalculateStr(tempIndex1, inputValue, ix);
+                    result = SectionCalculation.slendernessRatioCalculateStr(slendernessAxis, inputValue, ix);
                 }else {
-                    result = SectionCalculation.slendernessRatioCalculateStr(tempIndex1, inputValue, iy);
+                    result = SectionCalculation.slendernessRatioCalculateStr(slendernessAxis, inputValue, iy);
                 }
                 break;
             case 2:
-                int tempIndex2 = items[27].selectedIndex + 1;
-                if (tempIndex2 == 1)
+                int shiftAxis = items[27].selectedIndex + 1;
+                if (shiftAxis == 1)
                 {
-                    result = SectionCalculation.momentOfInertiaMoveCalculateStr(tempIndex2,
+                    result = SectionCalculation.momentOfInertiaMoveCalculateStr(shiftAxis,
                         double.Parse(attributrs["Ix"].Value), A, inputValue);
                 }
                 else
                 {
-                    result = SectionCalculation.momentOfInertiaMoveCalculateStr(tempIndex2,
+                    result = SectionCalculation.momentOfInertiaMoveCalculateStr(shiftAxis,
                         double.Parse(attributrs["Iy"].Value), A, inputValue);
                 }
                 break;
@@ -249,7 +249,7 @@ public class GameManager33 : MonoBehaviour, IReturnCtrl, IHelpCtrl, ISetCtrl, IS
         // Clearing first makes DOText type the new result in over one second instead of tweening
         // from the previous text.
         resultLb.text = string.Empty;
-        resultLb.DOText(result + "", 1);
+        resultLb.DOText(result, 1);
     }
 
     /// <summary>
@@ -284,14 +284,14 @@ public class GameManager33 : MonoBehaviour, IReturnCtrl, IHelpCtrl, ISetCtrl, IS
     /// </summary>
     private void settingsInputEnded(string valueStr)
     {
-        int value = 0;
+        int decimalCount = 0;
         // Text that does not parse is ignored without any alert, and the displayed value is left
         // as typed.
-        if (int.TryParse(valueStr, out value))
+        if (int.TryParse(valueStr, out decimalCount))
         {
-            if (value >= 0 && value <= 10)
+            if (decimalCount >= 0 && decimalCount <= 10)
             {
-                SettingParas.Decimal = value;
+                SettingParas.Decimal = decimalCount;
                 propertyCalculate();
 
                 new AlertContainer("参数设置成功" + "\n" + "显示结果为" + SettingParas.Decimal + "位小数", false);
@@ -355,16 +355,16 @@ public class GameManager33 : MonoBehaviour, IReturnCtrl, IHelpCtrl, ISetCtrl, IS
         // The file name is built from the scene id and the timestamp, so saving the same section
         // twice makes two separate bookmark files.
         var path = Application.persistentDataPath + "//" + currentName + "." + date + ".xml";
-        var node = xmlDocument.CreateElement("SaveFile");
-        node.SetAttribute("FileName", "冷弯槽钢" + attributrs["h"].Value + "×" + attributrs["b"].Value);
-        node.SetAttribute("Type", this.currentName);
-        node.SetAttribute("TypeStr", m_typeStr);
-        node.SetAttribute("SpriteStr", m_spriteStr);
-        node.SetAttribute("Date", date);
+        var root = xmlDocument.CreateElement("SaveFile");
+        root.SetAttribute("FileName", "冷弯槽钢" + attributrs["h"].Value + "×" + attributrs["b"].Value);
+        root.SetAttribute("Type", this.currentName);
+        root.SetAttribute("TypeStr", m_typeStr);
+        root.SetAttribute("SpriteStr", m_spriteStr);
+        root.SetAttribute("Date", date);
         // NodeIndex and Type are the values a reload needs to find this section again. FileName is
         // only a display label made of h × b.
-        node.SetAttribute("NodeIndex", GameManagerHelper.NodeIndex.ToString());
-        xmlDocument.AppendChild(node);
+        root.SetAttribute("NodeIndex", GameManagerHelper.NodeIndex.ToString());
+        xmlDocument.AppendChild(root);
 
         //保存文件，并显示提示窗口
         xmlDocument.Save(path);

@@ -113,36 +113,36 @@ public class GameManager34 : MonoBehaviour, IReturnCtrl, IHelpCtrl, ISetCtrl, IS
 		}
 
 		string str = string.Empty;
-		double value = 0f;
-		// If the input is empty or not a number, TryParse leaves value at 0, and the calculation
+		double inputValue = 0f;
+		// If the input is empty or not a number, TryParse leaves inputValue at 0, and the calculation
 		// still runs with 0.
-		double.TryParse (items[29].value, out value);
+		double.TryParse (items[29].value, out inputValue);
 		switch (items [27].selectedIndex)
 		{
 		case 0:
-			str = WeightCalculation.weightCalculateStr (value, double.Parse (attributrs ["m"].Value));
+			str = WeightCalculation.weightCalculateStr (inputValue, double.Parse (attributrs ["m"].Value));
 			break;
 		case 1:
 			// The second dropdown is zero-based, while the calculators expect 1 for the x axis and
 			// 2 for the y axis. So 1 selects ix or Ix and any other value selects iy or Iy.
-			int calculateLengthType = items [28].selectedIndex + 1;
-			if (calculateLengthType == 1)
-				str = SectionCalculation.slendernessRatioCalculateStr (calculateLengthType, value, ix);
+			int slendernessAxis = items [28].selectedIndex + 1;
+			if (slendernessAxis == 1)
+				str = SectionCalculation.slendernessRatioCalculateStr (slendernessAxis, inputValue, ix);
 			else
-				str = SectionCalculation.slendernessRatioCalculateStr (calculateLengthType, value, iy);
+				str = SectionCalculation.slendernessRatioCalculateStr (slendernessAxis, inputValue, iy);
 			break;
 		case 2:
-			int calculateMomentOfIntertia = items [28].selectedIndex + 1;
-			if (calculateMomentOfIntertia == 1)
-				str = SectionCalculation.momentOfInertiaMoveCalculateStr (calculateMomentOfIntertia, double.Parse (attributrs ["Ix"].Value), A, value);
+			int shiftAxis = items [28].selectedIndex + 1;
+			if (shiftAxis == 1)
+				str = SectionCalculation.momentOfInertiaMoveCalculateStr (shiftAxis, double.Parse (attributrs ["Ix"].Value), A, inputValue);
 			else
-				str = SectionCalculation.momentOfInertiaMoveCalculateStr (calculateMomentOfIntertia, double.Parse (attributrs ["Iy"].Value), A, value);
+				str = SectionCalculation.momentOfInertiaMoveCalculateStr (shiftAxis, double.Parse (attributrs ["Iy"].Value), A, inputValue);
 			break;
 		}
 		// The label is cleared first so that DOText types the new result from empty over 1 second,
 		// instead of tweening from the previous text.
 		resultLb.text = string.Empty;
-		resultLb.DOText (str + string.Empty, 1f);
+		resultLb.DOText (str, 1f);
 	}
 	
 	//清除按钮点击
@@ -165,14 +165,14 @@ public class GameManager34 : MonoBehaviour, IReturnCtrl, IHelpCtrl, ISetCtrl, IS
 	
 	private void settingsInputEnded(string valueStr)
 	{
-		int value = 0;
-		if (int.TryParse (valueStr, out value))
+		int decimalCount = 0;
+		if (int.TryParse (valueStr, out decimalCount))
 		{
 			// Values outside 0–10 are rejected and the field is reset to the current setting.
 			// Non-numeric text is ignored silently and leaves the field as typed.
-			if (value >= 0 && value <= 10)
+			if (decimalCount >= 0 && decimalCount <= 10)
 			{
-				SettingParas.Decimal = value;
+				SettingParas.Decimal = decimalCount;
 				propertyCalculate ();
 				new AlertContainer ("参数设置成功\n显示结果为" + SettingParas.Decimal + "位小数");
 			}
@@ -227,14 +227,14 @@ public class GameManager34 : MonoBehaviour, IReturnCtrl, IHelpCtrl, ISetCtrl, IS
 		// The file name is the section type plus the timestamp. Reopening the section relies on
 		// Type and NodeIndex, not on the path. The fileName parameter is not used.
 		string recordPath = Application.persistentDataPath + "//" + currentName + "." + date + ".xml";
-		XmlElement saveFileElement = doc.CreateElement ("SaveFile");
-		saveFileElement.SetAttribute("FileName", "冷弯卷槽" + attributrs["h"].Value + "×" + attributrs["b"].Value);
-		saveFileElement.SetAttribute("Type", currentName);
-		saveFileElement.SetAttribute("TypeStr", m_typeStr);
-		saveFileElement.SetAttribute("SpriteStr", m_spriteStr);
-		saveFileElement.SetAttribute("Date", date);
-        saveFileElement.SetAttribute("NodeIndex", GameManagerHelper.NodeIndex.ToString());
-        doc.AppendChild (saveFileElement);
+		XmlElement root = doc.CreateElement ("SaveFile");
+		root.SetAttribute("FileName", "冷弯卷槽" + attributrs["h"].Value + "×" + attributrs["b"].Value);
+		root.SetAttribute("Type", currentName);
+		root.SetAttribute("TypeStr", m_typeStr);
+		root.SetAttribute("SpriteStr", m_spriteStr);
+		root.SetAttribute("Date", date);
+        root.SetAttribute("NodeIndex", GameManagerHelper.NodeIndex.ToString());
+        doc.AppendChild (root);
 		doc.Save (recordPath);
 		new AlertContainer ("该截面已收藏成功\n可在收藏栏中快速进入该截面");
 	}
@@ -265,23 +265,23 @@ public class GameManager34 : MonoBehaviour, IReturnCtrl, IHelpCtrl, ISetCtrl, IS
 		// Wymin and Iy1 below all depend on A.
 		A = MathTools.Round (m / 0.785, 3);
 		double h = double.Parse(atts["h"].Value);
-		double ixx = double.Parse (atts ["Ix"].Value);
-		ix = SectionCalculation.getRadiusOfInertia (ixx, A);
+		double Ix = double.Parse (atts ["Ix"].Value);
+		ix = SectionCalculation.getRadiusOfInertia (Ix, A);
 		// The section modulus is 2·Ix/h. The factor 10 converts h from mm to cm so that Ix (cm⁴) /
 		// h gives cm³. For example, Ix = 100, h = 80 gives Wx = 25.
-		Wx = 2 * 10 * ixx / h;
-		double iyy = double.Parse (atts ["Iy"].Value);
-		iy = SectionCalculation.getRadiusOfInertia (iyy, A);
-		double x = double.Parse (atts ["x0"].Value);
+		Wx = 2 * 10 * Ix / h;
+		double Iy = double.Parse (atts ["Iy"].Value);
+		iy = SectionCalculation.getRadiusOfInertia (Iy, A);
+		double x0 = double.Parse (atts ["x0"].Value);
 		double b = double.Parse (atts ["b"].Value);
-		Wymax = iyy / x;
+		Wymax = Iy / x0;
 		// The distance from the centroid to the far edge is b in cm (b / 10) minus x0. This
 		// assumes x0 is in cm and is smaller than b/10; otherwise the divisor becomes zero or
 		// negative.
-		Wymin = iyy / (b / 10 - x);
+		Wymin = Iy / (b / 10 - x0);
 		// This is the parallel-axis shift of Iy by x0, using the rounded A. It is computed once
 		// here, so it does not follow later unit changes; only the displayed conversion does.
-		Iy1 = iyy + A * x * x;
+		Iy1 = Iy + A * x0 * x0;
 		items [8].setElementSpecialSize();
 		items [12].setElementSpecialSize();
 		items [15].setElementSpecialSize ();
@@ -301,46 +301,46 @@ public class GameManager34 : MonoBehaviour, IReturnCtrl, IHelpCtrl, ISetCtrl, IS
 	{
 		// Raw dimensions are in mm and are reconverted from the XML on every unit change, so
 		// repeated switches do not build up rounding error.
-		items[1].value = Algorithm.MathTools.RoundStr(Algorithm.UnitTools.ConvertLength(double.Parse(attributrs ["h"].Value), LengthUnit.mm), true);
-		items[2].value = Algorithm.MathTools.RoundStr(Algorithm.UnitTools.ConvertLength(double.Parse(attributrs ["b"].Value), LengthUnit.mm), true);
-		items[3].value = Algorithm.MathTools.RoundStr(Algorithm.UnitTools.ConvertLength(double.Parse(attributrs ["a"].Value), LengthUnit.mm), true);
-		items[4].value = Algorithm.MathTools.RoundStr(Algorithm.UnitTools.ConvertLength(double.Parse(attributrs ["t"].Value), LengthUnit.mm), true);
+		items[1].value = MathTools.RoundStr(UnitTools.ConvertLength(double.Parse(attributrs ["h"].Value), LengthUnit.mm), true);
+		items[2].value = MathTools.RoundStr(UnitTools.ConvertLength(double.Parse(attributrs ["b"].Value), LengthUnit.mm), true);
+		items[3].value = MathTools.RoundStr(UnitTools.ConvertLength(double.Parse(attributrs ["a"].Value), LengthUnit.mm), true);
+		items[4].value = MathTools.RoundStr(UnitTools.ConvertLength(double.Parse(attributrs ["t"].Value), LengthUnit.mm), true);
 		for(int i = 1; i <= 4; ++i)
 		{
-			items[i].setUnitLbContent(Algorithm.UnitTools.SectionSizeUnitStr);
+			items[i].setUnitLbContent(UnitTools.SectionSizeUnitStr);
 		}
 		// A is held in cm², so it is converted from cm, not from mm like the dimensions.
-		items[6].value = Algorithm.MathTools.RoundStr(Algorithm.UnitTools.ConvertLength2(A, LengthUnit.cm), true);
-		items[6].setUnitLbContent(Algorithm.UnitTools.SectionAreaUnitStr + "²");	
-		items[11].value = Algorithm.MathTools.RoundStr(Algorithm.UnitTools.ConvertLengthIntoPropertyUnit(double.Parse(attributrs["x0"].Value), LengthUnit.cm), true);
-		items[11].setUnitLbContent(Algorithm.UnitTools.SectionPropertyUnitStr);
-		items[12].value = Algorithm.MathTools.RoundStr(Algorithm.UnitTools.ConvertLength4(double.Parse(attributrs ["Ix"].Value), LengthUnit.cm), true);
-		items[12].setUnitLbContent(Algorithm.UnitTools.SectionPropertyUnitStr + "^4");
-		items[13].value = Algorithm.MathTools.RoundStr(Algorithm.UnitTools.ConvertLengthIntoPropertyUnit(ix, LengthUnit.cm), true);
-		items[13].setUnitLbContent(Algorithm.UnitTools.SectionPropertyUnitStr);
-		items[14].value =Algorithm.MathTools.RoundStr(Algorithm.UnitTools.ConvertLength3(Wx, LengthUnit.cm), true);
-		items[14].setUnitLbContent(Algorithm.UnitTools.SectionPropertyUnitStr + "³");
-		items[15].value = Algorithm.MathTools.RoundStr(Algorithm.UnitTools.ConvertLength4(double.Parse(attributrs ["Iy"].Value), LengthUnit.cm), true);
-		items[15].setUnitLbContent(Algorithm.UnitTools.SectionPropertyUnitStr + "^4");
-		items[16].value = Algorithm.MathTools.RoundStr(Algorithm.UnitTools.ConvertLengthIntoPropertyUnit(iy, LengthUnit.cm), true);
-		items[16].setUnitLbContent(Algorithm.UnitTools.SectionPropertyUnitStr);
-		items[17].value = Algorithm.MathTools.RoundStr(Algorithm.UnitTools.ConvertLength3(Wymax, LengthUnit.cm), true);
-		items[17].setUnitLbContent(Algorithm.UnitTools.SectionPropertyUnitStr + "³");
-		items[18].value = Algorithm.MathTools.RoundStr(Algorithm.UnitTools.ConvertLength3(Wymin, LengthUnit.cm), true);
-		items[18].setUnitLbContent(Algorithm.UnitTools.SectionPropertyUnitStr + "³");
-		items[19].value = Algorithm.MathTools.RoundStr(Algorithm.UnitTools.ConvertLength4(Iy1, LengthUnit.cm), true);
-		items[19].setUnitLbContent(Algorithm.UnitTools.SectionPropertyUnitStr + "^4");
-		items[20].value = Algorithm.MathTools.RoundStr(Algorithm.UnitTools.ConvertLengthIntoPropertyUnit(double.Parse(attributrs ["e0"].Value), LengthUnit.cm), true);
-		items[20].setUnitLbContent(Algorithm.UnitTools.SectionPropertyUnitStr);
-		items[21].value = Algorithm.MathTools.RoundStr(Algorithm.UnitTools.ConvertLength4(double.Parse(attributrs ["It"].Value), LengthUnit.cm), true);
-		items[21].setUnitLbContent(Algorithm.UnitTools.SectionPropertyUnitStr + "^4");
-		items[22].value = Algorithm.MathTools.RoundStr(Algorithm.UnitTools.ConvertLength6(double.Parse(attributrs ["Iw"].Value), LengthUnit.cm), true);
-		items[22].setUnitLbContent(Algorithm.UnitTools.SectionPropertyUnitStr + "^6");
-		items[24].value = Algorithm.MathTools.RoundStr(Algorithm.UnitTools.ConvertLength4(double.Parse(attributrs ["Ww1"].Value), LengthUnit.cm), true);
-		items[24].setUnitLbContent(Algorithm.UnitTools.SectionPropertyUnitStr + "^4");
-		items[25].value = Algorithm.MathTools.RoundStr(Algorithm.UnitTools.ConvertLength4(double.Parse(attributrs ["Ww2"].Value), LengthUnit.cm), true);
-		items[25].setUnitLbContent(Algorithm.UnitTools.SectionPropertyUnitStr + "^4");
-		items[8].value = Algorithm.MathTools.RoundStr(Algorithm.UnitTools.ConvertMass(double.Parse(attributrs ["m"].Value), MassUnit.kg), true);
-		items[8].setUnitLbContent(Algorithm.UnitTools.MassUnitStr + "/m");
+		items[6].value = MathTools.RoundStr(UnitTools.ConvertLength2(A, LengthUnit.cm), true);
+		items[6].setUnitLbContent(UnitTools.SectionAreaUnitStr + "²");	
+		items[11].value = MathTools.RoundStr(UnitTools.ConvertLengthIntoPropertyUnit(double.Parse(attributrs["x0"].Value), LengthUnit.cm), true);
+		items[11].setUnitLbContent(UnitTools.SectionPropertyUnitStr);
+		items[12].value = MathTools.RoundStr(UnitTools.ConvertLength4(double.Parse(attributrs ["Ix"].Value), LengthUnit.cm), true);
+		items[12].setUnitLbContent(UnitTools.SectionPropertyUnitStr + "^4");
+		items[13].value = MathTools.RoundStr(UnitTools.ConvertLengthIntoPropertyUnit(ix, LengthUnit.cm), true);
+		items[13].setUnitLbContent(UnitTools.SectionPropertyUnitStr);
+		items[14].value =MathTools.RoundStr(UnitTools.ConvertLength3(Wx, LengthUnit.cm), true);
+		items[14].setUnitLbContent(UnitTools.SectionPropertyUnitStr + "³");
+		items[15].value = MathTools.RoundStr(UnitTools.ConvertLength4(double.Parse(attributrs ["Iy"].Value), LengthUnit.cm), true);
+		items[15].setUnitLbContent(UnitTools.SectionPropertyUnitStr + "^4");
+		items[16].value = MathTools.RoundStr(UnitTools.ConvertLengthIntoPropertyUnit(iy, LengthUnit.cm), true);
+		items[16].setUnitLbContent(UnitTools.SectionPropertyUnitStr);
+		items[17].value = MathTools.RoundStr(UnitTools.ConvertLength3(Wymax, LengthUnit.cm), true);
+		items[17].setUnitLbContent(UnitTools.SectionPropertyUnitStr + "³");
+		items[18].value = MathTools.RoundStr(UnitTools.ConvertLength3(Wymin, LengthUnit.cm), true);
+		items[18].setUnitLbContent(UnitTools.SectionPropertyUnitStr + "³");
+		items[19].value = MathTools.RoundStr(UnitTools.ConvertLength4(Iy1, LengthUnit.cm), true);
+		items[19].setUnitLbContent(UnitTools.SectionPropertyUnitStr + "^4");
+		items[20].value = MathTools.RoundStr(UnitTools.ConvertLengthIntoPropertyUnit(double.Parse(attributrs ["e0"].Value), LengthUnit.cm), true);
+		items[20].setUnitLbContent(UnitTools.SectionPropertyUnitStr);
+		items[21].value = MathTools.RoundStr(UnitTools.ConvertLength4(double.Parse(attributrs ["It"].Value), LengthUnit.cm), true);
+		items[21].setUnitLbContent(UnitTools.SectionPropertyUnitStr + "^4");
+		items[22].value = MathTools.RoundStr(UnitTools.ConvertLength6(double.Parse(attributrs ["Iw"].Value), LengthUnit.cm), true);
+		items[22].setUnitLbContent(UnitTools.SectionPropertyUnitStr + "^6");
+		items[24].value = MathTools.RoundStr(UnitTools.ConvertLength4(double.Parse(attributrs ["Ww1"].Value), LengthUnit.cm), true);
+		items[24].setUnitLbContent(UnitTools.SectionPropertyUnitStr + "^4");
+		items[25].value = MathTools.RoundStr(UnitTools.ConvertLength4(double.Parse(attributrs ["Ww2"].Value), LengthUnit.cm), true);
+		items[25].setUnitLbContent(UnitTools.SectionPropertyUnitStr + "^4");
+		items[8].value = MathTools.RoundStr(UnitTools.ConvertMass(double.Parse(attributrs ["m"].Value), MassUnit.kg), true);
+		items[8].setUnitLbContent(UnitTools.MassUnitStr + "/m");
 	}
 }

@@ -125,31 +125,31 @@ public class GameManager35:MonoBehaviour, IReturnCtrl, IHelpCtrl, ISetCtrl, ISav
     //刷新,切断
     void dropdowns1Changed(int index)
     {
-        // This assumes the item at index 35 is a GameInput2. Any other type makes ele null and the
+        // This assumes the item at index 35 is a GameInput2. Any other type makes input null and the
         // label writes throw.
-        GameInput2 ele = items[35] as GameInput2;
+        GameInput2 input = items[35] as GameInput2;
         if (index == 0)
         {
             items[34].setAvtive(false);
-            ele.label1.text = "长度";
-            ele.titleLb.text = "L";
-            ele.label2.text = "m";
+            input.label1.text = "长度";
+            input.titleLb.text = "L";
+            input.label2.text = "m";
         }
         else if (index == 1)
         {
             // Slenderness and axis shift both need the axis choice in item 34, so it is shown
             // again for those types.
             items[34].setAvtive(true);
-            ele.label1.text = "计算长度";
-            ele.titleLb.text = "Lo";
-            ele.label2.text = "m";
+            input.label1.text = "计算长度";
+            input.titleLb.text = "Lo";
+            input.label2.text = "m";
         }
         else
         {
             items[34].setAvtive(true);
-            ele.label1.text = "平移距离";
-            ele.titleLb.text = "c";
-            ele.label2.text = "cm";
+            input.label1.text = "平移距离";
+            input.titleLb.text = "c";
+            input.label2.text = "cm";
         }
     }
 
@@ -170,44 +170,44 @@ public class GameManager35:MonoBehaviour, IReturnCtrl, IHelpCtrl, ISetCtrl, ISav
             return;
         }
         string infoStr = string.Empty;
-        double in1Value = 0;
-        // If the input does not parse, in1Value stays 0 and the calculation still runs with 0.
-        double.TryParse(items[35].value, out in1Value);
+        double inputValue = 0;
+        // If the input does not parse, inputValue stays 0 and the calculation still runs with 0.
+        double.TryParse(items[35].value, out inputValue);
 
         switch (items[33].selectedIndex)
         {
             //重量计算
             case 0:
                 // double.Parse throws if the node lacks a numeric "m" attribute.
-                infoStr = WeightCalculation.weightCalculateStr(in1Value, double.Parse(attributrs["m"].Value));
+                infoStr = WeightCalculation.weightCalculateStr(inputValue, double.Parse(attributrs["m"].Value));
                 break;
             //长细比计算
             case 1:
                 // The dropdown index is zero-based while the calculation expects 1 or 2. A value
                 // of 1 uses the x axis, and anything else uses the y axis.
-                int value = items[34].selectedIndex + 1;
-                if (value == 1) {
-                    infoStr = SectionCalculation.slendernessRatioCalculateStr(value, in1Value, ix);
+                int slendernessAxis = items[34].selectedIndex + 1;
+                if (slendernessAxis == 1) {
+                    infoStr = SectionCalculation.slendernessRatioCalculateStr(slendernessAxis, inputValue, ix);
                 } else {
-                    infoStr = SectionCalculation.slendernessRatioCalculateStr(value, in1Value, iy);
+                    infoStr = SectionCalculation.slendernessRatioCalculateStr(slendernessAxis, inputValue, iy);
                 }
 
                 break;
             //移轴
             case 2:
-                int value2 = items[34].selectedIndex + 1;
-                if (value2 == 1) {
-                    infoStr = SectionCalculation.momentOfInertiaMoveCalculateStr(value2, double.Parse(attributrs["Ix"].Value), A, in1Value);
+                int shiftAxis = items[34].selectedIndex + 1;
+                if (shiftAxis == 1) {
+                    infoStr = SectionCalculation.momentOfInertiaMoveCalculateStr(shiftAxis, double.Parse(attributrs["Ix"].Value), A, inputValue);
                 }
                 else {
-                    infoStr = SectionCalculation.momentOfInertiaMoveCalculateStr(value2, double.Parse(attributrs["Iy"].Value), A, in1Value);
+                    infoStr = SectionCalculation.momentOfInertiaMoveCalculateStr(shiftAxis, double.Parse(attributrs["Iy"].Value), A, inputValue);
                 }
                 
                 break;
         }
         //计算结果
         resultLb.text = string.Empty;
-        resultLb.DOText(infoStr + "", 1f,true);
+        resultLb.DOText(infoStr, 1f,true);
     }
 
     /// <summary>
@@ -233,14 +233,14 @@ public class GameManager35:MonoBehaviour, IReturnCtrl, IHelpCtrl, ISetCtrl, ISav
 
     void settingsInputEnded(string valueStr)
     {
-        int result = 0;
-        if (int.TryParse(valueStr, out result))
+        int decimalCount = 0;
+        if (int.TryParse(valueStr, out decimalCount))
         {
             // Only integers from 0 to 10 are accepted. Text that is not an integer is ignored with
             // no alert, and the field keeps what the user typed.
-            if (result >= 0 && result <= 10)
+            if (decimalCount >= 0 && decimalCount <= 10)
             {
-                SettingParas.Decimal = result;
+                SettingParas.Decimal = decimalCount;
                 propertyCalculate();
                 new AlertContainer("参数设置成功\n显示结果为" + SettingParas.Decimal + "位小数", false);
             }
@@ -292,23 +292,23 @@ public class GameManager35:MonoBehaviour, IReturnCtrl, IHelpCtrl, ISetCtrl, ISav
 
         // The file time in 100-ns ticks serves as both the unique file-name part and the saved
         // Date, so the two always match.
-        string dateStr = System.DateTime.Now.ToFileTime().ToString();
+        string dateStr = DateTime.Now.ToFileTime().ToString();
         string path = Application.persistentDataPath + "//" + currentName + "." + dateStr + ".xml";
 
-        XmlElement saveFile = xmlDocument.CreateElement("SaveFile");
+        XmlElement root = xmlDocument.CreateElement("SaveFile");
 
         // The display name uses the raw h and b attributes, not the unit-converted values shown on
         // screen.
-        saveFile.SetAttribute("FileName", "冷弯卷Z" + attributrs["h"].Value + "×" + attributrs["b"].Value);
-        saveFile.SetAttribute("Type", currentName);
-        saveFile.SetAttribute("TypeStr", m_typeStr);
-        saveFile.SetAttribute("SpriteStr", m_spriteStr);
-        saveFile.SetAttribute("Date", dateStr);
+        root.SetAttribute("FileName", "冷弯卷Z" + attributrs["h"].Value + "×" + attributrs["b"].Value);
+        root.SetAttribute("Type", currentName);
+        root.SetAttribute("TypeStr", m_typeStr);
+        root.SetAttribute("SpriteStr", m_spriteStr);
+        root.SetAttribute("Date", dateStr);
         // The node index is stored so that opening the bookmark can locate the same section row
         // again.
-        saveFile.SetAttribute("NodeIndex", GameManagerHelper.NodeIndex + "");
+        root.SetAttribute("NodeIndex", GameManagerHelper.NodeIndex + "");
 
-        xmlDocument.AppendChild(saveFile);
+        xmlDocument.AppendChild(root);
 
         xmlDocument.Save(path);
         new AlertContainer("该截面已收藏成功\n可在收藏栏中快速进入该截面", false);
@@ -339,7 +339,7 @@ public class GameManager35:MonoBehaviour, IReturnCtrl, IHelpCtrl, ISetCtrl, ISav
         double m = double.Parse(xac["m"].Value);
         // Steel weighs 7.85 g/cm³, so a mass per metre m in kg/m divided by 0.785 gives the area
         // in cm². For example, m = 5.0 gives A = 6.369 after rounding to three decimals.
-        A = MathTools.Round((m / 0.785), 3);
+        A = MathTools.Round(m / 0.785, 3);
         //计算各种参数
         double h = double.Parse(xac["h"].Value);
 

@@ -90,18 +90,18 @@ public class GameManager36 : MonoBehaviour, IReturnCtrl, IHelpCtrl, ISetCtrl, IS
     /// chosen calculation: m for lengths, cm for the shift distance.
     /// </summary>
     void dropdowns1Changed(int index) {
-        GameInput2 tempItem = items[35] as GameInput2;
+        GameInput2 input = items[35] as GameInput2;
         if (index == 0) {
             items[34].setAvtive(false);
-            tempItem.label1.text = "长度"; tempItem.titleLb.text = "L"; tempItem.label2.text = "m";
+            input.label1.text = "长度"; input.titleLb.text = "L"; input.label2.text = "m";
         }
         else if (index == 1) {
             items[34].setAvtive(true);
-            tempItem.label1.text = "计算长度"; tempItem.titleLb.text = "Lo"; tempItem.label2.text = "m";
+            input.label1.text = "计算长度"; input.titleLb.text = "Lo"; input.label2.text = "m";
         }
         else {
             items[34].setAvtive(true);
-            tempItem.label1.text = "平移距离"; tempItem.titleLb.text = "c"; tempItem.label2.text = "cm";
+            input.label1.text = "平移距离"; input.titleLb.text = "c"; input.label2.text = "cm";
         }
     }
     public void setInstructElements() {
@@ -131,18 +131,18 @@ public class GameManager36 : MonoBehaviour, IReturnCtrl, IHelpCtrl, ISetCtrl, IS
                 // selectedIndex is zero-based and the calculators take a one-based axis code. Only
                 // 1 selects the x-axis values (ix or Ix); every other index falls through to the
                 // y-axis values.
-                int tempValue1 = items[34].selectedIndex + 1;
-                if (tempValue1 == 1)
-                resultStr = SectionCalculation.slendernessRatioCalculateStr(tempValue1, inputValue, ix);
+                int slendernessAxis = items[34].selectedIndex + 1;
+                if (slendernessAxis == 1)
+                resultStr = SectionCalculation.slendernessRatioCalculateStr(slendernessAxis, inputValue, ix);
                 else
-                resultStr = SectionCalculation.slendernessRatioCalculateStr(tempValue1, inputValue, iy);
+                resultStr = SectionCalculation.slendernessRatioCalculateStr(slendernessAxis, inputValue, iy);
                 break;
             case 2:
-                int tempValue2 = items[34].selectedIndex + 1;
-                if (tempValue2 == 1)
-                resultStr = SectionCalculation.momentOfInertiaMoveCalculateStr(tempValue2, double.Parse(attributrs["Ix"].Value), A, inputValue);
+                int shiftAxis = items[34].selectedIndex + 1;
+                if (shiftAxis == 1)
+                resultStr = SectionCalculation.momentOfInertiaMoveCalculateStr(shiftAxis, double.Parse(attributrs["Ix"].Value), A, inputValue);
                 else
-                resultStr = SectionCalculation.momentOfInertiaMoveCalculateStr(tempValue2, double.Parse(attributrs["Iy"].Value), A, inputValue);
+                resultStr = SectionCalculation.momentOfInertiaMoveCalculateStr(shiftAxis, double.Parse(attributrs["Iy"].Value), A, inputValue);
                 break;
         }
 
@@ -158,7 +158,7 @@ public class GameManager36 : MonoBehaviour, IReturnCtrl, IHelpCtrl, ISetCtrl, IS
 
     void settingsToggles1Changed(bool value) {
         SettingParas.isShowUnit = value;
-        foreach (GameItem tempItem in items) tempItem.setUnitLbActive(value);
+        foreach (GameItem item in items) item.setUnitLbActive(value);
         new AlertContainer("参数设置成功", false);
     }
     /// <summary>
@@ -166,10 +166,10 @@ public class GameManager36 : MonoBehaviour, IReturnCtrl, IHelpCtrl, ISetCtrl, IS
     /// field is reset to the stored value. Only 0 through 10 inclusive are accepted.
     /// </summary>
     void settingsInputEnded(string valueStr) {
-        int decimalValue = 0;
-        if (int.TryParse(valueStr, out decimalValue)) {
-            if (decimalValue >= 0 && decimalValue <= 10) {
-                SettingParas.Decimal = decimalValue;
+        int decimalCount = 0;
+        if (int.TryParse(valueStr, out decimalCount)) {
+            if (decimalCount >= 0 && decimalCount <= 10) {
+                SettingParas.Decimal = decimalCount;
                 // The stored values are re-rendered so the new decimal count applies immediately.
                 propertyCalculate();
                 new AlertContainer("参数设置成功\n显示结果为" + SettingParas.Decimal + "位小数", false);
@@ -209,16 +209,16 @@ public class GameManager36 : MonoBehaviour, IReturnCtrl, IHelpCtrl, ISetCtrl, IS
         XmlDocument xmlDoc = new XmlDocument(); 
         string fileTime = DateTime.Now.ToFileTime().ToString();
         string dataPath = Application.persistentDataPath + "//" + currentName + "." + fileTime + ".xml";
-        XmlElement rootElmet = xmlDoc.CreateElement("SaveFile");
+        XmlElement root = xmlDoc.CreateElement("SaveFile");
         // The display name uses the raw h and b attributes, not the unit-converted values shown on
         // screen.
-        rootElmet.SetAttribute("FileName", "冷弯斜卷Z" + attributrs["h"].Value + "×" + attributrs["b"].Value);
-        rootElmet.SetAttribute("Type", currentName);
-        rootElmet.SetAttribute("TypeStr", m_typeStr);
-        rootElmet.SetAttribute("SpriteStr", m_spriteStr);
-        rootElmet.SetAttribute("Date", fileTime);
-        rootElmet.SetAttribute("NodeIndex", GameManagerHelper.NodeIndex.ToString());
-        xmlDoc.AppendChild(rootElmet);
+        root.SetAttribute("FileName", "冷弯斜卷Z" + attributrs["h"].Value + "×" + attributrs["b"].Value);
+        root.SetAttribute("Type", currentName);
+        root.SetAttribute("TypeStr", m_typeStr);
+        root.SetAttribute("SpriteStr", m_spriteStr);
+        root.SetAttribute("Date", fileTime);
+        root.SetAttribute("NodeIndex", GameManagerHelper.NodeIndex.ToString());
+        xmlDoc.AppendChild(root);
         xmlDoc.Save(dataPath);
         new AlertContainer("该截面已收藏成功\n可在收藏栏中快速进入该截面", false);
     }
@@ -245,12 +245,12 @@ public class GameManager36 : MonoBehaviour, IReturnCtrl, IHelpCtrl, ISetCtrl, IS
         // gives A = 10.000. The radii of gyration below all divide by A, so it must be set before
         // they are computed.
         double m = double.Parse(attributes["m"].Value); A = MathTools.Round(m / 0.785, 3);
-        double h1 = double.Parse(attributes["h"].Value); 
+        double h = double.Parse(attributes["h"].Value); 
         double Ix1 = double.Parse(attributes["Ix1"].Value); ix1 = SectionCalculation.getRadiusOfInertia(Ix1, A);
-        // Wx1 = 20 * Ix1 / h1 mixes units: Ix1 is read as cm^4 and h1 as mm. Half the depth in cm
-        // is h1 / 20, so dividing by that gives the factor of 20. For example, Ix1 = 100 and h1 =
+        // Wx1 = 20 * Ix1 / h mixes units: Ix1 is read as cm^4 and h as mm. Half the depth in cm
+        // is h / 20, so dividing by that gives the factor of 20. For example, Ix1 = 100 and h =
         // 200 give Wx1 = 10.
-        Wx1 = 20 * Ix1 / h1;
+        Wx1 = 20 * Ix1 / h;
         double Iy1 = double.Parse(attributes["Iy1"].Value); iy1 = SectionCalculation.getRadiusOfInertia(Iy1, A);
         double Ix = double.Parse(attributes["Ix"].Value); ix = SectionCalculation.getRadiusOfInertia(Ix, A);
         double Iy = double.Parse(attributes["Iy"].Value); iy = SectionCalculation.getRadiusOfInertia(Iy, A);
@@ -281,8 +281,8 @@ public class GameManager36 : MonoBehaviour, IReturnCtrl, IHelpCtrl, ISetCtrl, IS
         items[3].value = MathTools.RoundStr(UnitTools.ConvertLength(double.Parse(attributrs["a"].Value), LengthUnit.mm), true);
         items[4].value = MathTools.RoundStr(UnitTools.ConvertLength(double.Parse(attributrs["t"].Value), LengthUnit.mm), true);
         for (int i = 1; i <= 4; i++) items[i].setUnitLbContent(UnitTools.SectionSizeUnitStr);
-        // A uses the area unit, ConvertLength2. The radii of gyration use ConvertLengthIntoPropertyUnit, which
-        // differs only by an underscore. Keep them distinct.
+        // A uses the area unit, ConvertLength2. The radii of gyration use the property unit,
+        // ConvertLengthIntoPropertyUnit. Keep them distinct.
         items[6].value = MathTools.RoundStr(UnitTools.ConvertLength2(A, LengthUnit.cm), true);
         items[6].setUnitLbContent(UnitTools.SectionAreaUnitStr + "²");
         items[12].value = MathTools.RoundStr(UnitTools.ConvertLength4(double.Parse(attributrs["Ix1"].Value), LengthUnit.cm), true);

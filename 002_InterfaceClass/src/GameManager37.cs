@@ -69,8 +69,8 @@ public class GameManager37
     {
         Umeng.Analytics.Event("冷弯卷边等边角钢");
         currentName = "37";
-        Transform canvasTF = GameObject.Find("Canvas/MainContainer").transform;
-        resultLb = canvasTF.Find("BottomContainer/Label1").GetComponent<Text>();
+        Transform mainContainer = GameObject.Find("Canvas/MainContainer").transform;
+        resultLb = mainContainer.Find("BottomContainer/Label1").GetComponent<Text>();
         
         //判断是否加载文件
         loadFile(SettingParas.fileName);
@@ -120,27 +120,27 @@ public class GameManager37
     /// </summary>
     private void dropdowns1Changed(int index)
     {
-        GameInput2 tmpGameInput2 = items[28] as GameInput2;
+        GameInput2 input = items[28] as GameInput2;
         if (index == 0)
         {
             items[27].setAvtive(false);
-            tmpGameInput2.label1.text = "长度";
-            tmpGameInput2.titleLb.text = "L";
-            tmpGameInput2.label2.text = "m";
+            input.label1.text = "长度";
+            input.titleLb.text = "L";
+            input.label2.text = "m";
         }
         else if(index == 1)
         {
             items[27].setAvtive(true);
-            tmpGameInput2.label1.text = "计算长度";
-            tmpGameInput2.titleLb.text = "Lo";
-            tmpGameInput2.label2.text = "m";
+            input.label1.text = "计算长度";
+            input.titleLb.text = "Lo";
+            input.label2.text = "m";
         }
         else
         {
             items[27].setAvtive(true);
-            tmpGameInput2.label1.text = "平移距离";
-            tmpGameInput2.titleLb.text = "c";
-            tmpGameInput2.label2.text = "cm";
+            input.label1.text = "平移距离";
+            input.titleLb.text = "c";
+            input.label2.text = "cm";
         }
     }
 
@@ -150,7 +150,7 @@ public class GameManager37
 
     /// <summary>
     /// Non-premium accounts get the purchase window and nothing is calculated. Unparsable input
-    /// leaves tmp1 at 0 rather than failing.
+    /// leaves inputValue at 0 rather than failing.
     /// </summary>
     public void calculateBtnClicked()
     {
@@ -161,37 +161,37 @@ public class GameManager37
         }
         
         string str = string.Empty;
-        double tmp1 = 0;
-        double.TryParse(items[28].value, out tmp1);
+        double inputValue = 0;
+        double.TryParse(items[28].value, out inputValue);
         switch (items[26].selectedIndex)
         {
             case 0:
-                str = WeightCalculation.weightCalculateStr(tmp1, double.Parse(attributrs["m"].Value));
+                str = WeightCalculation.weightCalculateStr(inputValue, double.Parse(attributrs["m"].Value));
                 break;
             case 1:
                 // The axis dropdown is zero-based but the calculators take 1 for the x axis and 2
                 // for the y axis. The radius passed must match that axis.
-                int index = items[27].selectedIndex + 1;
-                if (index == 1)
+                int slendernessAxis = items[27].selectedIndex + 1;
+                if (slendernessAxis == 1)
                 {
-                    str = SectionCalculation.slendernessRatioCalculateStr(index, tmp1, ix);
+                    str = SectionCalculation.slendernessRatioCalculateStr(slendernessAxis, inputValue, ix);
                 }
                 else
                 {
-                    str = SectionCalculation.slendernessRatioCalculateStr(index, tmp1, iy);
+                    str = SectionCalculation.slendernessRatioCalculateStr(slendernessAxis, inputValue, iy);
                 }
                 break;
             case 2:
-                int index2 = items[27].selectedIndex + 1;
-                if (index2 == 1)
+                int shiftAxis = items[27].selectedIndex + 1;
+                if (shiftAxis == 1)
                 {
                     // Shifts the tabulated axis inertia Ix or Iy from the node, not the derived
                     // Ix0 or Ix1, using area A.
-                    str = SectionCalculation.momentOfInertiaMoveCalculateStr(index2, double.Parse(attributrs["Ix"].Value), A, tmp1);
+                    str = SectionCalculation.momentOfInertiaMoveCalculateStr(shiftAxis, double.Parse(attributrs["Ix"].Value), A, inputValue);
                 }
                 else
                 {
-                    str = SectionCalculation.momentOfInertiaMoveCalculateStr(index2, double.Parse(attributrs["Iy"].Value), A, tmp1);
+                    str = SectionCalculation.momentOfInertiaMoveCalculateStr(shiftAxis, double.Parse(attributrs["Iy"].Value), A, inputValue);
                 }
                 break;
         }
@@ -199,7 +199,7 @@ public class GameManager37
         // Clears the label first so the one-second DOTween typing animation starts from empty
         // text.
         resultLb.text = string.Empty;
-        resultLb.DOText(str + "", 1);
+        resultLb.DOText(str, 1);
     }
 
     public void clearBtnClicked()
@@ -222,12 +222,12 @@ public class GameManager37
     //设置几位有效小数
     private void settingsInputEnded(string valueStr)
     {
-        int value = 0;
-        if (int.TryParse(valueStr, out value))
+        int decimalCount = 0;
+        if (int.TryParse(valueStr, out decimalCount))
         {
-            if (value >= 0 && value <= 10)
+            if (decimalCount >= 0 && decimalCount <= 10)
             {
-                SettingParas.Decimal = value;
+                SettingParas.Decimal = decimalCount;
                 propertyCalculate();
                 new AlertContainer("参数设置成功\n显示结果为" + SettingParas.Decimal + "位小数");
             }
@@ -280,17 +280,17 @@ public class GameManager37
         // two favourites.
         string date = DateTime.Now.ToFileTime().ToString();
         filepath = Application.persistentDataPath + "//" + currentName + "." + date + ".xml";
-        XmlElement tmpXmlElem = xmlDoc.CreateElement("SaveFile"); //创建名为"SaveFile"的节点
+        XmlElement root = xmlDoc.CreateElement("SaveFile"); //创建名为"SaveFile"的节点
         longFileName = "冷弯卷边等角" + attributrs["b"].Value + "×" + attributrs["a"].Value;
-        tmpXmlElem.SetAttribute("FileName", longFileName);
-        tmpXmlElem.SetAttribute("Type", currentName);
-        tmpXmlElem.SetAttribute("TypeStr", m_typeStr);
-        tmpXmlElem.SetAttribute("SpriteStr", m_spriteStr);
-        tmpXmlElem.SetAttribute("Date", date);
+        root.SetAttribute("FileName", longFileName);
+        root.SetAttribute("Type", currentName);
+        root.SetAttribute("TypeStr", m_typeStr);
+        root.SetAttribute("SpriteStr", m_spriteStr);
+        root.SetAttribute("Date", date);
         // NodeIndex records which section row was shown, so a favourite can reopen the same entry.
-        tmpXmlElem.SetAttribute("NodeIndex", GameManagerHelper.NodeIndex + "");
+        root.SetAttribute("NodeIndex", GameManagerHelper.NodeIndex + "");
 
-        xmlDoc.AppendChild(tmpXmlElem);
+        xmlDoc.AppendChild(root);
         xmlDoc.Save(filepath);
         new AlertContainer("该截面已收藏成功\n可在收藏栏中快速进入该截面");
     }

@@ -55,8 +55,8 @@ public class GameManager38
     {
         Umeng.Analytics.Event("冷弯薄壁圆钢管");
         currentName = "38";
-        Transform canvasTF = GameObject.Find("Canvas/MainContainer").transform;
-        resultLb = canvasTF.Find("BottomContainer/Label1").GetComponent<Text>();
+        Transform mainContainer = GameObject.Find("Canvas/MainContainer").transform;
+        resultLb = mainContainer.Find("BottomContainer/Label1").GetComponent<Text>();
 
         //判断是否加载文件
         loadFile(SettingParas.fileName);
@@ -97,27 +97,27 @@ public class GameManager38
 
     private void dropdowns1Changed(int index)
     {
-        GameInput2 tmpGameInput2 = items[15] as GameInput2;
+        GameInput2 input = items[15] as GameInput2;
         if (index == 0)
         {
             items[14].setAvtive(false);
-            tmpGameInput2.label1.text = "长度";
-            tmpGameInput2.titleLb.text = "L";
-            tmpGameInput2.label2.text = "m";
+            input.label1.text = "长度";
+            input.titleLb.text = "L";
+            input.label2.text = "m";
         }
         else if (index == 1)
         {
             items[14].setAvtive(true);
-            tmpGameInput2.label1.text = "计算长度";
-            tmpGameInput2.titleLb.text = "Lo";
-            tmpGameInput2.label2.text = "m";
+            input.label1.text = "计算长度";
+            input.titleLb.text = "Lo";
+            input.label2.text = "m";
         }
         else
         {
             items[14].setAvtive(true);
-            tmpGameInput2.label1.text = "平移距离";
-            tmpGameInput2.titleLb.text = "c";
-            tmpGameInput2.label2.text = "cm";
+            input.label1.text = "平移距离";
+            input.titleLb.text = "c";
+            input.label2.text = "cm";
         }
     }
 
@@ -134,26 +134,26 @@ public class GameManager38
         }
 
         string str = string.Empty;
-        double tmp1 = 0;
-        double.TryParse(items[15].value, out tmp1);
+        double inputValue = 0;
+        double.TryParse(items[15].value, out inputValue);
         switch (items[13].selectedIndex)
         {
             case 0:
-                str = WeightCalculation.weightCalculateStr(tmp1, double.Parse(attributrs["m"].Value));
+                str = WeightCalculation.weightCalculateStr(inputValue, double.Parse(attributrs["m"].Value));
                 break;
             case 1:
                 // A round tube has one radius of gyration for every axis, so the axis selection is
                 // ignored and axis 1 is always passed.
-                str = SectionCalculation.slendernessRatioCalculateStr(1, tmp1, i);
+                str = SectionCalculation.slendernessRatioCalculateStr(1, inputValue, i);
                 break;
             case 2:
                 // Shifted inertia always uses the single tube inertia I.
-                str = SectionCalculation.momentOfInertiaMoveCalculateStr(1, I, A, tmp1);
+                str = SectionCalculation.momentOfInertiaMoveCalculateStr(1, I, A, inputValue);
                 break;
         }
         
         resultLb.text = string.Empty;
-        resultLb.DOText(str + "", 1);
+        resultLb.DOText(str, 1);
     }
 
     public void clearBtnClicked()
@@ -176,12 +176,12 @@ public class GameManager38
     //设置几位有效小数
     private void settingsInputEnded(string valueStr)
     {
-        int value = 0;
-        if (int.TryParse(valueStr, out value))
+        int decimalCount = 0;
+        if (int.TryParse(valueStr, out decimalCount))
         {
-            if (value >= 0 && value <= 10)
+            if (decimalCount >= 0 && decimalCount <= 10)
             {
-                SettingParas.Decimal = value;
+                SettingParas.Decimal = decimalCount;
                 propertyCalculate();
                 new AlertContainer("参数设置成功\n显示结果为" + SettingParas.Decimal + "位小数");
             }
@@ -228,16 +228,16 @@ public class GameManager38
         XmlDocument xmlDoc = new XmlDocument(); //新建XML文档
         string date = DateTime.Now.ToFileTime().ToString();
         filepath = Application.persistentDataPath + "//" + currentName + "." + date + ".xml";
-        XmlElement tmpXmlElem = xmlDoc.CreateElement("SaveFile"); //创建名为"SaveFile"的节点
+        XmlElement root = xmlDoc.CreateElement("SaveFile"); //创建名为"SaveFile"的节点
         longFileName = "冷弯圆管" + attributrs["d"].Value + "×" + attributrs["t"].Value;
-        tmpXmlElem.SetAttribute("FileName", longFileName);
-        tmpXmlElem.SetAttribute("Type", currentName);
-        tmpXmlElem.SetAttribute("TypeStr", m_typeStr);
-        tmpXmlElem.SetAttribute("SpriteStr", m_spriteStr);
-        tmpXmlElem.SetAttribute("Date", date);
-        tmpXmlElem.SetAttribute("NodeIndex", GameManagerHelper.NodeIndex + "");
+        root.SetAttribute("FileName", longFileName);
+        root.SetAttribute("Type", currentName);
+        root.SetAttribute("TypeStr", m_typeStr);
+        root.SetAttribute("SpriteStr", m_spriteStr);
+        root.SetAttribute("Date", date);
+        root.SetAttribute("NodeIndex", GameManagerHelper.NodeIndex + "");
 
-        xmlDoc.AppendChild(tmpXmlElem);
+        xmlDoc.AppendChild(root);
         xmlDoc.Save(filepath);
         new AlertContainer("该截面已收藏成功\n可在收藏栏中快速进入该截面");
     }
@@ -268,7 +268,7 @@ public class GameManager38
         double d0 = d - 2 * t;
         // The constant is π/64, so I = π(d⁴ − d0⁴)/64 with inner diameter d0 = d − 2t. For
         // example, d = 2 cm and t = 0.5 cm give d0 = 1 and I ≈ 0.736.
-        I = 0.04908738521234052 * ((d * d * d * d) - (d0 * d0 * d0 * d0));
+        I = Math.PI / 64 * ((d * d * d * d) - (d0 * d0 * d0 * d0));
         i = SectionCalculation.getRadiusOfInertia(I, A);
         // The extreme fibre sits at d/2, so W = I/(d/2) = 2I/d. With the figures above, W ≈ 0.736.
         W = 2 * I / d;

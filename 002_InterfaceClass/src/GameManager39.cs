@@ -187,48 +187,48 @@ public class GameManager39 :MonoBehaviour, IReturnCtrl, IHelpCtrl, ISetCtrl, ISa
         }
 
         string str = string.Empty;
-        double num = 0;
-        // If the input is empty or not a number, TryParse leaves num at 0, so the calculation runs
+        double inputValue = 0;
+        // If the input is empty or not a number, TryParse leaves inputValue at 0, so the calculation runs
         // with zero instead of failing.
-        double.TryParse(items[29].value, out num);
+        double.TryParse(items[29].value, out inputValue);
         switch (items[27].selectedIndex)
         {
             case 0:
-                str = WeightCalculation.weightCalculateStr(num, double.Parse(attributrs["m"].Value));
+                str = WeightCalculation.weightCalculateStr(inputValue, double.Parse(attributrs["m"].Value));
                 break;
             case 1:
                 // The axis dropdown index is shifted by one, so 1 means the x-x axis and 2 means
                 // the y-y axis.
-                int index1 = items[28].selectedIndex + 1;
-                if(index1 == 1)
+                int slendernessAxis = items[28].selectedIndex + 1;
+                if(slendernessAxis == 1)
                 {
                     // Slenderness uses the x-x and y-y radii of gyration computed in
                     // loadGameItems, not the x0 or y0 ones.
-                    str = SectionCalculation.slendernessRatioCalculateStr(index1, num, ix);
+                    str = SectionCalculation.slendernessRatioCalculateStr(slendernessAxis, inputValue, ix);
                 }
                 else
                 {
-                    str = SectionCalculation.slendernessRatioCalculateStr(index1, num, iy);
+                    str = SectionCalculation.slendernessRatioCalculateStr(slendernessAxis, inputValue, iy);
                 }
                 break;
             case 2:
-                int index2 = items[28].selectedIndex + 1;
-                if(index2 == 1)
+                int shiftAxis = items[28].selectedIndex + 1;
+                if(shiftAxis == 1)
                 {
                     // The moment of inertia for the shift is read straight from the table each
                     // time, while the area A is the value derived from mass.
-                    str = SectionCalculation.momentOfInertiaMoveCalculateStr(index2, double.Parse(attributrs["Ix"].Value), A, num);
+                    str = SectionCalculation.momentOfInertiaMoveCalculateStr(shiftAxis, double.Parse(attributrs["Ix"].Value), A, inputValue);
                 }
                 else
                 {
-                    str = SectionCalculation.momentOfInertiaMoveCalculateStr(index2, double.Parse(attributrs["Iy"].Value), A, num);
+                    str = SectionCalculation.momentOfInertiaMoveCalculateStr(shiftAxis, double.Parse(attributrs["Iy"].Value), A, inputValue);
                 }
                 break;
         }
         // The label is cleared first so the typing tween always starts from empty text rather than
         // from the previous result.
         resultLb.text = string.Empty;
-        resultLb.DOText(str.ToString(), 1f);
+        resultLb.DOText(str, 1f);
     }
 
     //清除按钮被点击
@@ -246,9 +246,9 @@ public class GameManager39 :MonoBehaviour, IReturnCtrl, IHelpCtrl, ISetCtrl, ISa
     {
         SettingParas.isShowUnit = value;
 
-        foreach (var obj in items)
+        foreach (var item in items)
         {
-            obj.setUnitLbActive(value);
+            item.setUnitLbActive(value);
         }
         new AlertContainer("参数设置成功", false);
     }
@@ -256,16 +256,16 @@ public class GameManager39 :MonoBehaviour, IReturnCtrl, IHelpCtrl, ISetCtrl, ISa
     //小数点位数设置
     void settingsInputEnded(string valueStr)
     {
-        int num = 0;
+        int decimalCount = 0;
         // Text that is not an integer is ignored silently, with no alert and no reset of the
         // field.
-        if (int.TryParse(valueStr, out num))
+        if (int.TryParse(valueStr, out decimalCount))
         {
             // The allowed range is 0 to 10 decimal places. A value outside it is rejected, and the
             // field is put back to the current setting.
-            if (num >= 0 && num <= 10)
+            if (decimalCount >= 0 && decimalCount <= 10)
             {
-                SettingParas.Decimal = num;
+                SettingParas.Decimal = decimalCount;
                 // Every displayed value is recomputed so the new precision applies at once.
                 propertyCalculate();
                 new AlertContainer("参数设置成功\n显示结果为" + SettingParas.Decimal + "位小数", false);
@@ -361,21 +361,21 @@ public class GameManager39 :MonoBehaviour, IReturnCtrl, IHelpCtrl, ISetCtrl, ISa
     //加载游戏界面数据
     private void loadGameItems(XmlNode node)
     {
-        XmlAttributeCollection attributrs = node.Attributes;
+        XmlAttributeCollection attributes = node.Attributes;
 
-        double m = double.Parse(attributrs["m"].Value);
+        double m = double.Parse(attributes["m"].Value);
         // A steel density of 7.85 g/cm³ turns mass per metre in kg/m into area in cm², since area
         // equals m divided by 0.785. For example, m = 7.85 gives A = 10.000.
         A = MathTools.Round(m / 0.785, 3);
-        double Ix0 = double.Parse(attributrs["Ix0"].Value);
+        double Ix0 = double.Parse(attributes["Ix0"].Value);
         // All four radii are derived from the same mass-based A, so they move together if the area
         // formula changes.
         ix0 = SectionCalculation.getRadiusOfInertia(Ix0, A);
-        double Iy0 = double.Parse(attributrs["Iy0"].Value);
+        double Iy0 = double.Parse(attributes["Iy0"].Value);
         iy0 = SectionCalculation.getRadiusOfInertia(Iy0, A);
-        double Ix = double.Parse(attributrs["Ix"].Value);
+        double Ix = double.Parse(attributes["Ix"].Value);
         ix = SectionCalculation.getRadiusOfInertia(Ix, A);
-        double Iy = double.Parse(attributrs["Iy"].Value);
+        double Iy = double.Parse(attributes["Iy"].Value);
         iy = SectionCalculation.getRadiusOfInertia(Iy, A);
 
         // These items are switched to the special size layout before any values are written into
@@ -391,7 +391,7 @@ public class GameManager39 :MonoBehaviour, IReturnCtrl, IHelpCtrl, ISetCtrl, ISa
         items[22].setElementSpecialSize();
         items[24].setElementSpecialSize();
         // The tga value is shown as raw table text, with no unit conversion or rounding.
-        items[25].value = attributrs["tga"].Value;
+        items[25].value = attributes["tga"].Value;
 
         propertyCalculate();
     }
