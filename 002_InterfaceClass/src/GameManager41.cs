@@ -179,45 +179,45 @@ public class GameManager41 :MonoBehaviour, IReturnCtrl, IHelpCtrl, ISetCtrl, ISa
         }
 
         string str = string.Empty;
-        double num = 0;
-        // If the input is empty or not a number, TryParse leaves num at 0, so the calculation runs
+        double inputValue = 0;
+        // If the input is empty or not a number, TryParse leaves inputValue at 0, so the calculation runs
         // with zero.
-        double.TryParse(items[22].value, out num);
+        double.TryParse(items[22].value, out inputValue);
         switch (items[20].selectedIndex)
         {
             case 0:
-                str = WeightCalculation.weightCalculateStr(num, double.Parse(attributrs["m"].Value));
+                str = WeightCalculation.weightCalculateStr(inputValue, double.Parse(attributrs["m"].Value));
                 break;
             case 1:
                 // The axis dropdown index is shifted by one, so 1 means the x-x axis and 2 means
                 // the y-y axis.
-                int index1 = items[21].selectedIndex + 1;
-                if(index1 == 1)
+                int slendernessAxis = items[21].selectedIndex + 1;
+                if(slendernessAxis == 1)
                 {
-                    str = SectionCalculation.slendernessRatioCalculateStr(index1, num, ix);
+                    str = SectionCalculation.slendernessRatioCalculateStr(slendernessAxis, inputValue, ix);
                 }
                 else
                 {
-                    str = SectionCalculation.slendernessRatioCalculateStr(index1, num, iy);
+                    str = SectionCalculation.slendernessRatioCalculateStr(slendernessAxis, inputValue, iy);
                 }
                 break;
             case 2:
-                int index2 = items[21].selectedIndex + 1;
-                if(index2 == 1)
+                int shiftAxis = items[21].selectedIndex + 1;
+                if(shiftAxis == 1)
                 {
                     // This uses the computed Ix and Iy, because this table has no moment of
                     // inertia columns.
-                    str = SectionCalculation.momentOfInertiaMoveCalculateStr(index2, Ix, A, num);
+                    str = SectionCalculation.momentOfInertiaMoveCalculateStr(shiftAxis, Ix, A, inputValue);
                 }
                 else
                 {
-                    str = SectionCalculation.momentOfInertiaMoveCalculateStr(index2, Iy, A, num);
+                    str = SectionCalculation.momentOfInertiaMoveCalculateStr(shiftAxis, Iy, A, inputValue);
                 }
                 break;
         }
         // The label is cleared first so the typing tween starts from empty text.
         resultLb.text = string.Empty;
-        resultLb.DOText(str.ToString(), 1f);
+        resultLb.DOText(str, 1f);
     }
 
     //清除按钮被点击
@@ -244,14 +244,14 @@ public class GameManager41 :MonoBehaviour, IReturnCtrl, IHelpCtrl, ISetCtrl, ISa
     //小数点位数设置
     void settingsInputEnded(string valueStr)
     {
-        int num = 0;
-        if (int.TryParse(valueStr, out num))
+        int decimalCount = 0;
+        if (int.TryParse(valueStr, out decimalCount))
         {
             // The allowed range is 0 to 10 decimal places. A value outside it is rejected, and the
             // field is reset to the current setting.
-            if (num >= 0 && num <= 10)
+            if (decimalCount >= 0 && decimalCount <= 10)
             {
-                SettingParas.Decimal = num;
+                SettingParas.Decimal = decimalCount;
                 propertyCalculate();
                 new AlertContainer("参数设置成功\n显示结果为" + SettingParas.Decimal + "位小数", false);
             }

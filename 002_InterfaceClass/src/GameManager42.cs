@@ -185,28 +185,28 @@ public class GameManager42 : MonoBehaviour, InterfaceClass.IReturnCtrl, Interfac
                 break;
             case 1:
                 //长细比
-                int dIndex1 = items[23].selectedIndex + 1;
-                if (dIndex1 == (int)InterfaceClass.ExchangeDirection.Horizontal)
+                int slendernessAxis = items[23].selectedIndex + 1;
+                if (slendernessAxis == (int)InterfaceClass.ExchangeDirection.Horizontal)
                 {
-                    result = SectionCalculation.slendernessRatioCalculateStr(dIndex1, inputValue, ix);
+                    result = SectionCalculation.slendernessRatioCalculateStr(slendernessAxis, inputValue, ix);
                 }
                 else
                 {
-                    result = SectionCalculation.slendernessRatioCalculateStr(dIndex1, inputValue, iy);
+                    result = SectionCalculation.slendernessRatioCalculateStr(slendernessAxis, inputValue, iy);
                 }
                 break;
             case 2:
                 //惯性矩
-                int dIndex2 = items[23].selectedIndex + 1;
-                if (dIndex2 == (int)InterfaceClass.ExchangeDirection.Horizontal)
+                int shiftAxis = items[23].selectedIndex + 1;
+                if (shiftAxis == (int)InterfaceClass.ExchangeDirection.Horizontal)
                 {
                     // Ix is read again from the node in its stored units rather than from a field,
                     // so the tabulated value is always used here.
-                    result =  SectionCalculation.momentOfInertiaMoveCalculateStr(dIndex2, double.Parse(this.attributrs["Ix"].Value), A, inputValue);
+                    result =  SectionCalculation.momentOfInertiaMoveCalculateStr(shiftAxis, double.Parse(this.attributrs["Ix"].Value), A, inputValue);
                 }
                 else
                 {
-                    result = SectionCalculation.momentOfInertiaMoveCalculateStr(dIndex2, double.Parse(this.attributrs["Iy"].Value), A, inputValue);
+                    result = SectionCalculation.momentOfInertiaMoveCalculateStr(shiftAxis, double.Parse(this.attributrs["Iy"].Value), A, inputValue);
                 }
                 break;
         }
@@ -214,7 +214,7 @@ public class GameManager42 : MonoBehaviour, InterfaceClass.IReturnCtrl, Interfac
         // Cleared first so DOText types the new result from empty over one second instead of
         // morphing from the old text.
         resultLb.text = string.Empty;
-        resultLb.DOText(result.ToString(), 1.0f);
+        resultLb.DOText(result, 1.0f);
     }
 
     public void clearBtnClicked()
@@ -271,36 +271,36 @@ public class GameManager42 : MonoBehaviour, InterfaceClass.IReturnCtrl, Interfac
     /// </summary>
     private void propertyCalculate()
     {
-        items[3].value = MathTools.RoundStr(Algorithm.UnitTools.ConvertLength(double.Parse(attributrs["H"].Value)), true);
-        items[4].value = MathTools.RoundStr(Algorithm.UnitTools.ConvertLength(double.Parse(attributrs["B"].Value)), true);
-        items[5].value = MathTools.RoundStr(Algorithm.UnitTools.ConvertLength(double.Parse(attributrs["C"].Value)), true);
-        items[6].value = MathTools.RoundStr(Algorithm.UnitTools.ConvertLength(double.Parse(attributrs["tw"].Value)), true);
-        items[7].value = MathTools.RoundStr(Algorithm.UnitTools.ConvertLength(double.Parse(attributrs["tf"].Value)), true);
-        items[8].value = MathTools.RoundStr(Algorithm.UnitTools.ConvertLength(double.Parse(attributrs["r"].Value)), true);
+        items[3].value = MathTools.RoundStr(UnitTools.ConvertLength(double.Parse(attributrs["H"].Value)), true);
+        items[4].value = MathTools.RoundStr(UnitTools.ConvertLength(double.Parse(attributrs["B"].Value)), true);
+        items[5].value = MathTools.RoundStr(UnitTools.ConvertLength(double.Parse(attributrs["C"].Value)), true);
+        items[6].value = MathTools.RoundStr(UnitTools.ConvertLength(double.Parse(attributrs["tw"].Value)), true);
+        items[7].value = MathTools.RoundStr(UnitTools.ConvertLength(double.Parse(attributrs["tf"].Value)), true);
+        items[8].value = MathTools.RoundStr(UnitTools.ConvertLength(double.Parse(attributrs["r"].Value)), true);
 
         // Items 3 to 8 are the six section dimensions and share the section-size unit.
         for (int i = 3; i <= 8;i++)
         {
-            items[i].setUnitLbContent(Algorithm.UnitTools.SectionSizeUnitStr);           
+            items[i].setUnitLbContent(UnitTools.SectionSizeUnitStr);           
         }
 
-        items[10].value = MathTools.RoundStr(Algorithm.UnitTools.ConvertLength2(A, LengthUnit.cm), true);
-        items[10].setUnitLbContent(Algorithm.UnitTools.SectionAreaUnitStr + "²");
+        items[10].value = MathTools.RoundStr(UnitTools.ConvertLength2(A, LengthUnit.cm), true);
+        items[10].setUnitLbContent(UnitTools.SectionAreaUnitStr + "²");
 
-        items[15].value = MathTools.RoundStr(Algorithm.UnitTools.ConvertLength4(double.Parse(attributrs["Ix"].Value), LengthUnit.cm), true);
-        items[16].value = MathTools.RoundStr(Algorithm.UnitTools.ConvertLength4(double.Parse(attributrs["Iy"].Value), LengthUnit.cm), true);
-        items[15].setUnitLbContent(Algorithm.UnitTools.SectionPropertyUnitStr + "^4");
-        items[16].setUnitLbContent(Algorithm.UnitTools.SectionPropertyUnitStr + "^4");
+        items[15].value = MathTools.RoundStr(UnitTools.ConvertLength4(double.Parse(attributrs["Ix"].Value), LengthUnit.cm), true);
+        items[16].value = MathTools.RoundStr(UnitTools.ConvertLength4(double.Parse(attributrs["Iy"].Value), LengthUnit.cm), true);
+        items[15].setUnitLbContent(UnitTools.SectionPropertyUnitStr + "^4");
+        items[16].setUnitLbContent(UnitTools.SectionPropertyUnitStr + "^4");
 
-        items[17].value = MathTools.RoundStr(Algorithm.UnitTools.ConvertLengthIntoPropertyUnit(ix, LengthUnit.cm), true);
-        items[18].value = MathTools.RoundStr(Algorithm.UnitTools.ConvertLengthIntoPropertyUnit(iy, LengthUnit.cm), true);
-        items[17].setUnitLbContent(Algorithm.UnitTools.SectionPropertyUnitStr);
-        items[18].setUnitLbContent(Algorithm.UnitTools.SectionPropertyUnitStr);
+        items[17].value = MathTools.RoundStr(UnitTools.ConvertLengthIntoPropertyUnit(ix, LengthUnit.cm), true);
+        items[18].value = MathTools.RoundStr(UnitTools.ConvertLengthIntoPropertyUnit(iy, LengthUnit.cm), true);
+        items[17].setUnitLbContent(UnitTools.SectionPropertyUnitStr);
+        items[18].setUnitLbContent(UnitTools.SectionPropertyUnitStr);
 
-        items[19].value = MathTools.RoundStr(Algorithm.UnitTools.ConvertLength3(Wx, LengthUnit.cm), true);
-        items[20].value = MathTools.RoundStr(Algorithm.UnitTools.ConvertLength3(Wy, LengthUnit.cm), true);
-        items[19].setUnitLbContent(Algorithm.UnitTools.SectionPropertyUnitStr  + "³");
-        items[20].setUnitLbContent(Algorithm.UnitTools.SectionPropertyUnitStr + "³");
+        items[19].value = MathTools.RoundStr(UnitTools.ConvertLength3(Wx, LengthUnit.cm), true);
+        items[20].value = MathTools.RoundStr(UnitTools.ConvertLength3(Wy, LengthUnit.cm), true);
+        items[19].setUnitLbContent(UnitTools.SectionPropertyUnitStr  + "³");
+        items[20].setUnitLbContent(UnitTools.SectionPropertyUnitStr + "³");
 
         items[12].value = MathTools.RoundStr(UnitTools.ConvertMass(double.Parse(attributrs["m"].Value)), true);
         items[12].setUnitLbContent(UnitTools.MassUnitStr + "/m");
@@ -321,15 +321,15 @@ public class GameManager42 : MonoBehaviour, InterfaceClass.IReturnCtrl, Interfac
 
     private void settingsInputEnded(string valueStr)
     {
-        int value = 0;
+        int decimalCount = 0;
 
-        if (int.TryParse(valueStr, out value))
+        if (int.TryParse(valueStr, out decimalCount))
         {
             // Only 0 to 10 decimals are accepted; anything else is rejected and the field is reset
             // to the current value, and text that is not a number is ignored without a message.
-            if (value >= 0 && value <= 10)
+            if (decimalCount >= 0 && decimalCount <= 10)
             {
-                InterfaceClass.SettingParas.Decimal = value;
+                InterfaceClass.SettingParas.Decimal = decimalCount;
                 propertyCalculate();
                 new InterfaceClass.AlertContainer("参数设置成功\n显示结果为" + InterfaceClass.SettingParas.Decimal + "位小数", false);
             }
@@ -343,7 +343,7 @@ public class GameManager42 : MonoBehaviour, InterfaceClass.IReturnCtrl, Interfac
 
     private void settingsDropdowns1Changed(int value)
     {
-        InterfaceClass.SettingParas.sizeUnit = (Algorithm.LengthUnit)value;
+        InterfaceClass.SettingParas.sizeUnit = (LengthUnit)value;
         propertyCalculate();
 
         new InterfaceClass.AlertContainer("参数设置成功\n截面尺寸单位已切换", false);
@@ -352,7 +352,7 @@ public class GameManager42 : MonoBehaviour, InterfaceClass.IReturnCtrl, Interfac
 
     private void settingsDropdowns2Changed(int value)
     {
-        InterfaceClass.SettingParas.areaUnit = (Algorithm.LengthUnit)value;
+        InterfaceClass.SettingParas.areaUnit = (LengthUnit)value;
         propertyCalculate();
 
         new InterfaceClass.AlertContainer("参数设置成功", false);
@@ -361,7 +361,7 @@ public class GameManager42 : MonoBehaviour, InterfaceClass.IReturnCtrl, Interfac
 
     private void settingsDropdowns3Changed(int value)
     {
-        InterfaceClass.SettingParas.propertyUnit = (Algorithm.LengthUnit)value;
+        InterfaceClass.SettingParas.propertyUnit = (LengthUnit)value;
         propertyCalculate();
         new InterfaceClass.AlertContainer("参数设置成功", false);
 
@@ -369,7 +369,7 @@ public class GameManager42 : MonoBehaviour, InterfaceClass.IReturnCtrl, Interfac
 
     private void settingsDropdowns4Changed(int value)
     {
-        InterfaceClass.SettingParas.massUnit = (Algorithm.MassUnit)value;
+        InterfaceClass.SettingParas.massUnit = (MassUnit)value;
         propertyCalculate();
         new InterfaceClass.AlertContainer("参数设置成功", false);
     }
@@ -385,7 +385,7 @@ public class GameManager42 : MonoBehaviour, InterfaceClass.IReturnCtrl, Interfac
     {
         XmlDocument doc = new XmlDocument();
         string saveDate = System.DateTime.Now.ToFileTime().ToString();
-        string tempStr = Application.persistentDataPath + "//" + currentName + "." + saveDate + ".xml";
+        string path = Application.persistentDataPath + "//" + currentName + "." + saveDate + ".xml";
 
         //设置根节点
         XmlElement root = doc.CreateElement("SaveFile");
@@ -398,7 +398,7 @@ public class GameManager42 : MonoBehaviour, InterfaceClass.IReturnCtrl, Interfac
         // values are saved for this screen.
         root.SetAttribute("NodeIndex", GameManagerHelper.NodeIndex.ToString());
         doc.AppendChild(root);
-        doc.Save(tempStr);
+        doc.Save(path);
         new InterfaceClass.AlertContainer("该截面已收藏成功\n可在收藏栏中快速进入该截面", false);
 
     }

@@ -8,7 +8,7 @@ using Algorithm;
 
 /// <summary>
 /// Screen that computes the properties of a plain steel pipe from the outer diameter D and the
-/// inner diameter d entered by the user, recalculating whenever an input, the material or a setting
+/// wall thickness t entered by the user, recalculating whenever an input, the material or a setting
 /// changes.
 /// </summary>
 public class GameManager51 : MonoBehaviour, InterfaceClass.IReturnCtrl, InterfaceClass.IHelpCtrl, InterfaceClass.ISetCtrl, InterfaceClass.IClearCtrl, InterfaceClass.ISaveCtrl, InterfaceClass.ICalculateCtrl
@@ -95,7 +95,7 @@ public class GameManager51 : MonoBehaviour, InterfaceClass.IReturnCtrl, Interfac
         items[16].addListiner(dropdowns2Changed);
         items[17].setAvtive(false);
 
-        // A bookmark is loaded before the first calculation so that the restored D, d and material
+        // A bookmark is loaded before the first calculation so that the restored D, t and material
         // are what get computed.
         loadFile(InterfaceClass.SettingParas.fileName);
         propertyCalculate();
@@ -109,7 +109,7 @@ public class GameManager51 : MonoBehaviour, InterfaceClass.IReturnCtrl, Interfac
         items[12].setUnitLbContent(UnitTools.SectionPropertyUnitStr);
         items[13].setUnitLbContent(UnitTools.SectionPropertyUnitStr + "³");
         items[14].setUnitLbContent(UnitTools.SectionPropertyUnitStr + "³");
-        items[6].setUnitLbContent(Algorithm.UnitTools.MassUnitStr + "/m");
+        items[6].setUnitLbContent(UnitTools.MassUnitStr + "/m");
 
         //设置界面
         popItems = InterfaceClass.PopContainerFactory.createPopItems("Xmls/" + currentName);
@@ -153,36 +153,36 @@ public class GameManager51 : MonoBehaviour, InterfaceClass.IReturnCtrl, Interfac
         {
             case 0:
                 //重量
-                result = WeightCalculation.weightCalculateStr (inputValue, Algorithm.MathTools.Round (m));
+                result = WeightCalculation.weightCalculateStr (inputValue, MathTools.Round (m));
                 break;
             case 1:
                 //长细比
-                int dIndex1 = items[17].selectedIndex + 1;
-                if (dIndex1 == (int)InterfaceClass.ExchangeDirection.Horizontal)
+                int slendernessAxis = items[17].selectedIndex + 1;
+                if (slendernessAxis == (int)InterfaceClass.ExchangeDirection.Horizontal)
                 {
-                    result = SectionCalculation.slendernessRatioCalculateStr(dIndex1, inputValue, ix);
+                    result = SectionCalculation.slendernessRatioCalculateStr(slendernessAxis, inputValue, ix);
                 }
                 else
                 {
-                    result = SectionCalculation.slendernessRatioCalculateStr(dIndex1, inputValue, iy);
+                    result = SectionCalculation.slendernessRatioCalculateStr(slendernessAxis, inputValue, iy);
                 }
                 break;
             case 2:
                 //惯性矩
-                int dIndex2 = items[17].selectedIndex + 1;
-                if (dIndex2 == (int)InterfaceClass.ExchangeDirection.Horizontal)
+                int shiftAxis = items[17].selectedIndex + 1;
+                if (shiftAxis == (int)InterfaceClass.ExchangeDirection.Horizontal)
                 {
-                    result = SectionCalculation.momentOfInertiaMoveCalculateStr(dIndex2, Ix, A, inputValue);
+                    result = SectionCalculation.momentOfInertiaMoveCalculateStr(shiftAxis, Ix, A, inputValue);
                 }
                 else
                 {
-                    result = SectionCalculation.momentOfInertiaMoveCalculateStr(dIndex2, Iy, A, inputValue);
+                    result = SectionCalculation.momentOfInertiaMoveCalculateStr(shiftAxis, Iy, A, inputValue);
                 }
                 break;
         }
 
         resultLb.text = string.Empty;
-        resultLb.DOText(result.ToString(), 1.0f);
+        resultLb.DOText(result, 1.0f);
     }
 
     public void clearBtnClicked()
@@ -196,7 +196,7 @@ public class GameManager51 : MonoBehaviour, InterfaceClass.IReturnCtrl, Interfac
     #region 物体功能实现
 
     /// <summary>
-    /// Unparsed inputs stay 0, so an empty D and d give A = 0 and ix = sqrt(0/0), which is NaN and
+    /// Unparsed inputs stay 0, so an empty D and t give A = 0 and ix = sqrt(0/0), which is NaN and
     /// is shown as such.
     /// </summary>
     private void propertyCalculate()
@@ -204,28 +204,28 @@ public class GameManager51 : MonoBehaviour, InterfaceClass.IReturnCtrl, Interfac
         //面积，质量计算，也就是核心属性的计算
 
         double D = 0;
-        double d = 0;
+        double t = 0;
         // Density comes from the selected material; index 4 replaces it with the typed value, and
-        // a failed parse of that value sets gamma to 0.
-        double gamma = WeightCalculation.getDensity(items[2].selectedIndex);
+        // a failed parse of that value sets density to 0.
+        double density = WeightCalculation.getDensity(items[2].selectedIndex);
 
         double.TryParse(items[0].value, out D);
-        double.TryParse(items[1].value, out d);
+        double.TryParse(items[1].value, out t);
 
         if (items[2].selectedIndex == 4)//构件材料的beta的外部输入情况
         {
-            double.TryParse(items[3].value, out gamma);
+            double.TryParse(items[3].value, out density);
         }
 
-        m = WeightCalculation.steelPipeWeightCalculate (D, d, gamma);
+        m = WeightCalculation.steelPipeWeightCalculate (D, t, density);
 
-        A = SectionCalculation.steelPipeACalculate (D, d);
-        Ix = Iy = SectionCalculation.steelPipeICalculate (D, d);
-        // For a pipe, sqrt(I/A) works out to sqrt(D² + d²)/4; for example D = 100 and d = 80 give
+        A = SectionCalculation.steelPipeACalculate (D, t);
+        Ix = Iy = SectionCalculation.steelPipeICalculate (D, t);
+        // For a pipe, sqrt(I/A) works out to sqrt(D² + (D - 2t)²)/4; for example D = 100 and t = 10 give
         // about 32.02.
         ix = iy = System.Math.Sqrt(Ix / A);
 
-        double Wx = SectionCalculation.steelPipeWCalculate (D, d);
+        double Wx = SectionCalculation.steelPipeWCalculate (D, t);
 
         items[5].value = MathTools.RoundStr(UnitTools.ConvertLength2(A, LengthUnit.cm), true);
         items[6].value = MathTools.RoundStr(UnitTools.ConvertMass(m), true);
@@ -243,37 +243,37 @@ public class GameManager51 : MonoBehaviour, InterfaceClass.IReturnCtrl, Interfac
     }
 
     /// <summary>
-    /// This only validates and warns; propertyCalculate always runs afterwards, even when d is
+    /// This only validates and warns; propertyCalculate always runs afterwards, even when t is
     /// larger than D.
     /// </summary>
     private void inputsEnded(string value)
     {
         double D = 0;
-        double d = 0;
-        double gamma = 7.85;
-        bool isCorrect = true;
+        double t = 0;
+        double density = 7.85;
+        bool isOK = true;
         if (double.TryParse(items[0].value, out D) == false)
         {
-            isCorrect = false;
+            isOK = false;
         }
-        if (double.TryParse(items[1].value, out d)==false)
+        if (double.TryParse(items[1].value, out t)==false)
         {
-            isCorrect = false;
+            isOK = false;
         }
         if (items[2].selectedIndex == 4)
         {
-            if (double.TryParse(items[3].value, out gamma) == false)
+            if (double.TryParse(items[3].value, out density) == false)
             {
-                isCorrect = false;
+                isOK = false;
             }
         }
 
         // The size check takes precedence over the format warning, so only one alert is shown.
-        if (d > D)
+        if (t > D)
         {
             new InterfaceClass.AlertContainer("壁厚应比外径小", true);
         }
-        else if (isCorrect==false)
+        else if (isOK==false)
         {
             new InterfaceClass.AlertContainer("有参数格式错误，\n自动处理为0",false);
         }
@@ -343,13 +343,13 @@ public class GameManager51 : MonoBehaviour, InterfaceClass.IReturnCtrl, Interfac
 
     private void settingsInputEnded(string valueStr)
     {
-        int value = 0;
+        int decimalCount = 0;
 
-        if (int.TryParse(valueStr, out value))
+        if (int.TryParse(valueStr, out decimalCount))
         {
-            if (value >= 0 && value <= 10)
+            if (decimalCount >= 0 && decimalCount <= 10)
             {
-                InterfaceClass.SettingParas.Decimal = value;
+                InterfaceClass.SettingParas.Decimal = decimalCount;
                 propertyCalculate();
                 new InterfaceClass.AlertContainer("参数设置成功", false);
             }
@@ -363,7 +363,7 @@ public class GameManager51 : MonoBehaviour, InterfaceClass.IReturnCtrl, Interfac
 
     private void settingsDropdowns1Changed(int value)
     {
-        InterfaceClass.SettingParas.areaUnit = ((Algorithm.LengthUnit)value);
+        InterfaceClass.SettingParas.areaUnit = (LengthUnit)value;
         propertyCalculate();
 
         items[5].setUnitLbContent(UnitTools.SectionAreaUnitStr + "²");
@@ -372,7 +372,7 @@ public class GameManager51 : MonoBehaviour, InterfaceClass.IReturnCtrl, Interfac
 
     private void settingsDropdowns2Changed(int value)
     {
-        InterfaceClass.SettingParas.propertyUnit = ((Algorithm.LengthUnit)value);
+        InterfaceClass.SettingParas.propertyUnit = (LengthUnit)value;
         propertyCalculate();
 
         items[9].setUnitLbContent(UnitTools.SectionPropertyUnitStr + "^4");
@@ -385,7 +385,7 @@ public class GameManager51 : MonoBehaviour, InterfaceClass.IReturnCtrl, Interfac
 
     private void settingsDropdowns3Changed(int value)
     {
-        InterfaceClass.SettingParas.massUnit = (Algorithm.MassUnit)value;
+        InterfaceClass.SettingParas.massUnit = (MassUnit)value;
         propertyCalculate();
 
         items[6].setUnitLbContent(UnitTools.MassUnitStr + "/m");
@@ -398,11 +398,11 @@ public class GameManager51 : MonoBehaviour, InterfaceClass.IReturnCtrl, Interfac
     {
         XmlDocument doc = new XmlDocument();
         string saveDate = System.DateTime.Now.ToFileTime().ToString();
-        string tempStr = Application.persistentDataPath + "//" + currentName + "." + saveDate + ".xml";
+        string path = Application.persistentDataPath + "//" + currentName + "." + saveDate + ".xml";
 
         //设置根节点
         XmlElement root = doc.CreateElement("SaveFile");
-        // The bookmark name is built from the raw D and d text, for example Φ100×80.
+        // The bookmark name is built from the raw D and t text, for example Φ100×10.
         root.SetAttribute("FileName", "Φ" + items[0].value + "×" + items[1].value);
         root.SetAttribute("Type", currentName);
         root.SetAttribute("TypeStr", typeStr);
@@ -419,7 +419,7 @@ public class GameManager51 : MonoBehaviour, InterfaceClass.IReturnCtrl, Interfac
             root.AppendChild(item.saveXmlElement(itemRoot));
         }
 
-        doc.Save(tempStr);
+        doc.Save(path);
         new InterfaceClass.AlertContainer("该截面已收藏成功\n可在收藏栏中快速进入该截面", false);
 
     }

@@ -48,7 +48,7 @@ public class GameManager510 : MonoBehaviour,IReturnCtrl,IHelpCtrl,ISetCtrl,IClea
 
 	void Start() {
 		
-		currentName = ("510");
+		currentName = "510";
 
 		Umeng.Analytics.Event("510");
 
@@ -77,7 +77,7 @@ public class GameManager510 : MonoBehaviour,IReturnCtrl,IHelpCtrl,ISetCtrl,IClea
 		popItems [0].setElement (SettingParas.isShowUnit);
 		popItems [0].addListiner (settingsToggles1Changed);
 
-		popItems [1].setElement ((SettingParas.Decimal) + string.Empty);
+		popItems [1].setElement (SettingParas.Decimal + string.Empty);
 		popItems [1].addListiner (settingsInputEnded);
 
 		popItems [2].setElement ((int)SettingParas.sizeUnit);
@@ -106,7 +106,7 @@ public class GameManager510 : MonoBehaviour,IReturnCtrl,IHelpCtrl,ISetCtrl,IClea
 		string contentStr = "无计算内容";
 
 		resultLb.text = string.Empty;
-		resultLb.DOText (contentStr.ToString (), 1, true);
+		resultLb.DOText (contentStr, 1, true);
 	}
 	public void clearBtnClicked() {
 		resultLb.GetComponent<LabelCtrl>().playFadeAnimation2();
@@ -207,16 +207,16 @@ public class GameManager510 : MonoBehaviour,IReturnCtrl,IHelpCtrl,ISetCtrl,IClea
 	/// message, and an out-of-range number puts the field back to the current setting.
 	/// </summary>
 	private void settingsInputEnded(string valueStr) {
-		int value = 0;
-		if (Int32.TryParse (valueStr, out value)) {
-			if (value >= 0 && value <= 10) {
-				SettingParas.Decimal = value;
+		int decimalCount = 0;
+		if (Int32.TryParse (valueStr, out decimalCount)) {
+			if (decimalCount >= 0 && decimalCount <= 10) {
+				SettingParas.Decimal = decimalCount;
 				// Redisplays the values so that the new decimal count takes effect at once.
 				propertyCalculate ();
 				new AlertContainer ("参数设置成功", false);
 			} else {
 				new AlertContainer ("小数位限制在0~10", true);
-				popItems[1].setElement ((SettingParas.Decimal) + string.Empty);
+				popItems[1].setElement (SettingParas.Decimal + string.Empty);
 			}
 		}
 	}
@@ -252,18 +252,18 @@ public class GameManager510 : MonoBehaviour,IReturnCtrl,IHelpCtrl,ISetCtrl,IClea
 	public void saveFile(string fileName) {
 
 		XmlDocument xmlDoc = new XmlDocument ();
-		string fileTimeStr = System.DateTime.Now.ToFileTime ().ToString ();
+		string fileTimeStr = DateTime.Now.ToFileTime ().ToString ();
 		string filePathStr = Application.persistentDataPath + "//" + currentName + "." + fileTimeStr + ".xml";
 
-		XmlElement saveFileEle = xmlDoc.CreateElement ("SaveFile");
-		saveFileEle.SetAttribute ("FileName", items [0].value);
-		saveFileEle.SetAttribute ("Type", currentName);
-		saveFileEle.SetAttribute ("TypeStr", this.m_typeStr);
-		saveFileEle.SetAttribute ("SpriteStr", this.m_spriteStr);
-		saveFileEle.SetAttribute ("Date", fileTimeStr);
-		saveFileEle.SetAttribute ("NodeIndex", GameManagerHelper.NodeIndex.ToString ());
+		XmlElement root = xmlDoc.CreateElement ("SaveFile");
+		root.SetAttribute ("FileName", items [0].value);
+		root.SetAttribute ("Type", currentName);
+		root.SetAttribute ("TypeStr", this.m_typeStr);
+		root.SetAttribute ("SpriteStr", this.m_spriteStr);
+		root.SetAttribute ("Date", fileTimeStr);
+		root.SetAttribute ("NodeIndex", GameManagerHelper.NodeIndex.ToString ());
 
-		xmlDoc.AppendChild (saveFileEle);
+		xmlDoc.AppendChild (root);
 		xmlDoc.Save (filePathStr);
 		new AlertContainer ("该截面已收藏成功\n可在收藏栏中快速进入该截面", false);
 	}

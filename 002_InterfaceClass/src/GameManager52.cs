@@ -34,7 +34,7 @@ public class GameManager52 : MonoBehaviour,IReturnCtrl,IHelpCtrl,ISetCtrl,IClear
 
 	void Start() {
 		
-		currentName = ("52");
+		currentName = "52";
 
 		Umeng.Analytics.Event("镀锌直缝电焊钢管");
 
@@ -67,7 +67,7 @@ public class GameManager52 : MonoBehaviour,IReturnCtrl,IHelpCtrl,ISetCtrl,IClear
 		popItems [0].setElement (SettingParas.isShowUnit);
 		popItems [0].addListiner (settingsToggles1Changed);
 
-		popItems [1].setElement ((SettingParas.Decimal) + string.Empty);
+		popItems [1].setElement (SettingParas.Decimal + string.Empty);
 		popItems [1].addListiner (settingsInputEnded);
 	}
 
@@ -87,51 +87,51 @@ public class GameManager52 : MonoBehaviour,IReturnCtrl,IHelpCtrl,ISetCtrl,IClear
 			return;
 		}
 
-		bool isSuccessCalculate = true;
+		bool isOK = true;
 
 		// Mode 1 of dropdown 11 shows a text result based on the grade and the second input, not a
 		// weight. The values parsed from items 0 and 6 in this branch are not used.
 		if (items [11].selectedIndex == 1) {
 
-			double thickness = 0;
+			double c = 0;
 			double outerDiameter;
 			if (Double.TryParse (items [0].value, out outerDiameter) == false)
-				isSuccessCalculate = false;
-			double innerDiameter;
-			if (Double.TryParse (items [1].value, out innerDiameter) == false) {
-				isSuccessCalculate = false;
+				isOK = false;
+			double thickness;
+			if (Double.TryParse (items [1].value, out thickness) == false) {
+				isOK = false;
 				new AlertContainer ("有参数格式错误，\n自动处理为0", false);
 			}
-			if (Double.TryParse (items [6].value, out thickness) == false)
-				isSuccessCalculate = false;
+			if (Double.TryParse (items [6].value, out c) == false)
+				isOK = false;
 
-			string contentStr = WeightCalculation.galvanizedStraightSteelPipeCStr (items[5].selectedIndex+1, innerDiameter);
+			string contentStr = WeightCalculation.galvanizedStraightSteelPipeCStr (items[5].selectedIndex+1, thickness);
 
 			resultLb.text = string.Empty;
-			resultLb.DOText (contentStr.ToString (), 1, false);
+			resultLb.DOText (contentStr, 1, false);
 
 			return;
 		}
 
 		// Total weight comes from the length and the unit weight displayed in item 9. Any value
 		// that fails to parse is counted as 0, and a single alert covers all such failures.
-		double length;
-		if (Double.TryParse (items [12].value, out length) == false) {
-			length = 0;
-			isSuccessCalculate = false;
+		double inputValue;
+		if (Double.TryParse (items [12].value, out inputValue) == false) {
+			inputValue = 0;
+			isOK = false;
 		}
 
-		double factor;
-		if (Double.TryParse (items [9].value, out factor) == false) {
-			factor = 0;
-			isSuccessCalculate = false;
+		double unitWeight;
+		if (Double.TryParse (items [9].value, out unitWeight) == false) {
+			unitWeight = 0;
+			isOK = false;
 		}
 
-		if (isSuccessCalculate == false) {
+		if (isOK == false) {
 			new AlertContainer ("有参数格式错误，\n自动处理为0", false);
 		}
 
-		string totalMassStr = WeightCalculation.weightCalculateStr (length, factor);
+		string totalMassStr = WeightCalculation.weightCalculateStr (inputValue, unitWeight);
 		resultLb.text = string.Empty;
 		resultLb.DOText (totalMassStr, 1, false);
 	}
@@ -148,42 +148,42 @@ public class GameManager52 : MonoBehaviour,IReturnCtrl,IHelpCtrl,ISetCtrl,IClear
 	private void unitMassCalculate() {
 
 		double outerDiameter = 0;
-		double innerDiameter = 0;
-		double factor = WeightCalculation.getDensity(items[2].selectedIndex);
-		bool isSuccessCalculate = true;
-		double k = 0;
+		double thickness = 0;
+		double density = WeightCalculation.getDensity(items[2].selectedIndex);
+		bool isOK = true;
+		double c = 0;
 
 		if (Double.TryParse (items[0].value, out outerDiameter) == false) {
-			isSuccessCalculate = false;
+			isOK = false;
 		}
-		if (Double.TryParse (items[1].value, out innerDiameter) == false) {
-			isSuccessCalculate = false;
+		if (Double.TryParse (items[1].value, out thickness) == false) {
+			isOK = false;
 		}
-		if (items [4].selectedIndex != 0 && Double.TryParse (items[6].value, out k) == false) {
-			isSuccessCalculate = false;
+		if (items [4].selectedIndex != 0 && Double.TryParse (items[6].value, out c) == false) {
+			isOK = false;
 		}
 		// Density index 4 means a custom density typed into item 3. A failed parse there leaves
-		// factor at 0 and the weight comes out as 0.
-		if (items [2].selectedIndex == 4 && Double.TryParse (items[3].value, out factor) == false) {
-			isSuccessCalculate = false;
+		// density at 0 and the weight comes out as 0.
+		if (items [2].selectedIndex == 4 && Double.TryParse (items[3].value, out density) == false) {
+			isOK = false;
 		}
 
-		// The alert for inner diameter larger than outer diameter takes priority over the parse
+		// The alert for wall thickness larger than outer diameter takes priority over the parse
 		// alert. The calculation still goes on after either one.
-		if (innerDiameter > outerDiameter) {
+		if (thickness > outerDiameter) {
 			new AlertContainer ("壁厚应比外径小", true);
-		} else if (isSuccessCalculate == false) {
+		} else if (isOK == false) {
 			new AlertContainer ("有参数格式错误，\n自动处理为0", false);
 		}
 
 		double result = 0;
 		if (items [4].selectedIndex == 0) {
-			result = WeightCalculation.galvanizedStraightSteelPipeWeightCalculate (out k, items [5].selectedIndex + 1,
-				outerDiameter, innerDiameter, factor);
-			items [6].value = MathTools.RoundStr (k, true);
+			result = WeightCalculation.galvanizedStraightSteelPipeWeightCalculate (out c, items [5].selectedIndex + 1,
+				outerDiameter, thickness, density);
+			items [6].value = MathTools.RoundStr (c, true);
 
 		} else {
-			result = k * WeightCalculation.steelPipeWeightCalculate (outerDiameter, innerDiameter, factor);
+			result = c * WeightCalculation.steelPipeWeightCalculate (outerDiameter, thickness, density);
 		}
 		items[9].value = MathTools.RoundStr (result, false);
 	}
@@ -244,14 +244,14 @@ public class GameManager52 : MonoBehaviour,IReturnCtrl,IHelpCtrl,ISetCtrl,IClear
 	}
 
 	private void settingsInputEnded(string valueStr) {
-		int value = 0;
-		if (Int32.TryParse (valueStr, out value)) {
-			if (value >= 0 && value <= 10) {
-				SettingParas.Decimal = value;
+		int decimalCount = 0;
+		if (Int32.TryParse (valueStr, out decimalCount)) {
+			if (decimalCount >= 0 && decimalCount <= 10) {
+				SettingParas.Decimal = decimalCount;
 				new AlertContainer ("参数设置成功", false);
 			} else {
 				new AlertContainer ("小数位限制在0~10", true);
-				popItems[1].setElement ((SettingParas.Decimal) + string.Empty);
+				popItems[1].setElement (SettingParas.Decimal + string.Empty);
 			}
 		}
 	}
@@ -263,21 +263,21 @@ public class GameManager52 : MonoBehaviour,IReturnCtrl,IHelpCtrl,ISetCtrl,IClear
 	public void saveFile(string fileName) {
 
 		XmlDocument xmlDoc = new XmlDocument ();
-		string fileTimeStr = System.DateTime.Now.ToFileTime ().ToString ();
+		string fileTimeStr = DateTime.Now.ToFileTime ().ToString ();
 		string filePathStr = Application.persistentDataPath + "//" + currentName + "." + fileTimeStr + ".xml";
 
-		XmlElement saveFileEle = xmlDoc.CreateElement ("SaveFile");
-		saveFileEle.SetAttribute ("FileName", "镀锌电焊Φ" + items [0].value + "×" + items [1].value);
-		saveFileEle.SetAttribute ("Type", currentName);
-		saveFileEle.SetAttribute ("TypeStr", this.m_typeStr);
-		saveFileEle.SetAttribute ("SpriteStr", this.m_spriteStr);
-		saveFileEle.SetAttribute ("Date", fileTimeStr);
+		XmlElement root = xmlDoc.CreateElement ("SaveFile");
+		root.SetAttribute ("FileName", "镀锌电焊Φ" + items [0].value + "×" + items [1].value);
+		root.SetAttribute ("Type", currentName);
+		root.SetAttribute ("TypeStr", this.m_typeStr);
+		root.SetAttribute ("SpriteStr", this.m_spriteStr);
+		root.SetAttribute ("Date", fileTimeStr);
 
-		xmlDoc.AppendChild (saveFileEle);
+		xmlDoc.AppendChild (root);
 
 		foreach (GameItem item in items) {
 			XmlElement itemEle = xmlDoc.CreateElement ("Item");
-			saveFileEle.AppendChild (item.saveXmlElement (itemEle));
+			root.AppendChild (item.saveXmlElement (itemEle));
 		}
 
 		xmlDoc.Save (filePathStr);

@@ -92,28 +92,28 @@ public class GameManager54 : MonoBehaviour,IReturnCtrl,IHelpCtrl,ISetCtrl,ISaveC
     //修改输入栏
     private void dropdowns1Changed(int index)
     {
-        var temp = items[18] as GameInput2;
+        var input = items[18] as GameInput2;
         // Index 0 is weight, 1 is slenderness, and anything else is treated as the shifted-axis
         // calculation.
         switch (index)
         {
             case 0: //理论线重量计算
                 items[17].setAvtive(false);
-                temp.label1.text = "长度";
-                temp.titleLb.text = "L";
-                temp.label2.text = "m";
+                input.label1.text = "长度";
+                input.titleLb.text = "L";
+                input.label2.text = "m";
                 break;
             case 1: //长细比计算
                 items[17].setAvtive(true);
-                temp.label1.text = "计算长度";
-                temp.titleLb.text = "Lo";
-                temp.label2.text = "m";
+                input.label1.text = "计算长度";
+                input.titleLb.text = "Lo";
+                input.label2.text = "m";
                 break;
             default: //平移轴惯性矩计算
                 items[17].setAvtive(true);
-                temp.label1.text = "平移距离";
-                temp.titleLb.text = "c";
-                temp.label2.text = "cm";
+                input.label1.text = "平移距离";
+                input.titleLb.text = "c";
+                input.label2.text = "cm";
                 break;
         }
     }
@@ -134,41 +134,41 @@ public class GameManager54 : MonoBehaviour,IReturnCtrl,IHelpCtrl,ISetCtrl,ISaveC
         }
 
         string str = string.Empty;
-        double p = 0;
-        // A non-numeric entry leaves p at 0 and the calculation still runs with zero.
-        Double.TryParse(items[18].value, out p); //输入框参数
+        double inputValue = 0;
+        // A non-numeric entry leaves inputValue at 0 and the calculation still runs with zero.
+        Double.TryParse(items[18].value, out inputValue); //输入框参数
 
         switch (items[16].selectedIndex) //选择计算方式
         {
             case 0: //理论线重量
-                str = WeightCalculation.weightCalculateStr(p, double.Parse(attributrs["m"].Value));
+                str = WeightCalculation.weightCalculateStr(inputValue, double.Parse(attributrs["m"].Value));
                 break;
 
             case 1: //长细比
                 // The axis dropdown is 0-based, while the calculation helpers take axis 1 or 2.
-                int index1 = items[17].selectedIndex + 1;
-                if (index1 == 1)
+                int slendernessAxis = items[17].selectedIndex + 1;
+                if (slendernessAxis == 1)
                 {
-                    str = SectionCalculation.slendernessRatioCalculateStr(index1, p, ix);
+                    str = SectionCalculation.slendernessRatioCalculateStr(slendernessAxis, inputValue, ix);
                 }
                 else
                 {
-                    str = SectionCalculation.slendernessRatioCalculateStr(index1, p, iy);
+                    str = SectionCalculation.slendernessRatioCalculateStr(slendernessAxis, inputValue, iy);
                 }
                 break;
 
             case 2: //平移轴惯性矩
                 // Both axes use the single tabulated I, because the square section is symmetric.
-                int index = items[17].selectedIndex + 1;
-                if (index == 1)
+                int shiftAxis = items[17].selectedIndex + 1;
+                if (shiftAxis == 1)
                 {
-                    str = SectionCalculation.momentOfInertiaMoveCalculateStr(index,
-                    double.Parse(attributrs["I"].Value), A, p);
+                    str = SectionCalculation.momentOfInertiaMoveCalculateStr(shiftAxis,
+                    double.Parse(attributrs["I"].Value), A, inputValue);
                 }
                 else
                 {
-                    str = SectionCalculation.momentOfInertiaMoveCalculateStr(index,
-                    double.Parse(attributrs["I"].Value), A, p);
+                    str = SectionCalculation.momentOfInertiaMoveCalculateStr(shiftAxis,
+                    double.Parse(attributrs["I"].Value), A, inputValue);
                 }
                 break;
         }
@@ -176,14 +176,14 @@ public class GameManager54 : MonoBehaviour,IReturnCtrl,IHelpCtrl,ISetCtrl,ISaveC
         // Clear the label before the DOTween typing animation so that old text does not show under
         // the new result.
         resultLb.text = string.Empty;
-        resultLb.DOText("" + str, 1.0f, true, ScrambleMode.None);
+        resultLb.DOText(str, 1.0f, true, ScrambleMode.None);
     }
 
     //清除按钮点击事件
     public void clearBtnClicked()
     {
-        (items[18].objTransform).GetComponentInChildren<LabelCtrl>().playFadeAnimation();
-        (resultLb.GetComponent<LabelCtrl>()).playFadeAnimation2();
+        items[18].objTransform.GetComponentInChildren<LabelCtrl>().playFadeAnimation();
+        resultLb.GetComponent<LabelCtrl>().playFadeAnimation2();
     }
 
     //设参数置框更新事件
@@ -199,14 +199,14 @@ public class GameManager54 : MonoBehaviour,IReturnCtrl,IHelpCtrl,ISetCtrl,ISaveC
 
     private void settingsInputEnded(string valueStr)
     {
-        int value = 0;
-        if (Int32.TryParse(valueStr, out value))
+        int decimalCount = 0;
+        if (Int32.TryParse(valueStr, out decimalCount))
         {
             // Decimal places are limited to 0 to 10; an out-of-range value restores the previous
             // setting in the field, and unparsable text is ignored without any message.
-            if (value>=0 && value<=10)
+            if (decimalCount>=0 && decimalCount<=10)
             {
-                SettingParas.Decimal = value;
+                SettingParas.Decimal = decimalCount;
                 propertyCalculate(); //重新计算刷新数值                
                 new AlertContainer("参数设置成功\n显示结果为" + SettingParas.Decimal + "位小数", false);
             }
@@ -259,16 +259,16 @@ public class GameManager54 : MonoBehaviour,IReturnCtrl,IHelpCtrl,ISetCtrl,ISaveC
         string dateTime = DateTime.Now.ToFileTime().ToString();
         string path = Application.persistentDataPath + "//" + currentName + "." + dateTime + ".xml";
 
-        XmlElement saveNode = xml.CreateElement("SaveFile");
-        saveNode.SetAttribute("FileName", "方钢管" + attributrs["a"].Value + "×" + attributrs["s"].Value);
-        saveNode.SetAttribute("Type", currentName);
-        saveNode.SetAttribute("TypeStr", m_typeStr);
-        saveNode.SetAttribute("SpriteStr", m_spriteStr);
-        saveNode.SetAttribute("Date", dateTime);
+        XmlElement root = xml.CreateElement("SaveFile");
+        root.SetAttribute("FileName", "方钢管" + attributrs["a"].Value + "×" + attributrs["s"].Value);
+        root.SetAttribute("Type", currentName);
+        root.SetAttribute("TypeStr", m_typeStr);
+        root.SetAttribute("SpriteStr", m_spriteStr);
+        root.SetAttribute("Date", dateTime);
         // NodeIndex records which tabulated section row this favourite reopens.
-        saveNode.SetAttribute("NodeIndex", GameManagerHelper.NodeIndex.ToString());
+        root.SetAttribute("NodeIndex", GameManagerHelper.NodeIndex.ToString());
 
-        xml.AppendChild(saveNode);
+        xml.AppendChild(root);
         xml.Save(path);
 
         new AlertContainer("该截面已收藏成功\n可在收藏栏中快速进入该截面", false);
@@ -296,11 +296,11 @@ public class GameManager54 : MonoBehaviour,IReturnCtrl,IHelpCtrl,ISetCtrl,ISaveC
         A = MathTools.Round(m / 0.785, 3);
         items[6].setElementSpecialSize();
 
-        double b = double.Parse(attributes["a"].Value);
-        double i = double.Parse(attributes["I"].Value);
+        double a = double.Parse(attributes["a"].Value);
+        double I = double.Parse(attributes["I"].Value);
         // A square tube has one tabulated I, so both radii of gyration share it.
-        ix = iy = SectionCalculation.getRadiusOfInertia(i, A);
-        Wx = Wy = ((20 * i) / (b));
+        ix = iy = SectionCalculation.getRadiusOfInertia(I, A);
+        Wx = Wy = 20 * I / a;
         items[9].setElementSpecialSize();
         items[10].setElementSpecialSize();
 

@@ -94,28 +94,28 @@ public class GameManager55 : MonoBehaviour, IReturnCtrl, IHelpCtrl, ISetCtrl, IS
     //修改输入栏
     private void dropdowns1Changed(int index)
     {
-        var temp = items[19] as GameInput2;
+        var input = items[19] as GameInput2;
         // Index 0 is weight, 1 is slenderness, and any other value is the shifted-axis mode, which
         // takes a distance in cm.
         switch (index)
         {
             case 0: //理论线重量计算
                 items[18].setAvtive(false);
-                temp.label1.text = "长度";
-                temp.titleLb.text = "L";
-                temp.label2.text = "m";
+                input.label1.text = "长度";
+                input.titleLb.text = "L";
+                input.label2.text = "m";
                 break;
             case 1: //长细比计算
                 items[18].setAvtive(true);
-                temp.label1.text = "计算长度";
-                temp.titleLb.text = "Lo";
-                temp.label2.text = "m";
+                input.label1.text = "计算长度";
+                input.titleLb.text = "Lo";
+                input.label2.text = "m";
                 break;
             default: //平移轴惯性矩计算
                 items[18].setAvtive(true);
-                temp.label1.text = "平移距离";
-                temp.titleLb.text = "c";
-                temp.label2.text = "cm";
+                input.label1.text = "平移距离";
+                input.titleLb.text = "c";
+                input.label2.text = "cm";
                 break;
         }
     }
@@ -136,42 +136,42 @@ public class GameManager55 : MonoBehaviour, IReturnCtrl, IHelpCtrl, ISetCtrl, IS
         }
 
         string str = string.Empty;
-        double p = 0;
-        // A non-numeric entry leaves p at 0 and the calculation proceeds with zero.
-        Double.TryParse(items[19].value, out p); //输入框参数
+        double inputValue = 0;
+        // A non-numeric entry leaves inputValue at 0 and the calculation proceeds with zero.
+        Double.TryParse(items[19].value, out inputValue); //输入框参数
 
         switch (items[17].selectedIndex) //选择计算方式
         {
             case 0: //理论线重量
-                str = WeightCalculation.weightCalculateStr(p, double.Parse(attributrs["m"].Value));
+                str = WeightCalculation.weightCalculateStr(inputValue, double.Parse(attributrs["m"].Value));
                 break;
 
             case 1: //长细比
                 // The axis dropdown is 0-based, and the helpers expect axis 1 (x) or 2 (y).
-                int index1 = items[18].selectedIndex + 1;
-                if (index1 == 1)
+                int slendernessAxis = items[18].selectedIndex + 1;
+                if (slendernessAxis == 1)
                 {
-                    str = SectionCalculation.slendernessRatioCalculateStr(index1, p, ix);
+                    str = SectionCalculation.slendernessRatioCalculateStr(slendernessAxis, inputValue, ix);
                 }
                 else
                 {
-                    str = SectionCalculation.slendernessRatioCalculateStr(index1, p, iy);
+                    str = SectionCalculation.slendernessRatioCalculateStr(slendernessAxis, inputValue, iy);
                 }
                 break;
 
             // The shifted-axis calculation uses the tabulated Ix or Iy for the chosen axis
             // together with the derived area A.
             case 2: //平移轴惯性矩
-                int index = items[18].selectedIndex + 1;
-                if (index == 1)
+                int shiftAxis = items[18].selectedIndex + 1;
+                if (shiftAxis == 1)
                 {
-                    str = SectionCalculation.momentOfInertiaMoveCalculateStr(index,
-                    double.Parse(attributrs["Ix"].Value), A, p);
+                    str = SectionCalculation.momentOfInertiaMoveCalculateStr(shiftAxis,
+                    double.Parse(attributrs["Ix"].Value), A, inputValue);
                 }
                 else
                 {
-                    str = SectionCalculation.momentOfInertiaMoveCalculateStr(index,
-                    double.Parse(attributrs["Iy"].Value), A, p);
+                    str = SectionCalculation.momentOfInertiaMoveCalculateStr(shiftAxis,
+                    double.Parse(attributrs["Iy"].Value), A, inputValue);
                 }
                 break;
         }
@@ -179,14 +179,14 @@ public class GameManager55 : MonoBehaviour, IReturnCtrl, IHelpCtrl, ISetCtrl, IS
         // The label is emptied before the one-second DOTween typing animation writes the new
         // result.
         resultLb.text = string.Empty;
-        resultLb.DOText("" + str, 1.0f, true, ScrambleMode.None);
+        resultLb.DOText(str, 1.0f, true, ScrambleMode.None);
     }
 
     //清除按钮点击事件
     public void clearBtnClicked()
     {
-        (items[19].objTransform).GetComponentInChildren<LabelCtrl>().playFadeAnimation();
-        (resultLb.GetComponent<LabelCtrl>()).playFadeAnimation2();
+        items[19].objTransform.GetComponentInChildren<LabelCtrl>().playFadeAnimation();
+        resultLb.GetComponent<LabelCtrl>().playFadeAnimation2();
     }
 
     //设参数置框更新事件
@@ -202,14 +202,14 @@ public class GameManager55 : MonoBehaviour, IReturnCtrl, IHelpCtrl, ISetCtrl, IS
 
     private void settingsInputEnded(string valueStr)
     {
-        int value = 0;
-        if (Int32.TryParse(valueStr, out value))
+        int decimalCount = 0;
+        if (Int32.TryParse(valueStr, out decimalCount))
         {
             // Decimals are accepted only from 0 to 10; otherwise the field reverts, and unparsable
             // input is ignored.
-            if (value >= 0 && value <= 10)
+            if (decimalCount >= 0 && decimalCount <= 10)
             {
-                SettingParas.Decimal = value;
+                SettingParas.Decimal = decimalCount;
                 propertyCalculate(); //重新计算刷新数值                
                 new AlertContainer("参数设置成功\n显示结果为" + SettingParas.Decimal + "位小数", false);
             }
@@ -261,16 +261,16 @@ public class GameManager55 : MonoBehaviour, IReturnCtrl, IHelpCtrl, ISetCtrl, IS
         string dateTime = DateTime.Now.ToFileTime().ToString();
         string path = Application.persistentDataPath + "//" + currentName + "." + dateTime + ".xml";
 
-        XmlElement saveNode = xml.CreateElement("SaveFile");
+        XmlElement root = xml.CreateElement("SaveFile");
         // The display name is built as a × b × s from the tabulated attributes.
-        saveNode.SetAttribute("FileName", "矩形管" + attributrs["a"].Value + "×" + attributrs["b"].Value + "×" + attributrs["s"].Value);
-        saveNode.SetAttribute("Type", currentName);
-        saveNode.SetAttribute("TypeStr", m_typeStr);
-        saveNode.SetAttribute("SpriteStr", m_spriteStr);
-        saveNode.SetAttribute("Date", dateTime);
-        saveNode.SetAttribute("NodeIndex", GameManagerHelper.NodeIndex.ToString());
+        root.SetAttribute("FileName", "矩形管" + attributrs["a"].Value + "×" + attributrs["b"].Value + "×" + attributrs["s"].Value);
+        root.SetAttribute("Type", currentName);
+        root.SetAttribute("TypeStr", m_typeStr);
+        root.SetAttribute("SpriteStr", m_spriteStr);
+        root.SetAttribute("Date", dateTime);
+        root.SetAttribute("NodeIndex", GameManagerHelper.NodeIndex.ToString());
 
-        xml.AppendChild(saveNode);
+        xml.AppendChild(root);
         xml.Save(path);
 
         new AlertContainer("该截面已收藏成功\n可在收藏栏中快速进入该截面", false);
@@ -297,18 +297,17 @@ public class GameManager55 : MonoBehaviour, IReturnCtrl, IHelpCtrl, ISetCtrl, IS
         A = MathTools.Round(m / 0.785, 3);
         items[7].setElementSpecialSize();
 
-        double h = double.Parse(attributes["a"].Value);
+        double a = double.Parse(attributes["a"].Value);
         double b = double.Parse(attributes["b"].Value);
-        // These locals hold moments of inertia and shadow the radius fields, so this.ix and
-        // this.iy are needed for the stored radii.
-        double ix = double.Parse(attributes["Ix"].Value);
-        double iy = double.Parse(attributes["Iy"].Value);
-        this.ix = SectionCalculation.getRadiusOfInertia(ix, A);
-        this.iy = SectionCalculation.getRadiusOfInertia(iy, A);
+        // These locals hold moments of inertia; this.ix and this.iy are the stored radii.
+        double Ix = double.Parse(attributes["Ix"].Value);
+        double Iy = double.Parse(attributes["Iy"].Value);
+        this.ix = SectionCalculation.getRadiusOfInertia(Ix, A);
+        this.iy = SectionCalculation.getRadiusOfInertia(Iy, A);
         // Wx = 2Ix/b with b in mm gives cm³ via the factor 20; for example Ix = 30, b = 60 gives
-        // Wx = 10. Wy uses Iy with h.
-        Wx = ((20 * ix) / (b));
-        Wy = ((20 * iy) / (h));
+        // Wx = 10. Wy uses Iy with a.
+        Wx = 20 * Ix / b;
+        Wy = 20 * Iy / a;
         items[10].setElementSpecialSize();
         items[11].setElementSpecialSize();
 

@@ -149,46 +149,46 @@ public class GameManager56 : MonoBehaviour,IReturnCtrl,IHelpCtrl,ISetCtrl,ISaveC
             return;
         }
         string resultStr=string.Empty;
-        double value=0;
+        double inputValue=0;
         // If parsing fails, the input value stays 0 and the calculation still runs with 0.
-        double.TryParse(items[19].value, out value);
+        double.TryParse(items[19].value, out inputValue);
         switch (items[17].selectedIndex) {
             case 0:
                 // This passes the per-metre mass from the node attribute together with the entered
                 // length.
-                resultStr = Algorithm.WeightCalculation.weightCalculateStr(value, double.Parse(attributrs["m"].Value));
+                resultStr = WeightCalculation.weightCalculateStr(inputValue, double.Parse(attributrs["m"].Value));
                 break;
             case 1:
                 // The dropdown index is shifted to 1 for the x axis and 2 for the y axis, the axis
                 // code the calculation takes.
-                int index1 = items[18].selectedIndex + 1;
+                int slendernessAxis = items[18].selectedIndex + 1;
                 //x轴
-                if (index1 == 1) {
-                    resultStr = Algorithm.SectionCalculation.slendernessRatioCalculateStr(index1, value,ix);
+                if (slendernessAxis == 1) {
+                    resultStr = SectionCalculation.slendernessRatioCalculateStr(slendernessAxis, inputValue,ix);
                 }
                 //y轴
                 else {
-                    resultStr = Algorithm.SectionCalculation.slendernessRatioCalculateStr(index1, value, iy);
+                    resultStr = SectionCalculation.slendernessRatioCalculateStr(slendernessAxis, inputValue, iy);
                 }
                 break;
             case 2:
-                int index2 = items[18].selectedIndex+1;
+                int shiftAxis = items[18].selectedIndex+1;
                 //x轴
-                if (index2==1) {
+                if (shiftAxis==1) {
                     // This passes the raw Ix attribute in cm⁴ and A in cm². It does not use the
                     // unit-converted display value.
-                    resultStr = Algorithm.SectionCalculation.momentOfInertiaMoveCalculateStr(index2, double.Parse(attributrs["Ix"].Value), A, value);
+                    resultStr = SectionCalculation.momentOfInertiaMoveCalculateStr(shiftAxis, double.Parse(attributrs["Ix"].Value), A, inputValue);
                 }
                 //y轴
                 else {
-                    resultStr = Algorithm.SectionCalculation.momentOfInertiaMoveCalculateStr(index2, double.Parse(attributrs["Iy"].Value), A, value);
+                    resultStr = SectionCalculation.momentOfInertiaMoveCalculateStr(shiftAxis, double.Parse(attributrs["Iy"].Value), A, inputValue);
                 }
                 break;
                 
         }
         //滚动显示答案
         resultLb.text = string.Empty;
-        resultLb.DOText(resultStr+string.Empty, 1f, true, ScrambleMode.None);
+        resultLb.DOText(resultStr, 1f, true, ScrambleMode.None);
 
 
     }
@@ -218,12 +218,12 @@ public class GameManager56 : MonoBehaviour,IReturnCtrl,IHelpCtrl,ISetCtrl,ISaveC
     /// </summary>
     /// <param name="valueStr"></param>
     private void settingsInputEnded(string valueStr) {
-        int value = 0;
-        if (int.TryParse(valueStr,out value)) {
+        int decimalCount = 0;
+        if (int.TryParse(valueStr,out decimalCount)) {
             // Only 0 to 10 decimal places are accepted. Out-of-range input is reverted in the
             // popup, and non-integer text is ignored without a message.
-            if (value>=0&&value<=10) {
-                SettingParas.Decimal = value;
+            if (decimalCount>=0&&decimalCount<=10) {
+                SettingParas.Decimal = decimalCount;
                 // This recomputes the display so the new precision shows immediately.
                 propertyCalculate();
                 new AlertContainer("参数设置成功\n显示结果为"+SettingParas.Decimal+"位小数",false);
@@ -328,7 +328,7 @@ public class GameManager56 : MonoBehaviour,IReturnCtrl,IHelpCtrl,ISetCtrl,ISaveC
         double weight = double.Parse(attributrs["m"].Value);
         // Area in cm² is mass in kg/m divided by 0.785, from a steel density of 7.85 g/cm³. For
         // example, m = 7.85 gives A = 10.000.
-        A = Algorithm.MathTools.Round(weight/0.785,3);
+        A = MathTools.Round(weight/0.785,3);
         items[7].setElementSpecialSize();
         #endregion
 
@@ -338,8 +338,8 @@ public class GameManager56 : MonoBehaviour,IReturnCtrl,IHelpCtrl,ISetCtrl,ISaveC
         double Ix = double.Parse(attributrs["Ix"].Value);
         double Iy = double.Parse(attributrs["Iy"].Value);
         // A must be computed first because both radii of gyration use it.
-        ix = Algorithm.SectionCalculation.getRadiusOfInertia(Ix,A);
-        iy = Algorithm.SectionCalculation.getRadiusOfInertia(Iy,A);
+        ix = SectionCalculation.getRadiusOfInertia(Ix,A);
+        iy = SectionCalculation.getRadiusOfInertia(Iy,A);
         // W = I/(half-depth). Ix is in cm⁴ and b in mm, so b/2 mm = b/20 cm and W = 20·Ix/b cm³.
         // For example, Ix = 100 and b = 40 give 50.
         Wx = 20 * Ix / b;

@@ -146,42 +146,42 @@ public class GameManager57 : MonoBehaviour,IReturnCtrl,IHelpCtrl,ISetCtrl,ISaveC
             return;
         }
         string resultStr=string.Empty;
-        double value=0;
-        // Unparsable input leaves value at 0, and the calculation still proceeds.
-        double.TryParse(items[19].value, out value);
+        double inputValue=0;
+        // Unparsable input leaves inputValue at 0, and the calculation still proceeds.
+        double.TryParse(items[19].value, out inputValue);
         switch (items[17].selectedIndex) {
             case 0:
-                resultStr = Algorithm.WeightCalculation.weightCalculateStr(value, double.Parse(attributrs["m"].Value));
+                resultStr = WeightCalculation.weightCalculateStr(inputValue, double.Parse(attributrs["m"].Value));
                 break;
             case 1:
                 // Dropdown index + 1 gives axis code 1 for x or 2 for y.
-                int index1 = items[18].selectedIndex + 1;
+                int slendernessAxis = items[18].selectedIndex + 1;
                 //x轴
-                if (index1 == 1) {
-                    resultStr = Algorithm.SectionCalculation.slendernessRatioCalculateStr(index1, value,ix);
+                if (slendernessAxis == 1) {
+                    resultStr = SectionCalculation.slendernessRatioCalculateStr(slendernessAxis, inputValue,ix);
                 }
                 //y轴
                 else {
-                    resultStr = Algorithm.SectionCalculation.slendernessRatioCalculateStr(index1, value, iy);
+                    resultStr = SectionCalculation.slendernessRatioCalculateStr(slendernessAxis, inputValue, iy);
                 }
                 break;
             case 2:
-                int index2 = items[18].selectedIndex+1;
+                int shiftAxis = items[18].selectedIndex+1;
                 //x轴
-                if (index2==1) {
+                if (shiftAxis==1) {
                     // The raw Ix attribute in cm⁴ is combined with A in cm² and the cm shift.
-                    resultStr = Algorithm.SectionCalculation.momentOfInertiaMoveCalculateStr(index2, double.Parse(attributrs["Ix"].Value), A, value);
+                    resultStr = SectionCalculation.momentOfInertiaMoveCalculateStr(shiftAxis, double.Parse(attributrs["Ix"].Value), A, inputValue);
                 }
                 //y轴
                 else {
-                    resultStr = Algorithm.SectionCalculation.momentOfInertiaMoveCalculateStr(index2, double.Parse(attributrs["Iy"].Value), A, value);
+                    resultStr = SectionCalculation.momentOfInertiaMoveCalculateStr(shiftAxis, double.Parse(attributrs["Iy"].Value), A, inputValue);
                 }
                 break;
                 
         }
         //滚动显示答案
         resultLb.text = string.Empty;
-        resultLb.DOText(resultStr+string.Empty, 1f, true, ScrambleMode.None);
+        resultLb.DOText(resultStr, 1f, true, ScrambleMode.None);
 
 
     }
@@ -211,12 +211,12 @@ public class GameManager57 : MonoBehaviour,IReturnCtrl,IHelpCtrl,ISetCtrl,ISaveC
     /// </summary>
     /// <param name="valueStr"></param>
     private void settingsInputEnded(string valueStr) {
-        int value = 0;
-        if (int.TryParse(valueStr,out value)) {
+        int decimalCount = 0;
+        if (int.TryParse(valueStr,out decimalCount)) {
             // Precision is limited to 0 to 10. Out-of-range values restore the old value in the
             // popup, and non-numeric text does nothing.
-            if (value>=0&&value<=10) {
-                SettingParas.Decimal = value;
+            if (decimalCount>=0&&decimalCount<=10) {
+                SettingParas.Decimal = decimalCount;
                 // This refreshes all displayed values with the new precision.
                 propertyCalculate();
                 new AlertContainer("参数设置成功\n显示结果为"+SettingParas.Decimal+"位小数",false);
@@ -318,7 +318,7 @@ public class GameManager57 : MonoBehaviour,IReturnCtrl,IHelpCtrl,ISetCtrl,ISaveC
         double weight = double.Parse(attributrs["m"].Value);
         // A (cm²) = m (kg/m) / 0.785, using steel density 7.85 g/cm³. For example, m = 3.925 gives
         // A = 5.000.
-        A = Algorithm.MathTools.Round(weight/0.785,3);
+        A = MathTools.Round(weight/0.785,3);
         items[7].setElementSpecialSize();
         #endregion
 
@@ -328,8 +328,8 @@ public class GameManager57 : MonoBehaviour,IReturnCtrl,IHelpCtrl,ISetCtrl,ISaveC
         double Ix = double.Parse(attributrs["Ix"].Value);
         double Iy = double.Parse(attributrs["Iy"].Value);
         // These depend on A, so the order here matters.
-        ix = Algorithm.SectionCalculation.getRadiusOfInertia(Ix,A);
-        iy = Algorithm.SectionCalculation.getRadiusOfInertia(Iy,A);
+        ix = SectionCalculation.getRadiusOfInertia(Ix,A);
+        iy = SectionCalculation.getRadiusOfInertia(Iy,A);
         // Ix is in cm⁴ and b in mm, so half of b is b/20 cm. For example, Ix = 60 and b = 30 give
         // Wx = 40 cm³.
         Wx = 20 * Ix / b;

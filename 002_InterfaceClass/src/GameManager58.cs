@@ -114,31 +114,31 @@ public class GameManager58 : MonoBehaviour, IReturnCtrl, IHelpCtrl, ISetCtrl, IS
     {
         // Index 16 is the single input field. Its labels change with the calculation type, so one
         // field serves length, effective length and offset distance.
-        GameInput2 inpt = items[16] as GameInput2;
+        GameInput2 input = items[16] as GameInput2;
         if (index == 0)   //长度
         {
             // Weight needs no axis, so the axis selector is hidden. The other two choices show it.
             items[15].setAvtive(false);
 
-            inpt.label1.text = "长度";
-            inpt.titleLb.text = "L";
-            inpt.label2.text = "m";
+            input.label1.text = "长度";
+            input.titleLb.text = "L";
+            input.label2.text = "m";
         }
         else if (index == 1)   //长细比
         {
             items[15].setAvtive(true);
 
-            inpt.label1.text = "计算长度";
-            inpt.titleLb.text = "Lo";
-            inpt.label2.text = "m";
+            input.label1.text = "计算长度";
+            input.titleLb.text = "Lo";
+            input.label2.text = "m";
         }
         else  //对轴移动惯性矩
         {
             items[15].setAvtive(true);
 
-            inpt.label1.text = "平移距离";
-            inpt.titleLb.text = "c";
-            inpt.label2.text = "cm";
+            input.label1.text = "平移距离";
+            input.titleLb.text = "c";
+            input.label2.text = "cm";
         }
     }
 
@@ -170,25 +170,25 @@ public class GameManager58 : MonoBehaviour, IReturnCtrl, IHelpCtrl, ISetCtrl, IS
         {
             case 0:
                 // Mass is read from the XML in kg/m, untouched by the display unit setting.
-                result = Algorithm.WeightCalculation.weightCalculateStr(inputValue, double.Parse(attributrs["m"].Value));
+                result = WeightCalculation.weightCalculateStr(inputValue, double.Parse(attributrs["m"].Value));
                 break;
             case 1:
                 // The axis dropdown is zero-based, while the calculation type is one-based: 1 for
                 // x, 2 for y.
-                int type = items[15].selectedIndex + 1;
-                if (type == 1) 
-                    result = Algorithm.SectionCalculation.slendernessRatioCalculateStr(type, inputValue, i);
+                int slendernessAxis = items[15].selectedIndex + 1;
+                if (slendernessAxis == 1) 
+                    result = SectionCalculation.slendernessRatioCalculateStr(slendernessAxis, inputValue, i);
                 else
-                    result = Algorithm.SectionCalculation.slendernessRatioCalculateStr(type, inputValue, i);
+                    result = SectionCalculation.slendernessRatioCalculateStr(slendernessAxis, inputValue, i);
                  break;
              case 2:
-                int type2 = items[15].selectedIndex + 1;   //传递对外x轴还是y轴
-                if (type2 == 1)
-                    result = Algorithm.SectionCalculation.momentOfInertiaMoveCalculateStr(type2, double.Parse(attributrs["I"].Value),
+                int shiftAxis = items[15].selectedIndex + 1;   //传递对外x轴还是y轴
+                if (shiftAxis == 1)
+                    result = SectionCalculation.momentOfInertiaMoveCalculateStr(shiftAxis, double.Parse(attributrs["I"].Value),
                             A,          //单位cm²
                             inputValue);
                 else
-                    result = Algorithm.SectionCalculation.momentOfInertiaMoveCalculateStr(type2, double.Parse(attributrs["I"].Value),
+                    result = SectionCalculation.momentOfInertiaMoveCalculateStr(shiftAxis, double.Parse(attributrs["I"].Value),
                             A,          //单位cm²
                             inputValue);  
                 break;
@@ -197,7 +197,7 @@ public class GameManager58 : MonoBehaviour, IReturnCtrl, IHelpCtrl, ISetCtrl, IS
         // Clearing first makes DOText type the new result from empty over 1 second, instead of
         // tweening from the old text.
         resultLb.text = string.Empty;
-        resultLb.DOText(result + "", 1.0f);
+        resultLb.DOText(result, 1.0f);
     }
 
     /// <summary>
@@ -224,15 +224,15 @@ public class GameManager58 : MonoBehaviour, IReturnCtrl, IHelpCtrl, ISetCtrl, IS
 
     void settingsInputEnded(string valueStr)
     {
-        int type = 0;
+        int decimalCount = 0;
         // Non-numeric input is silently ignored and the old decimal setting stays.
-        if (int.TryParse(valueStr, out type))
+        if (int.TryParse(valueStr, out decimalCount))
         {
             // The accepted range is 0 to 10 inclusive. Outside it, an error alert appears and the
             // field is reset to the current value.
-            if (type >= 0 && type <= 10)
+            if (decimalCount >= 0 && decimalCount <= 10)
             {
-                SettingParas.Decimal = type;
+                SettingParas.Decimal = decimalCount;
                 // Redraws all property values with the new number of decimals.
                 propertyCalculate();
                 new AlertContainer("参数设置成功" + "\n" + "显示结果为" + SettingParas.Decimal + "位小数", false);
@@ -293,17 +293,17 @@ public class GameManager58 : MonoBehaviour, IReturnCtrl, IHelpCtrl, ISetCtrl, IS
         string fileAllName = Application.persistentDataPath + "//" + currentName + "." + FileNameTimeStr + ".xml";
 
         //创建节点
-        XmlElement elm = xml.CreateElement("SaveFile");
+        XmlElement root = xml.CreateElement("SaveFile");
         // The display name is built from the b and s attributes as they are stored, not converted
         // to the current units.
-        elm.SetAttribute("FileName", "六角管" + attributrs["b"].Value  + "×" + attributrs["s"].Value);
-        elm.SetAttribute("Type", currentName);
-        elm.SetAttribute("TypeStr", m_typeStr);
-        elm.SetAttribute("SpriteStr", m_spriteStr);
-        elm.SetAttribute("Date", FileNameTimeStr);
+        root.SetAttribute("FileName", "六角管" + attributrs["b"].Value  + "×" + attributrs["s"].Value);
+        root.SetAttribute("Type", currentName);
+        root.SetAttribute("TypeStr", m_typeStr);
+        root.SetAttribute("SpriteStr", m_spriteStr);
+        root.SetAttribute("Date", FileNameTimeStr);
         // NodeIndex records which row of the section table was open, so a bookmark can reopen it.
-        elm.SetAttribute("NodeIndex", GameManagerHelper.NodeIndex.ToString());
-        xml.AppendChild(elm);
+        root.SetAttribute("NodeIndex", GameManagerHelper.NodeIndex.ToString());
+        xml.AppendChild(root);
 
         xml.Save(fileAllName);
         new AlertContainer("该截面已收藏成功"+ "\n" +"可在收藏栏中快速进入该截面",false);
@@ -327,18 +327,18 @@ public class GameManager58 : MonoBehaviour, IReturnCtrl, IHelpCtrl, ISetCtrl, IS
     /// <param name="node"></param>
     void loadGameItems(XmlNode node)
     {
-        XmlAttributeCollection xma = node.Attributes;
-        double calStr1 = double.Parse(xma["m"].Value);
+        XmlAttributeCollection attributes = node.Attributes;
+        double m = double.Parse(attributes["m"].Value);
         // Area is back-calculated from the mass per metre using steel at 7.85 g/cm³: 1 cm² of
         // section over 1 m weighs 0.785 kg. For example, m = 7.85 kg/m gives A = 10.000 cm². A is
         // kept in cm² and rounded to 3 places before anything else uses it.
-        A = Algorithm.MathTools.Round(calStr1 / 0.785, 3);   //cm²
+        A = MathTools.Round(m / 0.785, 3);   //cm²
         items[6].setElementSpecialSize();
 
-        double calStr2 = double.Parse(xma["I"].Value);
+        double I = double.Parse(attributes["I"].Value);
         // Radius of gyration comes from I (cm⁴) and the A just derived, so A must be set before
         // this line. It is computed once here, and later unit changes only reformat it.
-        i = Algorithm.SectionCalculation.getRadiusOfInertia(calStr2, A);
+        i = SectionCalculation.getRadiusOfInertia(I, A);
         items[9].setElementSpecialSize();
         // The first fill of the property labels runs after A and i exist, because
         // propertyCalculate reads both fields.
@@ -349,34 +349,34 @@ public class GameManager58 : MonoBehaviour, IReturnCtrl, IHelpCtrl, ISetCtrl, IS
     {
         // Dimensions are stored in mm and converted to the chosen size unit. RoundStr applies
         // SettingParas.Decimal.
-        items[1].value = Algorithm.MathTools.RoundStr(Algorithm.UnitTools.ConvertLength(double.Parse(attributrs["b"].Value), LengthUnit.mm), true);
-        items[2].value = Algorithm.MathTools.RoundStr(Algorithm.UnitTools.ConvertLength(double.Parse(attributrs["s"].Value), LengthUnit.mm), true);
+        items[1].value = MathTools.RoundStr(UnitTools.ConvertLength(double.Parse(attributrs["b"].Value), LengthUnit.mm), true);
+        items[2].value = MathTools.RoundStr(UnitTools.ConvertLength(double.Parse(attributrs["s"].Value), LengthUnit.mm), true);
         
-        items[1].setUnitLbContent(Algorithm.UnitTools.SectionSizeUnitStr);
-        items[2].setUnitLbContent(Algorithm.UnitTools.SectionSizeUnitStr);
+        items[1].setUnitLbContent(UnitTools.SectionSizeUnitStr);
+        items[2].setUnitLbContent(UnitTools.SectionSizeUnitStr);
  
         // A is converted from cm² using the area unit. Its label adds "²".
-        items[4].value = Algorithm.MathTools.RoundStr(Algorithm.UnitTools.ConvertLength2(A, LengthUnit.cm), true);
-        items[4].setUnitLbContent(Algorithm.UnitTools.SectionAreaUnitStr + "²");
+        items[4].value = MathTools.RoundStr(UnitTools.ConvertLength2(A, LengthUnit.cm), true);
+        items[4].setUnitLbContent(UnitTools.SectionAreaUnitStr + "²");
 
         //质量的单位转换
-        items[6].value = Algorithm.MathTools.RoundStr(Algorithm.UnitTools.ConvertMass(double.Parse(attributrs["m"].Value), MassUnit.kg), true);
-        items[6].setUnitLbContent(Algorithm.UnitTools.MassUnitStr + "/m");
+        items[6].value = MathTools.RoundStr(UnitTools.ConvertMass(double.Parse(attributrs["m"].Value), MassUnit.kg), true);
+        items[6].setUnitLbContent(UnitTools.MassUnitStr + "/m");
 
         //惯性矩转换
-        items[9].value = Algorithm.MathTools.RoundStr(Algorithm.UnitTools.ConvertLength4(double.Parse(attributrs["I"].Value), LengthUnit.cm), true);
-        items[9].setUnitLbContent(Algorithm.UnitTools.SectionPropertyUnitStr + "^4");
+        items[9].value = MathTools.RoundStr(UnitTools.ConvertLength4(double.Parse(attributrs["I"].Value), LengthUnit.cm), true);
+        items[9].setUnitLbContent(UnitTools.SectionPropertyUnitStr + "^4");
         // i is in cm and is reconverted on every call, so a unit change never alters the stored
         // field.
-        items[10].value = Algorithm.MathTools.RoundStr(Algorithm.UnitTools.ConvertLengthIntoPropertyUnit(i, LengthUnit.cm), true);
-        items[10].setUnitLbContent(Algorithm.UnitTools.SectionPropertyUnitStr); 
+        items[10].value = MathTools.RoundStr(UnitTools.ConvertLengthIntoPropertyUnit(i, LengthUnit.cm), true);
+        items[10].setUnitLbContent(UnitTools.SectionPropertyUnitStr); 
 
         // Section moduli Wx and Wy are stored in cm³.
-        items[11].value = Algorithm.MathTools.RoundStr(Algorithm.UnitTools.ConvertLength3(double.Parse(attributrs["Wx"].Value), LengthUnit.cm), true);
-        items[12].value = Algorithm.MathTools.RoundStr(Algorithm.UnitTools.ConvertLength3(double.Parse(attributrs["Wy"].Value), LengthUnit.cm), true);
+        items[11].value = MathTools.RoundStr(UnitTools.ConvertLength3(double.Parse(attributrs["Wx"].Value), LengthUnit.cm), true);
+        items[12].value = MathTools.RoundStr(UnitTools.ConvertLength3(double.Parse(attributrs["Wy"].Value), LengthUnit.cm), true);
 
-        items[11].setUnitLbContent(Algorithm.UnitTools.SectionPropertyUnitStr + "³");
-        items[12].setUnitLbContent(Algorithm.UnitTools.SectionPropertyUnitStr + "³");
+        items[11].setUnitLbContent(UnitTools.SectionPropertyUnitStr + "³");
+        items[12].setUnitLbContent(UnitTools.SectionPropertyUnitStr + "³");
 
     }
 

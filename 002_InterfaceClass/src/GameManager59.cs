@@ -108,31 +108,31 @@ public class GameManager59 : MonoBehaviour, IReturnCtrl, IHelpCtrl, ISetCtrl, IS
     void dropdowns1Changed(int index)
     {
         // Index 18 is the shared input field. Its labels switch with the calculation type.
-        GameInput2 inpt = items[18] as GameInput2;
+        GameInput2 input = items[18] as GameInput2;
         if (index == 0)   //长度
         {
             items[17].setAvtive(false);
 
-            inpt.label1.text = "长度";
-            inpt.titleLb.text = "L";
-            inpt.label2.text = "m";
+            input.label1.text = "长度";
+            input.titleLb.text = "L";
+            input.label2.text = "m";
         }
         else if (index == 1)   //长细比
         {
             items[17].setAvtive(true);
 
-            inpt.label1.text = "计算长度";
-            inpt.titleLb.text = "Lo";
-            inpt.label2.text = "m";
+            input.label1.text = "计算长度";
+            input.titleLb.text = "Lo";
+            input.label2.text = "m";
         }
         else  //对轴移动惯性矩
         {
             items[17].setAvtive(true);
 
-            inpt.label1.text = "平移距离";
-            inpt.titleLb.text = "c";
+            input.label1.text = "平移距离";
+            input.titleLb.text = "c";
             // The offset is in cm, consistent with A in cm² and Ix in cm⁴.
-            inpt.label2.text = "cm";
+            input.label2.text = "cm";
         }
     }
 
@@ -162,19 +162,19 @@ public class GameManager59 : MonoBehaviour, IReturnCtrl, IHelpCtrl, ISetCtrl, IS
         switch (items[16].selectedIndex)
         {
             case 0:
-                result = Algorithm.WeightCalculation.weightCalculateStr(inputValue, double.Parse(attributrs["m"].Value));
+                result = WeightCalculation.weightCalculateStr(inputValue, double.Parse(attributrs["m"].Value));
                 break;
             case 1:
                 // The zero-based axis index becomes a one-based type.
-                int type = items[17].selectedIndex + 1;
-                if (type == 1) 
-                    result = Algorithm.SectionCalculation.slendernessRatioCalculateStr(type, inputValue, ix);
+                int slendernessAxis = items[17].selectedIndex + 1;
+                if (slendernessAxis == 1) 
+                    result = SectionCalculation.slendernessRatioCalculateStr(slendernessAxis, inputValue, ix);
                 else
-                    result = Algorithm.SectionCalculation.slendernessRatioCalculateStr(type, inputValue, ix);
+                    result = SectionCalculation.slendernessRatioCalculateStr(slendernessAxis, inputValue, ix);
                  break;
              case 2:
                 // The shifted moment always uses Ix with type 1, whatever axis is selected.
-                result = Algorithm.SectionCalculation.momentOfInertiaMoveCalculateStr(1, double.Parse(attributrs["Ix"].Value),
+                result = SectionCalculation.momentOfInertiaMoveCalculateStr(1, double.Parse(attributrs["Ix"].Value),
                         A,          //单位cm²
                         inputValue);
                 break;
@@ -182,7 +182,7 @@ public class GameManager59 : MonoBehaviour, IReturnCtrl, IHelpCtrl, ISetCtrl, IS
         
         // Emptying the label makes the 1-second DOText type the result from scratch.
         resultLb.text = string.Empty;
-        resultLb.DOText(result + "", 1.0f);
+        resultLb.DOText(result, 1.0f);
     }
 
     /// <summary>
@@ -207,15 +207,15 @@ public class GameManager59 : MonoBehaviour, IReturnCtrl, IHelpCtrl, ISetCtrl, IS
 
     void settingsInputEnded(string valueStr)
     {
-        int type = 0;
+        int decimalCount = 0;
         // Non-numeric input is ignored without an alert.
-        if (int.TryParse(valueStr, out type))
+        if (int.TryParse(valueStr, out decimalCount))
         {
             // Decimals are limited to 0 through 10 inclusive. Out-of-range input restores the
             // field to the current setting.
-            if (type >= 0 && type <= 10)
+            if (decimalCount >= 0 && decimalCount <= 10)
             {
-                SettingParas.Decimal = type;
+                SettingParas.Decimal = decimalCount;
                 propertyCalculate();
                 new AlertContainer("参数设置成功" + "\n" + "显示结果为" + SettingParas.Decimal + "位小数", false);
             }
@@ -271,17 +271,17 @@ public class GameManager59 : MonoBehaviour, IReturnCtrl, IHelpCtrl, ISetCtrl, IS
         string fileAllName = Application.persistentDataPath + "//" + currentName + "." + FileNameTimeStr + ".xml";
 
         //创建节点
-        XmlElement elm = xml.CreateElement("SaveFile");
+        XmlElement root = xml.CreateElement("SaveFile");
         // The name joins a, b, h and s in the stored mm values, independent of display units.
-        elm.SetAttribute("FileName", "直角梯形管" + attributrs["a"].Value + "×" + attributrs["b"].Value + "×" 
+        root.SetAttribute("FileName", "直角梯形管" + attributrs["a"].Value + "×" + attributrs["b"].Value + "×" 
             + attributrs["h"].Value + "×" + attributrs["s"].Value);
-        elm.SetAttribute("Type", currentName);
-        elm.SetAttribute("TypeStr", m_typeStr);
-        elm.SetAttribute("SpriteStr", m_spriteStr);
-        elm.SetAttribute("Date", FileNameTimeStr);
+        root.SetAttribute("Type", currentName);
+        root.SetAttribute("TypeStr", m_typeStr);
+        root.SetAttribute("SpriteStr", m_spriteStr);
+        root.SetAttribute("Date", FileNameTimeStr);
         // NodeIndex lets the bookmark reopen the same table row.
-        elm.SetAttribute("NodeIndex", GameManagerHelper.NodeIndex.ToString());
-        xml.AppendChild(elm);
+        root.SetAttribute("NodeIndex", GameManagerHelper.NodeIndex.ToString());
+        xml.AppendChild(root);
 
         xml.Save(fileAllName);
         new AlertContainer("该截面已收藏成功"+ "\n" +"可在收藏栏中快速进入该截面",false);
@@ -305,18 +305,18 @@ public class GameManager59 : MonoBehaviour, IReturnCtrl, IHelpCtrl, ISetCtrl, IS
     /// <param name="node"></param>
     void loadGameItems(XmlNode node)
     {
-        XmlAttributeCollection xma = node.Attributes;
-        double calStr1 = double.Parse(xma["m"].Value);
+        XmlAttributeCollection attributes = node.Attributes;
+        double m = double.Parse(attributes["m"].Value);
         // Same derivation as the hexagonal tube: A (cm²) = m (kg/m) ÷ 0.785, rounded to 3 places.
         // For example, 3.925 kg/m gives 5.000 cm².
-        A = Algorithm.MathTools.Round(calStr1 / 0.785, 3);   //cm²
+        A = MathTools.Round(m / 0.785, 3);   //cm²
 
         items[8].setElementSpecialSize();
 
-        double calStr2 = double.Parse(xma["Ix"].Value);
+        double Ix = double.Parse(attributes["Ix"].Value);
         // The radius of gyration uses Ix and A, so A must be assigned before this line. Only the x
         // axis is derived here.
-        ix = Algorithm.SectionCalculation.getRadiusOfInertia(calStr2, A);
+        ix = SectionCalculation.getRadiusOfInertia(Ix, A);
         items[11].setElementSpecialSize();
 
         // The property labels are filled only after A and ix exist.
@@ -326,37 +326,37 @@ public class GameManager59 : MonoBehaviour, IReturnCtrl, IHelpCtrl, ISetCtrl, IS
     void propertyCalculate()
     {
         // All four dimensions are stored in mm and converted to the size unit.
-        items[1].value = Algorithm.MathTools.RoundStr(Algorithm.UnitTools.ConvertLength(double.Parse(attributrs["a"].Value), LengthUnit.mm), true);
-        items[2].value = Algorithm.MathTools.RoundStr(Algorithm.UnitTools.ConvertLength(double.Parse(attributrs["b"].Value), LengthUnit.mm), true);
-        items[3].value = Algorithm.MathTools.RoundStr(Algorithm.UnitTools.ConvertLength(double.Parse(attributrs["h"].Value), LengthUnit.mm), true);
-        items[4].value = Algorithm.MathTools.RoundStr(Algorithm.UnitTools.ConvertLength(double.Parse(attributrs["s"].Value), LengthUnit.mm), true);
-        items[1].setUnitLbContent(Algorithm.UnitTools.SectionSizeUnitStr);
-        items[2].setUnitLbContent(Algorithm.UnitTools.SectionSizeUnitStr);
-        items[3].setUnitLbContent(Algorithm.UnitTools.SectionSizeUnitStr);
-        items[4].setUnitLbContent(Algorithm.UnitTools.SectionSizeUnitStr);
+        items[1].value = MathTools.RoundStr(UnitTools.ConvertLength(double.Parse(attributrs["a"].Value), LengthUnit.mm), true);
+        items[2].value = MathTools.RoundStr(UnitTools.ConvertLength(double.Parse(attributrs["b"].Value), LengthUnit.mm), true);
+        items[3].value = MathTools.RoundStr(UnitTools.ConvertLength(double.Parse(attributrs["h"].Value), LengthUnit.mm), true);
+        items[4].value = MathTools.RoundStr(UnitTools.ConvertLength(double.Parse(attributrs["s"].Value), LengthUnit.mm), true);
+        items[1].setUnitLbContent(UnitTools.SectionSizeUnitStr);
+        items[2].setUnitLbContent(UnitTools.SectionSizeUnitStr);
+        items[3].setUnitLbContent(UnitTools.SectionSizeUnitStr);
+        items[4].setUnitLbContent(UnitTools.SectionSizeUnitStr);
 
  
         // A in cm² is converted with the area unit setting.
-        items[6].value = Algorithm.MathTools.RoundStr(Algorithm.UnitTools.ConvertLength2(A, LengthUnit.cm), true);
-        items[6].setUnitLbContent(Algorithm.UnitTools.SectionAreaUnitStr + "²");
+        items[6].value = MathTools.RoundStr(UnitTools.ConvertLength2(A, LengthUnit.cm), true);
+        items[6].setUnitLbContent(UnitTools.SectionAreaUnitStr + "²");
 
         //质量的单位转换
-        items[8].value = Algorithm.MathTools.RoundStr(Algorithm.UnitTools.ConvertMass(double.Parse(attributrs["m"].Value), MassUnit.kg), true);
-        items[8].setUnitLbContent(Algorithm.UnitTools.MassUnitStr + "/m");
+        items[8].value = MathTools.RoundStr(UnitTools.ConvertMass(double.Parse(attributrs["m"].Value), MassUnit.kg), true);
+        items[8].setUnitLbContent(UnitTools.MassUnitStr + "/m");
 
         //惯性矩转换
-        items[11].value = Algorithm.MathTools.RoundStr(Algorithm.UnitTools.ConvertLength4(double.Parse(attributrs["Ix"].Value), LengthUnit.cm), true);
-        items[11].setUnitLbContent(Algorithm.UnitTools.SectionPropertyUnitStr + "^4");
+        items[11].value = MathTools.RoundStr(UnitTools.ConvertLength4(double.Parse(attributrs["Ix"].Value), LengthUnit.cm), true);
+        items[11].setUnitLbContent(UnitTools.SectionPropertyUnitStr + "^4");
         // ix is stored in cm and only reformatted here.
-        items[12].value = Algorithm.MathTools.RoundStr(Algorithm.UnitTools.ConvertLengthIntoPropertyUnit(ix, LengthUnit.cm), true);
-        items[12].setUnitLbContent(Algorithm.UnitTools.SectionPropertyUnitStr); 
+        items[12].value = MathTools.RoundStr(UnitTools.ConvertLengthIntoPropertyUnit(ix, LengthUnit.cm), true);
+        items[12].setUnitLbContent(UnitTools.SectionPropertyUnitStr); 
 
         // Wx1 and Wx2 are the two moduli about x, stored in cm³.
-        items[13].value = Algorithm.MathTools.RoundStr(Algorithm.UnitTools.ConvertLength3(double.Parse(attributrs["Wx1"].Value), LengthUnit.cm), true);
-        items[14].value = Algorithm.MathTools.RoundStr(Algorithm.UnitTools.ConvertLength3(double.Parse(attributrs["Wx2"].Value), LengthUnit.cm), true);
+        items[13].value = MathTools.RoundStr(UnitTools.ConvertLength3(double.Parse(attributrs["Wx1"].Value), LengthUnit.cm), true);
+        items[14].value = MathTools.RoundStr(UnitTools.ConvertLength3(double.Parse(attributrs["Wx2"].Value), LengthUnit.cm), true);
 
-        items[13].setUnitLbContent(Algorithm.UnitTools.SectionPropertyUnitStr + "³");
-        items[14].setUnitLbContent(Algorithm.UnitTools.SectionPropertyUnitStr + "³");
+        items[13].setUnitLbContent(UnitTools.SectionPropertyUnitStr + "³");
+        items[14].setUnitLbContent(UnitTools.SectionPropertyUnitStr + "³");
 
     }
 

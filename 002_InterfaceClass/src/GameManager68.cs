@@ -118,23 +118,23 @@ public class GameManager68 : MonoBehaviour,IReturnCtrl,IHelpCtrl,ISetCtrl,ISaveC
 
 	private void dropdowns1Changed(int index) {
 
-        GameInput2 gameInput = this.items[17] as GameInput2;
+        GameInput2 input = this.items[17] as GameInput2;
 
         if (index == 0) {
 
             this.items[18].setAvtive(false);
 
-            gameInput.label1.text = "面积";
-            gameInput.titleLb.text = "A";
-			gameInput.label2.text = "㎡";
+            input.label1.text = "面积";
+            input.titleLb.text = "A";
+			input.label2.text = "㎡";
 
         } else if (index == 1) {
 
             this.items[18].setAvtive(true);
 
-            gameInput.label1.text = "砼厚";
-            gameInput.titleLb.text = "hc1";
-			gameInput.label2.text = "mm";
+            input.label1.text = "砼厚";
+            input.titleLb.text = "hc1";
+			input.label2.text = "mm";
         }
 	}
 
@@ -153,15 +153,15 @@ public class GameManager68 : MonoBehaviour,IReturnCtrl,IHelpCtrl,ISetCtrl,ISaveC
 
 		string resultStr = string.Empty;
 
-		double value1 = 0;
-        // An input that does not parse leaves value1 at 0, which the weight case uses as is and
+		double inputValue = 0;
+        // An input that does not parse leaves inputValue at 0, which the weight case uses as is and
         // the Mr case rejects as below hc1.
-        double.TryParse(this.items[17].value,out value1);
+        double.TryParse(this.items[17].value,out inputValue);
 
 
         switch (this.items[16].selectedIndex) {
             case 0:
-			resultStr = WeightCalculation.weightCalculateStr(value1,double.Parse(attributes["m"].Value));
+			resultStr = WeightCalculation.weightCalculateStr(inputValue,double.Parse(attributes["m"].Value));
                 break;
             case 1:
                 int count = Mr_C25.Length;             
@@ -174,8 +174,7 @@ public class GameManager68 : MonoBehaviour,IReturnCtrl,IHelpCtrl,ISetCtrl,ISaveC
                 }
                 
 
-                InterpolationTools interpolationTools;
-                interpolationTools = new InterpolationTools(count);
+                InterpolationTools interpolationTools = new InterpolationTools(count);
                 interpolationTools.setParas(paras);
                 
 				// The second dropdown picks the concrete grade: index 0 uses the C25 table, any
@@ -188,11 +187,11 @@ public class GameManager68 : MonoBehaviour,IReturnCtrl,IHelpCtrl,ISetCtrl,ISaveC
                 
                 // Thicknesses outside the grid are rejected instead of extrapolated; the ends
                 // themselves are accepted.
-                if (value1 < hc1 || value1 > paras[count - 1]) {
+                if (inputValue < hc1 || inputValue > paras[count - 1]) {
                     resultStr = "无法查询到极限弯矩\n";
                     resultStr += "该类型压型钢板的混凝土计算厚度\n须在" + hc1 + "和" + paras[count - 1] + "mm之间";
                 } else {
-                    resultStr = "查表得Mr=" + MathTools.RoundStr(interpolationTools.getValue(value1), false) + "kN·m";
+                    resultStr = "查表得Mr=" + MathTools.RoundStr(interpolationTools.getValue(inputValue), false) + "kN·m";
                 }
 
                 break;
@@ -201,7 +200,7 @@ public class GameManager68 : MonoBehaviour,IReturnCtrl,IHelpCtrl,ISetCtrl,ISaveC
 		// The label is emptied before DOText so the one-second typing animation starts from blank
 		// instead of the previous result.
 		resultLb.text = string.Empty;
-		resultLb.DOText (resultStr.ToString (), 1);
+		resultLb.DOText (resultStr, 1);
 
 	}
 
@@ -224,12 +223,12 @@ public class GameManager68 : MonoBehaviour,IReturnCtrl,IHelpCtrl,ISetCtrl,ISaveC
     }
     
     private void settingsInputEnded(string valueStr) {
-        int value = 0;
-        if (int.TryParse(valueStr,out value)) {
+        int decimalCount = 0;
+        if (int.TryParse(valueStr,out decimalCount)) {
             // Decimal places are limited to 0 through 10; an out-of-range entry puts the old value
             // back in the field, and text that is not an integer is ignored silently.
-            if (value >= 0 && value <= 10) {
-                SettingParas.Decimal = value;
+            if (decimalCount >= 0 && decimalCount <= 10) {
+                SettingParas.Decimal = decimalCount;
 				// Each display setting re-runs propertyCalculate so the shown values pick up the
 				// new rounding or unit at once.
 				propertyCalculate ();
@@ -269,31 +268,31 @@ public class GameManager68 : MonoBehaviour,IReturnCtrl,IHelpCtrl,ISetCtrl,ISaveC
 	public void saveFile(string fileName) {
 
         //创建一个xml文档
-        XmlDocument doc1 = new XmlDocument();
+        XmlDocument doc = new XmlDocument();
         
-        string str = System.DateTime.Now.ToFileTime().ToString();
+        string date = System.DateTime.Now.ToFileTime().ToString();
 
 		//xml保存路径
-		string xmlPath1 = Application.persistentDataPath + "//" + this.currentName + "." + str + ".xml";
+		string xmlPath = Application.persistentDataPath + "//" + this.currentName + "." + date + ".xml";
 
 
 		//向xml中添加
-		XmlElement savedDataElement = doc1.CreateElement("SaveFile");
+		XmlElement root = doc.CreateElement("SaveFile");
 
         // Item 0 holds the Type string set in loadGameItems, used as the favourite's display name.
-        savedDataElement.SetAttribute("FileName", items[0].value);
-        savedDataElement.SetAttribute("Type",this.currentName);
+        root.SetAttribute("FileName", items[0].value);
+        root.SetAttribute("Type",this.currentName);
 
-		savedDataElement.SetAttribute ("TypeStr", m_typeStr);
-		savedDataElement.SetAttribute ("SpriteStr", m_spriteStr);
+		root.SetAttribute ("TypeStr", m_typeStr);
+		root.SetAttribute ("SpriteStr", m_spriteStr);
 
-        savedDataElement.SetAttribute("Date", str);
+        root.SetAttribute("Date", date);
 
-		savedDataElement.SetAttribute ("NodeIndex", GameManagerHelper.NodeIndex.ToString());
+		root.SetAttribute ("NodeIndex", GameManagerHelper.NodeIndex.ToString());
         
-        doc1.AppendChild(savedDataElement);
+        doc.AppendChild(root);
 
-        doc1.Save(xmlPath1);
+        doc.Save(xmlPath);
         
         new AlertContainer("该截面已收藏成功\n可在收藏栏中快速进入该截面",false);
     }
@@ -342,8 +341,8 @@ public class GameManager68 : MonoBehaviour,IReturnCtrl,IHelpCtrl,ISetCtrl,ISaveC
         this.items[7].value = attributes["B"].Value;
         this.items[8].value = attributes["t"].Value;
 
-        this.items[10].setElementSpecialSize();;
-        this.items[13].setElementSpecialSize();;
+        this.items[10].setElementSpecialSize();
+        this.items[13].setElementSpecialSize();
 
         // Attributes from index 10 on are two equal-length Mr tables, C25 first and then C30, so
         // ten attributes precede them; with 16 attributes each table gets 3 values. An odd

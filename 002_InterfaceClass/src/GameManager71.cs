@@ -107,30 +107,30 @@ public class GameManager71 : MonoBehaviour,IReturnCtrl,IHelpCtrl,ISetCtrl,ISaveC
     }
 
 	private void dropdowns1Changed(int index) {
-        GameInput2 gameInput = this.items[17] as GameInput2;
+        GameInput2 input = this.items[17] as GameInput2;
 
         if (index == 0) {
 
 			this.items[16].setAvtive(false);
 
-            gameInput.label1.text = "长度";
-            gameInput.titleLb.text = "L";
-			gameInput.label2.text = "m";
+            input.label1.text = "长度";
+            input.titleLb.text = "L";
+			input.label2.text = "m";
         }else if(index == 1){
 
 			this.items[16].setAvtive(true);
 
-            gameInput.label1.text = "计算长度";
-            gameInput.titleLb.text = "Lo";
-			gameInput.label2.text = "m";
+            input.label1.text = "计算长度";
+            input.titleLb.text = "Lo";
+			input.label2.text = "m";
 		}
         else 
         {
             this.items[16].setAvtive(true);
 
-            gameInput.label1.text = "平移距离";
-            gameInput.titleLb.text = "c";
-			gameInput.label2.text = "cm";
+            input.label1.text = "平移距离";
+            input.titleLb.text = "c";
+			input.label2.text = "cm";
         }
 	}
 
@@ -148,43 +148,43 @@ public class GameManager71 : MonoBehaviour,IReturnCtrl,IHelpCtrl,ISetCtrl,ISaveC
 
 		string resultStr = string.Empty;
 
-		double value1 = 0;
-        // An input that does not parse leaves value1 at 0 and the calculation still runs with it.
-        double.TryParse(this.items[17].value,out value1);
+		double inputValue = 0;
+        // An input that does not parse leaves inputValue at 0 and the calculation still runs with it.
+        double.TryParse(this.items[17].value,out inputValue);
 
         
         switch (this.items[15].selectedIndex) {
             case 0:
-			resultStr = WeightCalculation.weightCalculateStr(value1,double.Parse(attributrs["m"].Value));
+			resultStr = WeightCalculation.weightCalculateStr(inputValue,double.Parse(attributrs["m"].Value));
                 break;
             case 1:
                 // Dropdown 16's index is shifted by one so 1 selects the x axis and 2 the y axis
                 // for SectionCalculation.
-                int index = this.items[16].selectedIndex+1;
-                if (index == 1)
+                int slendernessAxis = this.items[16].selectedIndex+1;
+                if (slendernessAxis == 1)
                 {
                     // ix and iy are equal for a round bar, so both branches give the same result;
                     // the axis index is still passed on.
-                    resultStr = SectionCalculation.slendernessRatioCalculateStr(index, value1, ix);
+                    resultStr = SectionCalculation.slendernessRatioCalculateStr(slendernessAxis, inputValue, ix);
                 }
                 else
                 {
-                    resultStr = SectionCalculation.slendernessRatioCalculateStr(index, value1, iy);
+                    resultStr = SectionCalculation.slendernessRatioCalculateStr(slendernessAxis, inputValue, iy);
                 }
                 break;
             case 2:
-                int index2 = this.items[16].selectedIndex + 1;
-                if (index2 == 1)
+                int shiftAxis = this.items[16].selectedIndex + 1;
+                if (shiftAxis == 1)
                 {
-                    resultStr = SectionCalculation.momentOfInertiaMoveCalculateStr(index2, Ix, A, value1);
+                    resultStr = SectionCalculation.momentOfInertiaMoveCalculateStr(shiftAxis, Ix, A, inputValue);
                 }else {
-                    resultStr = SectionCalculation.momentOfInertiaMoveCalculateStr(index2, Iy, A, value1);
+                    resultStr = SectionCalculation.momentOfInertiaMoveCalculateStr(shiftAxis, Iy, A, inputValue);
                 }
                 break;
         }
 
 		resultLb.text = string.Empty;
-		resultLb.DOText (resultStr.ToString (), 1);
+		resultLb.DOText (resultStr, 1);
 
 	}
 
@@ -207,12 +207,12 @@ public class GameManager71 : MonoBehaviour,IReturnCtrl,IHelpCtrl,ISetCtrl,ISaveC
     }
     
     private void settingsInputEnded(string valueStr) {
-        int value = 0;
-        if (int.TryParse(valueStr,out value))
+        int decimalCount = 0;
+        if (int.TryParse(valueStr,out decimalCount))
         {
-            if (value >= 0 && value <= 10)
+            if (decimalCount >= 0 && decimalCount <= 10)
             {
-                SettingParas.Decimal = value;
+                SettingParas.Decimal = decimalCount;
                 propertyCalculate();
                 new AlertContainer("参数设置成功\n显示结果为" + SettingParas.Decimal + "位小数",false);
             } else {
@@ -251,32 +251,32 @@ public class GameManager71 : MonoBehaviour,IReturnCtrl,IHelpCtrl,ISetCtrl,ISaveC
     	public void saveFile(string fileName) {
 
             //创建一个xml文档
-            XmlDocument doc1 = new XmlDocument();
+            XmlDocument doc = new XmlDocument();
 
-            string str = System.DateTime.Now.ToFileTime().ToString();
+            string date = System.DateTime.Now.ToFileTime().ToString();
 
     		//xml保存路径
-    		string xmlPath1 = Application.persistentDataPath + "//" + this.currentName + "." + str + ".xml";
+    		string xmlPath = Application.persistentDataPath + "//" + this.currentName + "." + date + ".xml";
 
 
     		//向xml中添加
-    		XmlElement savedDataElement = doc1.CreateElement("SaveFile");
+    		XmlElement root = doc.CreateElement("SaveFile");
 
             // The favourite name is made from the bar diameter because this scene has no name
             // field.
-            savedDataElement.SetAttribute("FileName","钢筋d=" + this.attributrs["D"].Value);
-            savedDataElement.SetAttribute("Type",this.currentName);
+            root.SetAttribute("FileName","钢筋d=" + this.attributrs["D"].Value);
+            root.SetAttribute("Type",this.currentName);
 
-    		savedDataElement.SetAttribute ("TypeStr", m_typeStr);
-    		savedDataElement.SetAttribute ("SpriteStr", m_spriteStr);
+    		root.SetAttribute ("TypeStr", m_typeStr);
+    		root.SetAttribute ("SpriteStr", m_spriteStr);
 
-            savedDataElement.SetAttribute("Date",str);
+            root.SetAttribute("Date",date);
 
-    		savedDataElement.SetAttribute ("NodeIndex", GameManagerHelper.NodeIndex.ToString());
+    		root.SetAttribute ("NodeIndex", GameManagerHelper.NodeIndex.ToString());
 
-            doc1.AppendChild (savedDataElement);
+            doc.AppendChild (root);
 
-            doc1.Save(xmlPath1);
+            doc.Save(xmlPath);
 
             new AlertContainer("该截面已收藏成功\n可在收藏栏中快速进入该截面",false);
         }
@@ -298,29 +298,29 @@ public class GameManager71 : MonoBehaviour,IReturnCtrl,IHelpCtrl,ISetCtrl,ISaveC
         
         this.items[5].setElementSpecialSize();
 
-        // D is divided by 10 and this value, named R, is used as a diameter below: A = pi*R*R/4
-        // and Wx = 2*Ix/R. For D = 20 this gives R = 2 and A ≈ 3.1416.
-        double R = double.Parse(attributes["D"].Value) / 10;
+        // D is divided by 10 and this value, the diameter, is used below: A = pi*diameter*diameter/4
+        // and Wx = 2*Ix/diameter. For D = 20 this gives diameter = 2 and A ≈ 3.1416.
+        double diameter = double.Parse(attributes["D"].Value) / 10;
 
-        this.A = System.Math.PI * R * R / 4;
+        this.A = System.Math.PI * diameter * diameter / 4;
 
         // A round bar is symmetric, so both axes share the same I, radius of gyration and modulus.
-        this.Ix = this.Iy = SectionCalculation.roundSteelICalculate(R);
+        this.Ix = this.Iy = SectionCalculation.roundSteelICalculate(diameter);
 
         this.ix = this.iy = SectionCalculation.getRadiusOfInertia(this.Ix,this.A);
 
-        this.Wx = this.Wy = Ix * 2 / R;
+        this.Wx = this.Wy = Ix * 2 / diameter;
 
-        items[8].setElementSpecialSize();;
-        items[9].setElementSpecialSize();;
+        items[8].setElementSpecialSize();
+        items[9].setElementSpecialSize();
         propertyCalculate();
     }
 
     private void propertyCalculate() {
 
-        // ConvertLength gets 0 as its second argument where the deck scene passes LengthUnit.mm,
-        // so the diameter is read with that source unit.
-        items[1].value = MathTools.RoundStr(UnitTools.ConvertLength(double.Parse(attributrs ["D"].Value), 0));
+        // ConvertLength gets LengthUnit.mm as its second argument, so the diameter is read with
+        // that source unit.
+        items[1].value = MathTools.RoundStr(UnitTools.ConvertLength(double.Parse(attributrs ["D"].Value), LengthUnit.mm));
         items[1].setUnitLbContent(UnitTools.SectionSizeUnitStr);
         // A, I, i and W are computed once at load; only their display unit and rounding change
         // here.

@@ -195,8 +195,8 @@ public class GameManager73 : MonoBehaviour, IReturnCtrl, IHelpCtrl, ISetCtrl, IS
     /// </summary>
     private void dropdowns1Changed(int index)
     {
-        GameDropDown2 c = items[7] as GameDropDown2;
-        if (c.value == "自定义")
+        GameDropDown2 dropdown = items[7] as GameDropDown2;
+        if (dropdown.value == "自定义")
         {
             items[8].setAvtive(true);
         }
@@ -225,8 +225,8 @@ public class GameManager73 : MonoBehaviour, IReturnCtrl, IHelpCtrl, ISetCtrl, IS
     public void calculateBtnClicked()
     {
         // 载荷
-        double p = 0;
-        double.TryParse(items[5].value, out p);
+        double D = 0;
+        double.TryParse(items[5].value, out D);
 
         // 绳芯材料
         WireRopeCalculation.WireRopeMaterial ropeMaterialValue = WireRopeCalculation.WireRopeMaterial.SyntheticFiber;
@@ -248,45 +248,45 @@ public class GameManager73 : MonoBehaviour, IReturnCtrl, IHelpCtrl, ISetCtrl, IS
         }
 
         // 钢丝绳公称抗拉强度
-        double s = 0;
+        double R0 = 0;
         // The grade label is turned back into its MPa number; a custom value that does not parse,
-        // or an unknown label, leaves s at 0.
+        // or an unknown label, leaves R0 at 0.
         switch (items[7].value)
         {
             case "1470MPa":
-                s = 1470;
+                R0 = 1470;
                 break;
             case "1570MPa":
-                s = 1570;
+                R0 = 1570;
                 break;
             case "1670MPa":
-                s = 1670;
+                R0 = 1670;
                 break;
             case "1770MPa":
-                s = 1770;
+                R0 = 1770;
                 break;
             case "1870MPa":
-                s = 1870;
+                R0 = 1870;
                 break;
             case "1960MPa":
-                s = 1960;
+                R0 = 1960;
                 break;
             case "2160MPa":
-                s = 2160;
+                R0 = 2160;
                 break;
             case "自定义":
-                double.TryParse(items[8].value, out s);
+                double.TryParse(items[8].value, out R0);
                 break;
             default:
                 break;
         }
 
         WireRopeCalculation wireRopeCalculation = new WireRopeCalculation();
-        string resultStr = wireRopeCalculation.resultOutput(ID, ropeMaterialValue, s, p, minD, maxD);
+        string resultStr = wireRopeCalculation.resultOutput(ID, ropeMaterialValue, R0, D, minD, maxD);
         // Cleared first so DOText types the new result in over one second from empty instead of
         // from the old text.
         resultLb.text = string.Empty;
-        resultLb.DOText(resultStr.ToString(), 1f);
+        resultLb.DOText(resultStr, 1f);
 
     }
 
@@ -323,14 +323,14 @@ public class GameManager73 : MonoBehaviour, IReturnCtrl, IHelpCtrl, ISetCtrl, IS
     /// </summary>
     private void settingsInputEnded(string valueStr)
     {
-        int value = 0;
-        if (int.TryParse(valueStr, out value))
+        int decimalCount = 0;
+        if (int.TryParse(valueStr, out decimalCount))
         {
             // Decimal places are kept within 0 to 10; out-of-range input restores the old value in
             // the field, and non-numeric input is ignored without a message.
-            if (value >= 0 && value <= 10)
+            if (decimalCount >= 0 && decimalCount <= 10)
             {
-                SettingParas.Decimal = value;
+                SettingParas.Decimal = decimalCount;
                 new AlertContainer("参数设置成功", false);
             }
             else
@@ -354,15 +354,15 @@ public class GameManager73 : MonoBehaviour, IReturnCtrl, IHelpCtrl, ISetCtrl, IS
         // 拼字符串，用于创建文件
         string path = Application.persistentDataPath + "//" + currentName + "." + dateStr + ".xml";
         // 创建根节点对象
-        XmlElement saveFileElement = doc.CreateElement("SaveFile");
-        saveFileElement.SetAttribute("FileName", "钢丝绳" + attributrs["Type"].Value);
-        saveFileElement.SetAttribute("Type", currentName);
-        saveFileElement.SetAttribute("TypeStr", m_typeStr);
-        saveFileElement.SetAttribute("SpriteStr", m_spriteStr);
-        saveFileElement.SetAttribute("Date", dateStr);
+        XmlElement root = doc.CreateElement("SaveFile");
+        root.SetAttribute("FileName", "钢丝绳" + attributrs["Type"].Value);
+        root.SetAttribute("Type", currentName);
+        root.SetAttribute("TypeStr", m_typeStr);
+        root.SetAttribute("SpriteStr", m_spriteStr);
+        root.SetAttribute("Date", dateStr);
         // NodeIndex is saved so opening the bookmark can return to the same row.
-        saveFileElement.SetAttribute("NodeIndex", GameManagerHelper.NodeIndex.ToString());
-        doc.AppendChild(saveFileElement);
+        root.SetAttribute("NodeIndex", GameManagerHelper.NodeIndex.ToString());
+        doc.AppendChild(root);
 
         doc.Save(path);
         new AlertContainer("该截面已收藏成功\n可在收藏栏中快速进入该截面", false);

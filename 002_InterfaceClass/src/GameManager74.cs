@@ -87,27 +87,27 @@ public class GameManager74 : MonoBehaviour, IReturnCtrl, IHelpCtrl, ISetCtrl, IS
     /// </summary>
     private void dropdowns1Changed(int index)
     {
-        GameInput2 c = items[23] as GameInput2;
+        GameInput2 input = items[23] as GameInput2;
         if (index == 0)
         {
             items[22].setAvtive(false);
-            c.label1.text = "长度";
-            c.titleLb.text = "L";
-            c.label2.text = "m";
+            input.label1.text = "长度";
+            input.titleLb.text = "L";
+            input.label2.text = "m";
         }
         else if (index == 1)
         {
             items[22].setAvtive(true);
-            c.label1.text = "计算长度";
-            c.titleLb.text = "Lo";
-            c.label2.text = "m";
+            input.label1.text = "计算长度";
+            input.titleLb.text = "Lo";
+            input.label2.text = "m";
         }
         else
         {
             items[22].setAvtive(true);
-            c.label1.text = "平移距离";
-            c.titleLb.text = "c";
-            c.label2.text = "cm";
+            input.label1.text = "平移距离";
+            input.titleLb.text = "c";
+            input.label2.text = "cm";
         }
 
     }
@@ -135,49 +135,49 @@ public class GameManager74 : MonoBehaviour, IReturnCtrl, IHelpCtrl, ISetCtrl, IS
         // 计算结果
         string result = string.Empty;
         // 构件长度
-        double l = 0;
-        double.TryParse(items[23].value, out l);
+        double inputValue = 0;
+        double.TryParse(items[23].value, out inputValue);
         // 验算项目
         switch (items[21].selectedIndex)
         {
             // 钢梁质量验算
             case 0:
-                result = WeightCalculation.weightCalculateStr(l, double.Parse(attributrs["m"].Value));
+                result = WeightCalculation.weightCalculateStr(inputValue, double.Parse(attributrs["m"].Value));
                 break;
             // 钢梁长细比验算
             case 1:
                 // Axis number is the dropdown index plus one; 1 uses Ix and any other uses Iy.
-                int axle1 = items[22].selectedIndex + 1;
-                if (axle1 == 1)
+                int slendernessAxis = items[22].selectedIndex + 1;
+                if (slendernessAxis == 1)
                 {
                     double Ix = double.Parse(attributrs["Ix"].Value);
                     // Radius of gyration i = sqrt(I/A); e.g. I = 1000 and A = 40 give i = 5.
-                    result = SectionCalculation.slendernessRatioCalculateStr(axle1, l, Math.Sqrt(Ix / A));
+                    result = SectionCalculation.slendernessRatioCalculateStr(slendernessAxis, inputValue, Math.Sqrt(Ix / A));
                 }
                 else
                 {
                     double Iy = double.Parse(attributrs["Iy"].Value);
-                    result = SectionCalculation.slendernessRatioCalculateStr(axle1, l, Math.Sqrt(Iy / A));
+                    result = SectionCalculation.slendernessRatioCalculateStr(slendernessAxis, inputValue, Math.Sqrt(Iy / A));
                 }
                 break;
             // 惯性矩平移
             case 2:
-                int axle2 = items[22].selectedIndex + 1;
-                if (axle2 == 1)
+                int shiftAxis = items[22].selectedIndex + 1;
+                if (shiftAxis == 1)
                 {
-                    // Here l holds the shift distance c in cm, not a length.
-                    result = SectionCalculation.momentOfInertiaMoveCalculateStr(axle2, double.Parse(attributrs["Ix"].Value), A, l);
+                    // Here inputValue holds the shift distance c in cm, not a length.
+                    result = SectionCalculation.momentOfInertiaMoveCalculateStr(shiftAxis, double.Parse(attributrs["Ix"].Value), A, inputValue);
                 }
                 else
                 {
-                    result = SectionCalculation.momentOfInertiaMoveCalculateStr(axle2, double.Parse(attributrs["Iy"].Value), A, l);
+                    result = SectionCalculation.momentOfInertiaMoveCalculateStr(shiftAxis, double.Parse(attributrs["Iy"].Value), A, inputValue);
                 }
                 break;
             default:
                 break;
         }
         resultLb.text = string.Empty;
-        resultLb.DOText(result.ToString(), 1f);
+        resultLb.DOText(result, 1f);
     }
 
     #endregion
@@ -212,12 +212,12 @@ public class GameManager74 : MonoBehaviour, IReturnCtrl, IHelpCtrl, ISetCtrl, IS
     /// </summary>
     private void settingsInputEnded(string valueStr)
     {
-        int value = 0;
-        if (int.TryParse(valueStr, out value))
+        int decimalCount = 0;
+        if (int.TryParse(valueStr, out decimalCount))
         {
-            if (value >= 0 && value <= 10)
+            if (decimalCount >= 0 && decimalCount <= 10)
             {
-                SettingParas.Decimal = value;
+                SettingParas.Decimal = decimalCount;
                 // Recalculates so every displayed value uses the new number of decimals straight
                 // away.
                 propertyCalculate();
@@ -283,18 +283,18 @@ public class GameManager74 : MonoBehaviour, IReturnCtrl, IHelpCtrl, ISetCtrl, IS
         // 获取XML文档对象
         XmlDocument doc = new XmlDocument();
         // 获取系统时间（1601年1月1日开始到现在的100纳秒间隔数）
-        string dateStr = System.DateTime.Now.ToFileTime().ToString();
+        string dateStr = DateTime.Now.ToFileTime().ToString();
         // 拼字符串，用于创建文件
         string path = Application.persistentDataPath + "//" + currentName + "." + dateStr + ".xml";
         // 创建根节点对象
-        XmlElement saveFileElement = doc.CreateElement("SaveFile");
-        saveFileElement.SetAttribute("FileName", "铁路钢轨" + items[0].value);
-        saveFileElement.SetAttribute("Type", currentName);
-        saveFileElement.SetAttribute("TypeStr", m_typeStr);
-        saveFileElement.SetAttribute("SpriteStr", m_spriteStr);
-        saveFileElement.SetAttribute("Date", dateStr);
-        saveFileElement.SetAttribute("NodeIndex", GameManagerHelper.NodeIndex.ToString());
-        doc.AppendChild(saveFileElement);
+        XmlElement root = doc.CreateElement("SaveFile");
+        root.SetAttribute("FileName", "铁路钢轨" + items[0].value);
+        root.SetAttribute("Type", currentName);
+        root.SetAttribute("TypeStr", m_typeStr);
+        root.SetAttribute("SpriteStr", m_spriteStr);
+        root.SetAttribute("Date", dateStr);
+        root.SetAttribute("NodeIndex", GameManagerHelper.NodeIndex.ToString());
+        doc.AppendChild(root);
 
         doc.Save(path);
         new AlertContainer("该截面已收藏成功\n可在收藏栏中快速进入该截面", false);

@@ -98,22 +98,22 @@ public class GameManager75 : MonoBehaviour,IReturnCtrl,IHelpCtrl,ISetCtrl,ISaveC
 	/// </summary>
 	private void dropdowns1Changed (int index)
 	{
-		GameInput2 item2 = items [24]as GameInput2;
+		GameInput2 input = items [24]as GameInput2;
 		if (index == 0) {
 			items [23].setAvtive (false);
-			item2.label1.text = "长度";
-			item2.titleLb.text = "L";
-			item2.label2.text = "m";
+			input.label1.text = "长度";
+			input.titleLb.text = "L";
+			input.label2.text = "m";
 		} else if (index == 1) {
 			items [23].setAvtive (true);
-			item2.label1.text = "计算长度";
-			item2.titleLb.text = "Lo";
-			item2.label2.text = "m";
+			input.label1.text = "计算长度";
+			input.titleLb.text = "Lo";
+			input.label2.text = "m";
 		} else {
 			items [23].setAvtive (true);
-			item2.label1.text = "平移距离";
-			item2.titleLb.text = "c";
-			item2.label2.text = "cm";
+			input.label1.text = "平移距离";
+			input.titleLb.text = "c";
+			input.label2.text = "cm";
 		}
 	}
 
@@ -134,30 +134,30 @@ public class GameManager75 : MonoBehaviour,IReturnCtrl,IHelpCtrl,ISetCtrl,ISaveC
 		}
 
 		string result = string.Empty;
-		double value = 0;
-		// If the input does not parse, value stays 0 and the calculation runs with zero.
-		double.TryParse (items [24].value, out value);
+		double inputValue = 0;
+		// If the input does not parse, inputValue stays 0 and the calculation runs with zero.
+		double.TryParse (items [24].value, out inputValue);
 		switch (items [22].selectedIndex) {
 		case 0:
-			result = WeightCalculation.weightCalculateStr (value, double.Parse (attributrs ["m"].Value));
+			result = WeightCalculation.weightCalculateStr (inputValue, double.Parse (attributrs ["m"].Value));
 			break;
 		case 1:
 			// The axis dropdown is zero-based, but the SectionCalculation calls take an axis
 			// number that starts at 1.
-			int index = items [23].selectedIndex + 1;
+			int slendernessAxis = items [23].selectedIndex + 1;
 
-			result = SectionCalculation.slendernessRatioCalculateStr (index,value,  i);
+			result = SectionCalculation.slendernessRatioCalculateStr (slendernessAxis,inputValue,  i);
 			break;
 		case 2:
-			int index1 = items [23].selectedIndex + 1;
+			int shiftAxis = items [23].selectedIndex + 1;
 
-			result = SectionCalculation.momentOfInertiaMoveCalculateStr (index1, double.Parse (attributrs ["I"].Value),A,value);
+			result = SectionCalculation.momentOfInertiaMoveCalculateStr (shiftAxis, double.Parse (attributrs ["I"].Value),A,inputValue);
 			break;
 		}
 		// The label is cleared first so that DOText types the new result in over 1 second,
 		// starting from empty.
 		resultLb.text = string.Empty;
-		resultLb.DOText (result + string.Empty, 1);
+		resultLb.DOText (result, 1);
 	}
 
 

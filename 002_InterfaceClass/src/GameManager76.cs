@@ -86,22 +86,22 @@ public class GameManager76 : MonoBehaviour,IReturnCtrl,IHelpCtrl,ISetCtrl,ISaveC
 	/// </summary>
 	private void dropdowns1Changed (int index)
 	{
-		GameInput2 item2 = items [23]as GameInput2;
+		GameInput2 input = items [23]as GameInput2;
 		if (index == 0) {
 			items [22].setAvtive (false);
-			item2.label1.text = "长度";
-			item2.titleLb.text = "L";
-			item2.label2.text = "m";
+			input.label1.text = "长度";
+			input.titleLb.text = "L";
+			input.label2.text = "m";
 		} else if (index == 1) {
 			items [22].setAvtive (true);
-			item2.label1.text = "计算长度";
-			item2.titleLb.text = "Lo";
-			item2.label2.text = "m";
+			input.label1.text = "计算长度";
+			input.titleLb.text = "Lo";
+			input.label2.text = "m";
 		} else {
 			items [22].setAvtive (true);
-			item2.label1.text = "平移距离";
-			item2.titleLb.text = "c";
-			item2.label2.text = "cm";
+			input.label1.text = "平移距离";
+			input.titleLb.text = "c";
+			input.label2.text = "cm";
 		}
 	}
 
@@ -119,38 +119,38 @@ public class GameManager76 : MonoBehaviour,IReturnCtrl,IHelpCtrl,ISetCtrl,ISaveC
 		}
 
 		string result = string.Empty;
-		double value = 0;
-		// If the input does not parse, value stays 0 and the calculation runs with zero.
-		double.TryParse (items [23].value, out value);
+		double inputValue = 0;
+		// If the input does not parse, inputValue stays 0 and the calculation runs with zero.
+		double.TryParse (items [23].value, out inputValue);
 		switch (items [21].selectedIndex) {
 		case 0:
-			result = WeightCalculation.weightCalculateStr (value, double.Parse (attributrs ["m"].Value));
+			result = WeightCalculation.weightCalculateStr (inputValue, double.Parse (attributrs ["m"].Value));
 			break;
 		case 1:
 			// Axis 1 uses Ix and any other axis uses Iy. The radius of gyration is computed here
 			// as sqrt(I/A).
-			int index = items [22].selectedIndex + 1;
-			if (index == 1) {
+			int slendernessAxis = items [22].selectedIndex + 1;
+			if (slendernessAxis == 1) {
 				double Ix = double.Parse (attributrs ["Ix"].Value);
-				result = SectionCalculation.slendernessRatioCalculateStr (index, value, Math.Sqrt (Ix / A));
+				result = SectionCalculation.slendernessRatioCalculateStr (slendernessAxis, inputValue, Math.Sqrt (Ix / A));
 			} else {
 				double Iy = double.Parse (attributrs ["Iy"].Value);
-				result = SectionCalculation.slendernessRatioCalculateStr (index, value, Math.Sqrt (Iy / A));
+				result = SectionCalculation.slendernessRatioCalculateStr (slendernessAxis, inputValue, Math.Sqrt (Iy / A));
 			}
 			break;
 		case 2:
 			// The moment of inertia for the chosen axis is shifted by the entered distance, using
 			// the same area A.
-			int index1 = items [22].selectedIndex + 1;
-			if (index1 == 1) {
-				result = SectionCalculation.momentOfInertiaMoveCalculateStr (index1, double.Parse (attributrs ["Ix"].Value), A, value);
+			int shiftAxis = items [22].selectedIndex + 1;
+			if (shiftAxis == 1) {
+				result = SectionCalculation.momentOfInertiaMoveCalculateStr (shiftAxis, double.Parse (attributrs ["Ix"].Value), A, inputValue);
 			} else {
-				result = SectionCalculation.momentOfInertiaMoveCalculateStr (index1, double.Parse (attributrs ["Iy"].Value), A, value);
+				result = SectionCalculation.momentOfInertiaMoveCalculateStr (shiftAxis, double.Parse (attributrs ["Iy"].Value), A, inputValue);
 			}
 			break;
 		}
 		resultLb.text = string.Empty;
-		resultLb.DOText (result + string.Empty, 1);
+		resultLb.DOText (result, 1);
 	}
 
 

@@ -102,27 +102,27 @@ public class GameManager78 : MonoBehaviour, IReturnCtrl, IHelpCtrl, ISetCtrl, IS
     /// </summary>
     void dropdowns1Changed(int index)
     {
-        GameInput2 input2 = (items[27] as GameInput2);
+        GameInput2 input = items[27] as GameInput2;
         if (index == 0)
         {
             items[26].setAvtive(false);
-            input2.label1.text = "长度";
-            input2.titleLb.text = "L";
-            input2.label2.text = "m";
+            input.label1.text = "长度";
+            input.titleLb.text = "L";
+            input.label2.text = "m";
         }
         else if (index == 1)
         {
             items[26].setAvtive(true);
-            input2.label1.text = "计算长度";
-            input2.titleLb.text = "Lo";
-            input2.label2.text = "m";
+            input.label1.text = "计算长度";
+            input.titleLb.text = "Lo";
+            input.label2.text = "m";
         }
         else
         {
             items[26].setAvtive(true);
-            input2.label1.text = "平移距离";
-            input2.titleLb.text = "c";
-            input2.label2.text = "cm";
+            input.label1.text = "平移距离";
+            input.titleLb.text = "c";
+            input.label2.text = "cm";
         }
     }
     public void setInstructElements() { }
@@ -137,37 +137,37 @@ public class GameManager78 : MonoBehaviour, IReturnCtrl, IHelpCtrl, ISetCtrl, IS
             return;
         }
         string str = string.Empty;
-        double value = 0;
-        // Unparsable input leaves value at 0 and no alert is shown, unlike the other screens.
-        double.TryParse(items[27].value, out value);
+        double inputValue = 0;
+        // Unparsable input leaves inputValue at 0 and no alert is shown, unlike the other screens.
+        double.TryParse(items[27].value, out inputValue);
         switch (items[25].selectedIndex)
         {
             case 0:
-                str = WeightCalculation.weightCalculateStr(value, double.Parse(attributrs["m"].Value));
+                str = WeightCalculation.weightCalculateStr(inputValue, double.Parse(attributrs["m"].Value));
                 break;
             case 1:
-                // Axis index 0 maps to n = 1 and uses ix; any other index uses iy.
-                int n = items[26].selectedIndex + 1;
-                if (n == 1)
+                // Axis index 0 maps to slendernessAxis = 1 and uses ix; any other index uses iy.
+                int slendernessAxis = items[26].selectedIndex + 1;
+                if (slendernessAxis == 1)
                 {
-                    str = SectionCalculation.slendernessRatioCalculateStr(n, value, ix);
+                    str = SectionCalculation.slendernessRatioCalculateStr(slendernessAxis, inputValue, ix);
                 }
                 else
                 {
-                    str = SectionCalculation.slendernessRatioCalculateStr(n, value, iy);
+                    str = SectionCalculation.slendernessRatioCalculateStr(slendernessAxis, inputValue, iy);
                 }
                 break;
             case 2:
-                // Same mapping as above: m = 1 shifts Ix, otherwise Iy, each by distance value
-                // using area A.
-                int m = items[26].selectedIndex + 1;
-                if (m == 1)
+                // Same mapping as above: shiftAxis = 1 shifts Ix, otherwise Iy, each by distance
+                // inputValue using area A.
+                int shiftAxis = items[26].selectedIndex + 1;
+                if (shiftAxis == 1)
                 {
-                    str = SectionCalculation.momentOfInertiaMoveCalculateStr(m, double.Parse(attributrs["Ix"].Value), A, value);
+                    str = SectionCalculation.momentOfInertiaMoveCalculateStr(shiftAxis, double.Parse(attributrs["Ix"].Value), A, inputValue);
                 }
                 else
                 {
-                    str = SectionCalculation.momentOfInertiaMoveCalculateStr(m, double.Parse(attributrs["Iy"].Value), A, value);
+                    str = SectionCalculation.momentOfInertiaMoveCalculateStr(shiftAxis, double.Parse(attributrs["Iy"].Value), A, inputValue);
                 }
                 break;
         }
@@ -192,14 +192,14 @@ public class GameManager78 : MonoBehaviour, IReturnCtrl, IHelpCtrl, ISetCtrl, IS
     }
     void settingsInputEnded(string valueStr)
     {
-        int temp = 0;
-        if (int.TryParse(valueStr, out temp))
+        int decimalCount = 0;
+        if (int.TryParse(valueStr, out decimalCount))
         {
             // Decimal places are accepted only in the range 0 to 10. Out-of-range input resets the
             // field to the stored value, and non-numeric input is silently ignored.
-            if (temp >= 0 && temp <= 10)
+            if (decimalCount >= 0 && decimalCount <= 10)
             {
-                SettingParas.Decimal = temp;
+                SettingParas.Decimal = decimalCount;
                 // The display is recomputed so the new precision takes effect at once.
                 propertyCalculate();
                 new AlertContainer("参数设置成功\n显示结果为" + SettingParas.Decimal + "位小数", false);
@@ -279,7 +279,7 @@ public class GameManager78 : MonoBehaviour, IReturnCtrl, IHelpCtrl, ISetCtrl, IS
         double m = double.Parse(attributes["m"].Value);
         // Area comes from mass per metre divided by 0.785, in kg/m per cm² of steel. For example,
         // m = 7.85 gives A = 10.000.
-        A = MathTools.Round((m / 0.785), 3);
+        A = MathTools.Round(m / 0.785, 3);
         double Ix = double.Parse(attributes["Ix"].Value);
         ix = SectionCalculation.getRadiusOfInertia(Ix, A);
         double Iy = double.Parse(attributes["Iy"].Value);

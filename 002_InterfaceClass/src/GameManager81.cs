@@ -93,7 +93,7 @@ public class GameManager81 : MonoBehaviour,
         string str = SectionCalculation.outputPropertyResults(
 SectionCalculation.rectanglePropertyCalculate(b, h), SettingParas.isShowUnit);
         resultLb.text = "";
-        DG.Tweening.ShortcutExtensions46.DOText(resultLb, str, 1, false);
+        resultLb.DOText(str, 1, false);
     }
     public void clearBtnClicked()
     {
@@ -119,12 +119,12 @@ SectionCalculation.rectanglePropertyCalculate(b, h), SettingParas.isShowUnit);
     /// </summary>
     void settingsInputEnded(string valueStr)
     {
-        int valueInt = 0;
-        if (int.TryParse(valueStr, out valueInt))
+        int decimalCount = 0;
+        if (int.TryParse(valueStr, out decimalCount))
         {
-            if (valueInt >= 0 && valueInt <= 10)
+            if (decimalCount >= 0 && decimalCount <= 10)
             {
-                SettingParas.Decimal = valueInt;
+                SettingParas.Decimal = decimalCount;
                 new AlertContainer("参数设置成功", false);
             }
             else

@@ -94,15 +94,15 @@ public class GameManager82 : MonoBehaviour ,IReturnCtrl,IHelpCtrl,ISetCtrl,IClea
 
     public void calculateBtnClicked()
     {
-        bool b = true;
+        bool isOK = true;
         double D = 0;
         // An unparsable entry becomes 0 and the calculation still runs, after a single warning.
         if (!double.TryParse(items[1].value, out D))
         {
             D = 0;
-            b = false;
+            isOK = false;
         }
-        if (!b)
+        if (!isOK)
         {
             new AlertContainer("有参数格式错误，\n自动处理为0", false);
         }
@@ -118,10 +118,10 @@ public class GameManager82 : MonoBehaviour ,IReturnCtrl,IHelpCtrl,ISetCtrl,IClea
     {
         foreach (var item in items)
         {
-            LabelCtrl[] lbs=item.objTransform.GetComponentsInChildren<LabelCtrl>();
-            foreach (var l in lbs)
+            LabelCtrl[] labels=item.objTransform.GetComponentsInChildren<LabelCtrl>();
+            foreach (var label in labels)
             {
-                l.playFadeAnimation();
+                label.playFadeAnimation();
             }
         }
 
@@ -136,14 +136,14 @@ public class GameManager82 : MonoBehaviour ,IReturnCtrl,IHelpCtrl,ISetCtrl,IClea
     }
     void settingsInputEnded(string valueStr)//小数位数
     {
-        int value = 0;
-        if (int.TryParse(valueStr, out value))
+        int decimalCount = 0;
+        if (int.TryParse(valueStr, out decimalCount))
         {
             // Accepts 0 to 10 inclusive; an out-of-range value restores the previous setting in
             // the field, while non-numeric text is ignored without a message.
-            if (value >= 0 && value <= 10)
+            if (decimalCount >= 0 && decimalCount <= 10)
             {
-                SettingParas.Decimal = value;
+                SettingParas.Decimal = decimalCount;
                 new AlertContainer("参数设置成功", false);
             }
             else

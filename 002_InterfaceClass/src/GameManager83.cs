@@ -7,7 +7,7 @@ using DG.Tweening;
 using Algorithm;
 
 /// <summary>
-/// Screen controller for the isosceles triangle section: reads a from items[1] and t from items[2].
+/// Screen controller for the isosceles triangle section: reads b from items[1] and h from items[2].
 /// </summary>
 public class GameManager83 : MonoBehaviour, IReturnCtrl, IHelpCtrl, ISetCtrl, IClearCtrl, ISaveCtrl, ICalculateCtrl {
 
@@ -92,26 +92,26 @@ public class GameManager83 : MonoBehaviour, IReturnCtrl, IHelpCtrl, ISetCtrl, IC
 
     public void calculateBtnClicked()
     {
-        bool b = true;
-        double a=0;
-        double t = 0;
-        // Each failed parse sets its value to 0 and clears b, so one alert covers both fields.
-        if (!double.TryParse(items[1].value, out a))
+        bool isOK = true;
+        double b=0;
+        double h = 0;
+        // Each failed parse sets its value to 0 and clears isOK, so one alert covers both fields.
+        if (!double.TryParse(items[1].value, out b))
         {
-            a = 0;
-            b = false;
+            b = 0;
+            isOK = false;
         }
-        if (!double.TryParse(items[2].value, out t))
+        if (!double.TryParse(items[2].value, out h))
         {
-            t = 0;
-            b = false;
+            h = 0;
+            isOK = false;
         }
-        if (!b)
+        if (!isOK)
         {
             new AlertContainer("有参数格式错误，\n自动处理为0", false);
         }
 
-        string result = SectionCalculation.outputPropertyResults(SectionCalculation.trianglePropertyCalculate(a, t), SettingParas.isShowUnit);
+        string result = SectionCalculation.outputPropertyResults(SectionCalculation.trianglePropertyCalculate(b, h), SettingParas.isShowUnit);
 
         resultLb.text = string.Empty;
         // The result is typed in from an empty label over one second.
@@ -122,10 +122,10 @@ public class GameManager83 : MonoBehaviour, IReturnCtrl, IHelpCtrl, ISetCtrl, IC
     {
         foreach (var item in items)
         {
-            LabelCtrl[] lbs=item.objTransform.GetComponentsInChildren<LabelCtrl>();
-            foreach (var l in lbs)
+            LabelCtrl[] labels=item.objTransform.GetComponentsInChildren<LabelCtrl>();
+            foreach (var label in labels)
             {
-                l.playFadeAnimation();
+                label.playFadeAnimation();
             }
         }
 
@@ -141,14 +141,14 @@ public class GameManager83 : MonoBehaviour, IReturnCtrl, IHelpCtrl, ISetCtrl, IC
     }
     void settingsInputEnded(string valueStr)//小数位数
     {
-        int value = 0;
-        if (int.TryParse(valueStr, out value))
+        int decimalCount = 0;
+        if (int.TryParse(valueStr, out decimalCount))
         {
             // The range 0 to 10 is inclusive; out-of-range input restores the stored value, while
             // non-integer text changes nothing and shows no message.
-            if (value >= 0 && value <= 10)
+            if (decimalCount >= 0 && decimalCount <= 10)
             {
-                SettingParas.Decimal = value;
+                SettingParas.Decimal = decimalCount;
                 new AlertContainer("参数设置成功", false);
             }
             else

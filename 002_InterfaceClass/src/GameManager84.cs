@@ -97,33 +97,33 @@ public class GameManager84 : MonoBehaviour, IReturnCtrl, IHelpCtrl, ISetCtrl, IC
 
     public void calculateBtnClicked()
     {
-        bool b = true;
-        double a = 0;
-        double a1 = 0;
+        bool isOK = true;
+        double b1 = 0;
+        double b2 = 0;
         double h = 0;
         // All three fields are parsed independently; any failure becomes 0 and triggers one shared
         // alert.
-        if (!double.TryParse(items[1].value, out a))
+        if (!double.TryParse(items[1].value, out b1))
         {
-            a = 0;
-            b = false;
+            b1 = 0;
+            isOK = false;
         }
-        if (!double.TryParse(items[2].value, out a1))
+        if (!double.TryParse(items[2].value, out b2))
         {
-            a1 = 0;
-            b = false;
+            b2 = 0;
+            isOK = false;
         }
         if (!double.TryParse(items[3].value, out h))
         {
             h = 0;
-            b = false;
+            isOK = false;
         }
-        if (!b)
+        if (!isOK)
         {
             new AlertContainer("有参数格式错误，\n自动处理为0", false);
         }
 
-        string result = SectionCalculation.outputPropertyResults(SectionCalculation.trapezoidPropertyCalculate(a,a1, h), SettingParas.isShowUnit);
+        string result = SectionCalculation.outputPropertyResults(SectionCalculation.trapezoidPropertyCalculate(b1,b2, h), SettingParas.isShowUnit);
 
         resultLb.text = string.Empty;
         // DOText animates the result in from an empty label over one second.
@@ -134,10 +134,10 @@ public class GameManager84 : MonoBehaviour, IReturnCtrl, IHelpCtrl, ISetCtrl, IC
     {
         foreach (var item in items)
         {
-            LabelCtrl[] lbs=item.objTransform.GetComponentsInChildren<LabelCtrl>();
-            foreach (var l in lbs)
+            LabelCtrl[] labels=item.objTransform.GetComponentsInChildren<LabelCtrl>();
+            foreach (var label in labels)
             {
-                l.playFadeAnimation();
+                label.playFadeAnimation();
             }
         }
 
@@ -154,14 +154,14 @@ public class GameManager84 : MonoBehaviour, IReturnCtrl, IHelpCtrl, ISetCtrl, IC
     }
     void settingsInputEnded(string valueStr)//小数位数
     {
-        int value = 0;
-        if (int.TryParse(valueStr, out value))
+        int decimalCount = 0;
+        if (int.TryParse(valueStr, out decimalCount))
         {
             // Decimal places are limited to 0 to 10 inclusive; a rejected value resets the field,
             // and unparsable text is silently ignored.
-            if (value >= 0 && value <= 10)
+            if (decimalCount >= 0 && decimalCount <= 10)
             {
-                SettingParas.Decimal = value;
+                SettingParas.Decimal = decimalCount;
                 new AlertContainer("参数设置成功", false);
             }
             else

@@ -8,7 +8,7 @@ using Algorithm;
 
 /// <summary>
 /// Screen controller for the circular tube section: outer diameter D from items[1] and inner
-/// diameter d from items[2].
+/// diameter d1 from items[2].
 /// </summary>
 public class GameManager85 : MonoBehaviour, IReturnCtrl, IHelpCtrl, ISetCtrl, IClearCtrl, ISaveCtrl, ICalculateCtrl {
 
@@ -93,46 +93,46 @@ public class GameManager85 : MonoBehaviour, IReturnCtrl, IHelpCtrl, ISetCtrl, IC
 
     public void calculateBtnClicked()
     {
-        bool b = true;
+        bool isOK = true;
         double D = 0;
-        double d = 0;
+        double d1 = 0;
         if (!double.TryParse(items[1].value, out D))
         {
             D = 0;
-            b = false;
+            isOK = false;
         }
-        if (!double.TryParse(items[2].value, out d))
+        if (!double.TryParse(items[2].value, out d1))
         {
-            d = 0;
-            b = false;
+            d1 = 0;
+            isOK = false;
         }
         // An inner diameter that is not smaller than the outer one, which includes both being 0
         // after a parse failure, shows only this alert, which takes priority over the format
         // message; the calculation still runs.
-        if (d >= D)
+        if (d1 >= D)
         {
             new AlertContainer("数据有误\n内径应小于外径", true);
         }
-        else if (!b)
+        else if (!isOK)
         {
             new AlertContainer("有参数格式错误，\n自动处理为0", false);
         }
 
-        string deltaStr=SectionCalculation.outputPropertyResults(SectionCalculation.circularTubePropertyCalculate(D, d), SettingParas.isShowUnit);
+        string result=SectionCalculation.outputPropertyResults(SectionCalculation.circularTubePropertyCalculate(D, d1), SettingParas.isShowUnit);
 
         resultLb.text = string.Empty;
         // The result is typed from an empty label over one second.
-        resultLb.DOText(deltaStr,1);
+        resultLb.DOText(result,1);
     }
 
     public void clearBtnClicked()
     {
         foreach (var item in items)
         {
-            LabelCtrl[] lbs=item.objTransform.GetComponentsInChildren<LabelCtrl>();
-            foreach (var l in lbs)
+            LabelCtrl[] labels=item.objTransform.GetComponentsInChildren<LabelCtrl>();
+            foreach (var label in labels)
             {
-                l.playFadeAnimation();
+                label.playFadeAnimation();
             }
         }
 
@@ -148,14 +148,14 @@ public class GameManager85 : MonoBehaviour, IReturnCtrl, IHelpCtrl, ISetCtrl, IC
     }
     void settingsInputEnded(string valueStr)//小数位数
     {
-        int value = 0;
-        if (int.TryParse(valueStr, out value))
+        int decimalCount = 0;
+        if (int.TryParse(valueStr, out decimalCount))
         {
             // Accepts 0 to 10 inclusive; other integers revert the field, and non-integer input is
             // ignored without feedback.
-            if (value >= 0 && value <= 10)
+            if (decimalCount >= 0 && decimalCount <= 10)
             {
-                SettingParas.Decimal = value;
+                SettingParas.Decimal = decimalCount;
                 new AlertContainer("参数设置成功", false);
             }
             else

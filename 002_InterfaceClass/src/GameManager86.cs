@@ -87,50 +87,50 @@ public class GameManager86 : MonoBehaviour, IReturnCtrl, IHelpCtrl, ISetCtrl, IC
 
     public void calculateBtnClicked()
     {
-        bool isparameter = true;
-        double value1;
+        bool isOK = true;
+        double B;
         // Any field that fails to parse becomes 0 and the calculation still runs, only with a
         // warning.
-        if (!double.TryParse(items[1].value, out value1))
+        if (!double.TryParse(items[1].value, out B))
         {
-            value1 = 0;
-            isparameter = false;
+            B = 0;
+            isOK = false;
         }
-        double value2;
-        if (!double.TryParse(items[2].value, out value2))
+        double H;
+        if (!double.TryParse(items[2].value, out H))
         {
-            value2 = 0;
-            isparameter = false;
+            H = 0;
+            isOK = false;
         }
-        double value3;
-        if (!double.TryParse(items[3].value, out value3))
+        double b;
+        if (!double.TryParse(items[3].value, out b))
         {
-            value3 = 0;
-            isparameter = false;
+            b = 0;
+            isOK = false;
         }
-        double value4;
-        if (!double.TryParse(items[4].value, out value4))
+        double h;
+        if (!double.TryParse(items[4].value, out h))
         {
-            value4 = 0;
-            isparameter = false;
+            h = 0;
+            isOK = false;
         }
         // Inner width must be strictly smaller than outer width; equal values are rejected too.
         // Only one alert is shown, width first, then height, then format.
-        if (value3 >= value1)
+        if (b >= B)
         {
             new AlertContainer("数据有误\n内宽应小于外宽", true);
         }
-        else if (value4 >= value2)
+        else if (h >= H)
         {
             new AlertContainer("数据有误\n内高应小于外高", true);
         }
-        else if (!isparameter)
+        else if (!isOK)
         {
             new AlertContainer("有参数格式错误，\n自动处理为0", false);
         }
         // The result is computed even when a check above fails, so the alert and a result can
         // appear together.
-        string result = SectionCalculation.outputPropertyResults(SectionCalculation.rectanglarTubePropertyCalculate(value1, value2, value3, value4),SettingParas.isShowUnit);
+        string result = SectionCalculation.outputPropertyResults(SectionCalculation.rectanglarTubePropertyCalculate(B, H, b, h),SettingParas.isShowUnit);
         // Clearing first makes DOText type the new result from empty over one second instead of
         // morphing from the old text.
         resultLb.text = string.Empty;
@@ -140,8 +140,8 @@ public class GameManager86 : MonoBehaviour, IReturnCtrl, IHelpCtrl, ISetCtrl, IC
     {
         foreach (GameItem item in items)
         {
-            LabelCtrl[] temp = item.objTransform.GetComponentsInChildren<LabelCtrl>();
-            foreach (LabelCtrl label in temp)
+            LabelCtrl[] labels = item.objTransform.GetComponentsInChildren<LabelCtrl>();
+            foreach (LabelCtrl label in labels)
             {
                 label.playFadeAnimation();
             }
@@ -161,14 +161,14 @@ public class GameManager86 : MonoBehaviour, IReturnCtrl, IHelpCtrl, ISetCtrl, IC
     }
     private void settingsInputEnded(string valueStr)
     {
-        int value = 0;
-        if (int.TryParse(valueStr, out value))
+        int decimalCount = 0;
+        if (int.TryParse(valueStr, out decimalCount))
         {
             // Decimals accepted are 0 to 10 inclusive; out of range restores the field to the
             // stored value. Non-integer input is silently ignored.
-            if (value >= 0 && value <= 10)
+            if (decimalCount >= 0 && decimalCount <= 10)
             {
-                SettingParas.Decimal = value;
+                SettingParas.Decimal = decimalCount;
                 new AlertContainer("参数设置成功", false);
             }
             else

@@ -83,32 +83,32 @@ public class GameManager87 : MonoBehaviour, IReturnCtrl, IHelpCtrl, ISetCtrl, IC
 
     public void calculateBtnClicked()
     {
-        bool isparameter = true;
-        double value1;
+        bool isOK = true;
+        double a;
         // Unparsable fields become 0; the calculation still runs with a warning.
-        if (!double.TryParse(items[1].value, out value1))
+        if (!double.TryParse(items[1].value, out a))
         {
-            value1 = 0;
-            isparameter = false;
+            a = 0;
+            isOK = false;
         }
-        double value2;
-        if (!double.TryParse(items[2].value, out value2))
+        double a1;
+        if (!double.TryParse(items[2].value, out a1))
         {
-            value2 = 0;
-            isparameter = false;
+            a1 = 0;
+            isOK = false;
         }
         // The second size must be strictly smaller than the first; this check outranks the format
         // warning.
-        if (value2 >= value1)
+        if (a1 >= a)
         {
             new AlertContainer("数据有误\n内宽应小于外宽", true);
         }
-        else if (!isparameter)
+        else if (!isOK)
         {
             new AlertContainer("有参数格式错误，\n自动处理为0", false);
         }
         // Computed even after a failed check, so a result shows alongside the alert.
-        string result = SectionCalculation.outputPropertyResults(SectionCalculation.diamondTubePropertyCalculate(value1, value2), SettingParas.isShowUnit);
+        string result = SectionCalculation.outputPropertyResults(SectionCalculation.diamondTubePropertyCalculate(a, a1), SettingParas.isShowUnit);
         // Cleared first so DOText types the new result from empty over one second.
         resultLb.text = string.Empty;
         resultLb.DOText(result, 1f, false);
@@ -117,8 +117,8 @@ public class GameManager87 : MonoBehaviour, IReturnCtrl, IHelpCtrl, ISetCtrl, IC
     {
         foreach (GameItem item in items)
         {
-            LabelCtrl[] temp = item.objTransform.GetComponentsInChildren<LabelCtrl>();
-            foreach (LabelCtrl label in temp)
+            LabelCtrl[] labels = item.objTransform.GetComponentsInChildren<LabelCtrl>();
+            foreach (LabelCtrl label in labels)
             {
                 label.playFadeAnimation();
             }
@@ -136,14 +136,14 @@ public class GameManager87 : MonoBehaviour, IReturnCtrl, IHelpCtrl, ISetCtrl, IC
     }
     private void settingsInputEnded(string valueStr)
     {
-        int value = 0;
+        int decimalCount = 0;
         // Non-integer input is ignored; only 0 to 10 inclusive is accepted, otherwise the field is
         // reset to the stored value.
-        if (int.TryParse(valueStr, out value))
+        if (int.TryParse(valueStr, out decimalCount))
         {
-            if (value >= 0 && value <= 10)
+            if (decimalCount >= 0 && decimalCount <= 10)
             {
-                SettingParas.Decimal = value;
+                SettingParas.Decimal = decimalCount;
                 new AlertContainer("参数设置成功", false);
             }
             else
